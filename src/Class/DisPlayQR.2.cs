@@ -1,0 +1,1945 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Web;
+using System.Windows.Forms;
+using MQTTnet;
+using MQTTnet.Client;
+using QrDisplayFree.Forms;
+using QrDisplayPaymentGateway.Properties;
+using RestSharp;
+using ZXing;
+using ZXing.QrCode;
+
+namespace QrDisplayPaymentGateway.Class
+{
+	public partial class DisPlayQR
+	{
+		/// <summary>
+		/// Renders the payment QR for the configured display type, shows it in the main window and
+		/// pushes it to the device. It returns qrString unchanged, or "" when no display type is
+		/// set. Although it is declared async it never awaits, so it runs on the caller's thread
+		/// until done, and every network and serial wait inside it blocks that thread.
+		/// </summary>
+		public async Task<string> DisplayQR(string qrString, string orderid, string invoiceid, string mnoid, string qrcode_id, string amount, bool showMsg = true)
+		{
+			// The lock serialises whole display requests, so two payments cannot interleave
+			// drawing or device handshakes. checkqrload stays false while a request is in progress
+			// and is set back to true on every exit path.
+			object lockscreen = Global.f.lockscreen;
+			lock (lockscreen)
+			{
+				Global.f.checkqrload = false;
+				try
+				{
+					// The spoken amount is started before drawing. Any voice error is ignored so
+					// that it never blocks the QR.
+					if (Transaction.allowVoiceGenerate)
+					{
+						VoiceService voiceService = new VoiceService();
+						voiceService.speechAsyncGenerate(amount, isAmount: true);
+					}
+				}
+				catch
+				{
+				}
+				try
+				{
+					// The welcome-screen thread is aborted under the console lock so it is not
+					// stopped halfway through writing to the display. Abort and dispose errors are
+					// ignored because the thread may already be finishing.
+					if (showWelcomeScreen != null && showWelcomeScreen.IsAlive)
+					{
+						lock (Global.f._ConsoleLock)
+						{
+							showWelcomeScreen.Abort();
+						}
+					}
+				}
+				catch (ObjectDisposedException)
+				{
+				}
+				catch (ThreadAbortException)
+				{
+				}
+				catch
+				{
+				}
+				try
+				{
+					// The ad loop is told to stop, then this waits up to 200 × 50 ms, about 10
+					// seconds, for it to drop checkadflag1. If it does not, the flag is forced off
+					// so drawing can proceed.
+					int num = 0;
+					Global.f.checkadflag = false;
+					while (Global.f.checkadflag1 && num <= 200)
+					{
+						num++;
+						if (num <= 200)
+						{
+							Thread.Sleep(50);
+							continue;
+						}
+						Global.f.checkadflag1 = false;
+						break;
+					}
+				}
+				catch (ObjectDisposedException)
+				{
+				}
+				catch (ThreadAbortException)
+				{
+				}
+				catch
+				{
+				}
+				// result stays "" until the display-type check passes, and after that it holds the
+				// payload that is both encoded and returned.
+				string result = "";
+				Image image = null;
+				Graphics graphics = null;
+				Image image2 = null;
+				orderid = orderid.Trim();
+				invoiceid = invoiceid.Trim();
+				mnoid = mnoid.Trim();
+				qrcode_id = qrcode_id.Trim();
+				amount = amount.Trim();
+				string amt = amount.Trim();
+				Image image3 = null;
+				Image image4 = null;
+				string text = "";
+				try
+				{
+					// With no display type configured, the user is sent to the settings dialog.
+					// The method returns "" without drawing anything and re-enables loading first.
+					if (Global.f.displayType.Trim().ToLower() == "")
+					{
+						MessageBox.Show(Resources.setdisplaytype);
+						new SetDisplay().ShowDialog();
+						Global.f.checkqrload = true;
+						return "";
+					}
+					result = qrString.ToString();
+					try
+					{
+						if (Global.f.displayType.Trim().ToLower() != Resources.LCD2422 && Global.f.displayType.Trim().ToLower() != Resources.Multiple && Global.f.displayType.Trim().ToLower() != Resources.View_On_Browser)
+						{
+							try
+							{
+								Global.mainform.label35.Invoke((MethodInvoker)delegate
+								{
+									Global.mainform.label35.Visible = false;
+								});
+							}
+							catch
+							{
+							}
+							try
+							{
+								Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
+								{
+									Global.mainform.pictureBox1.Visible = true;
+								});
+							}
+							catch
+							{
+							}
+							Bitmap bitmap = null;
+							// A non-null bitmap from DqrImage is used as the finished image. Null
+							// means the QR and its background are composed locally below.
+							Bitmap bitmap2 = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
+							if (bitmap2 == null)
+							{
+								if (string.IsNullOrEmpty(text))
+								{
+									text = Resources.rupee_text;
+								}
+								BarcodeWriter barcodeWriter = new BarcodeWriter
+								{
+									Options = new QrCodeEncodingOptions
+									{
+										DisableECI = true,
+										CharacterSet = "UTF-8",
+										Width = 280,
+										Height = 280,
+										Margin = 0,
+										ErrorCorrection = ZXing.QrCode.Internal.ErrorCorrectionLevel.H
+									},
+									Format = BarcodeFormat.QR_CODE
+								};
+								// Margin 0 keeps the code at exactly 280 px so the fixed offsets
+								// line up. Level H error correction lets the code still scan with
+								// the scan logo drawn over its centre.
+								Bitmap image5 = barcodeWriter.Write(result);
+								if (Global.f.useamazonbackground.ToString().Trim().ToLower() == Resources.TRUE)
+								{
+									string text2 = "";
+									try
+									{
+										// The intent prefix is replaced by a dummy https base so
+										// that Uri and ParseQueryString can read the am parameter.
+										// If parsing fails or the parameter is absent, text2 is ""
+										// and no amount line is drawn.
+										string result2 = result.Trim().Replace(Resources.upiIntent, "");
+										text2 = HttpUtility.ParseQueryString(new Uri(Resources.httpsUpidummyParaQr + result2).Query).Get(Resources.am);
+										if (text2 == null)
+										{
+											text2 = "";
+										}
+									}
+									catch
+									{
+										text2 = "";
+									}
+									Transaction.font = new Font(Resources.IndianRupee, 16f, FontStyle.Bold, GraphicsUnit.Pixel);
+									image = Image.FromFile(Transaction.resource_folder + Resources.blackbg);
+									image4 = image5;
+									graphics = Graphics.FromImage(image);
+									// Image width is used for both offsets, so the QR is centred
+									// horizontally and its top sits at the same inset plus 35. For
+									// example, with a 400 px wide background and a 280 px QR, it
+									// is drawn at (60, 95). Height and width are passed in swapped
+									// order, which is harmless only because the QR is square.
+									graphics.DrawImage(image4, (image.Width - image4.Width) / 2, (image.Width - image4.Width) / 2 + 35, image4.Height, image4.Width);
+									if (!string.IsNullOrWhiteSpace(text2))
+									{
+										Size size = TextRenderer.MeasureText(Resources.UPI + text2, Transaction.font);
+										Font font = Transaction.font;
+										Brush black = Brushes.Black;
+										int width = image.Size.Width;
+										// Centres the text on the background, then shifts it 5 px
+										// to the right. The y value of 337 places it below the QR.
+										float num6 = (width - size.Width) / 2 + 5;
+										float num8 = 337f;
+										graphics.DrawString(Resources.UPI + text2, font, black, num6, num8);
+									}
+								}
+								else
+								{
+									image = Image.FromFile(Transaction.resource_folder + Resources.RESIZEBG);
+									image4 = image5;
+									// The rupee image is used only when its file exists and the
+									// amount is neither N nor blank; otherwise the amount is drawn
+									// with the rupee text instead.
+									if (File.Exists(Transaction.resource_folder + Resources.rupee_png) && amount != Resources.N && amount.ToString().Trim() != "")
+									{
+										image3 = Image.FromFile(Transaction.resource_folder + Resources.rupee_png);
+									}
+									graphics = Graphics.FromImage(image);
+									// The QR is centred horizontally and drawn 160 px lower than
+									// the horizontal inset, leaving room above it for the amount
+									// line at y = 73.
+									graphics.DrawImage(image4, (image.Width - image4.Width) / 2, (image.Width - image4.Width) / 2 + 160, image4.Height, image4.Width);
+									string text3 = Transaction.resource_folder + Resources.logo_scan;
+									if (File.Exists(text3))
+									{
+										image2 = Image.FromFile(text3);
+										// The logo uses the same centring formula as the QR, so it
+										// lands on the QR's centre. That is why level H error
+										// correction is used.
+										graphics.DrawImage(image2, (image.Width - image2.Width) / 2, (image.Width - image2.Width) / 2 + 160, image2.Height, image2.Width);
+									}
+									Transaction.font = new Font(Resources.IndianRupee, 47f, FontStyle.Bold, GraphicsUnit.Pixel);
+									if (image3 != null)
+									{
+										// From here on, amount holds the prefixed display text
+										// rather than the caller's value. The voice templates
+										// below substitute this prefixed string. The Pi branch
+										// uses amt, captured at line 98, so that it receives the
+										// raw trimmed amount.
+										amount = Resources.rupee_symbol + Regex.Match(amount, Resources.REGEX_MATCH_DOT).Value;
+										Size size2 = TextRenderer.MeasureText(amount, Transaction.font);
+										// Centres the rupee image and the amount text as one unit.
+										// The image goes to the left of the text, and the text is
+										// drawn after the image width, at line 216.
+										graphics.DrawImage(image3, (image.Size.Width - size2.Width - image3.Width) / 2 + 8, 73, image3.Width, image3.Height);
+										Font font2 = Transaction.font;
+										Brush black2 = Brushes.Black;
+										Font font3 = new Font(Resources.htmlteim, 14f);
+										int width2 = image.Size.Width;
+										graphics.DrawString(amount, font2, black2, (width2 - size2.Width + image3.Width) / 2, 73f);
+										graphics.DrawString(mnoid, font3, black2, 10f, 150f);
+									}
+									else
+									{
+										// The amount is reduced to the regex match and prefixed
+										// with the rupee text, then centred on its own.
+										amount = text + Regex.Match(amount, Resources.REGEX_MATCH_DOT).Value;
+										Size size3 = TextRenderer.MeasureText(amount, Transaction.font);
+										Font font4 = Transaction.font;
+										Font font5 = new Font(Resources.htmlteim, 14f);
+										Brush black3 = Brushes.Black;
+										int width3 = image.Size.Width;
+										graphics.DrawString(amount, font4, black3, (width3 - size3.Width) / 2, 73f);
+										graphics.DrawString(mnoid, font5, black3, 10f, 150f);
+									}
+								}
+								bitmap = (Bitmap)image;
+							}
+							else
+							{
+								bitmap = bitmap2;
+							}
+							if (Global.f.displayType.Trim().ToLower() != Resources.SOUNDBOX)
+							{
+								// Two separate copies are made. The picture box gets one and may
+								// paint it on the UI thread, while this thread encodes the other.
+								// A GDI+ bitmap must not be used from two threads at once.
+								Bitmap resized = new Bitmap(bitmap, new Size(320, 480));
+								Bitmap resized1 = new Bitmap(bitmap, new Size(320, 480));
+								try
+								{
+									Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
+									{
+										Global.mainform.pictureBox1.Image = resized;
+									});
+								}
+								catch
+								{
+								}
+								try
+								{
+									preImage = resized;
+								}
+								catch
+								{
+								}
+								// The values are trimmed again because amount now carries the
+								// prefix added during drawing.
+								orderid = orderid.Trim();
+								invoiceid = invoiceid.Trim();
+								mnoid = mnoid.Trim();
+								qrcode_id = qrcode_id.Trim();
+								amount = amount.Trim();
+								// The Android type gets only the on-screen preview; nothing is
+								// sent from here.
+								if (!(Global.f.displayType.Trim().ToLower() == Resources.Android))
+								{
+									if (Global.f.displayType.Trim().ToLower() == Resources.Aglient)
+									{
+										byte[] array;
+										using (MemoryStream memoryStream2 = new MemoryStream())
+										{
+											resized1.Save(memoryStream2, ImageFormat.Jpeg);
+											array = memoryStream2.ToArray();
+										}
+										byte[] compressedImageBytes;
+										// The size cap is imagesize in KB; for example, 30 becomes
+										// 30720 bytes. Re-encoding starts at quality 100 and drops
+										// by 5 each pass, so there are at most 20 passes (100, 95
+										// … 5). If even quality 5 is too large, those last bytes
+										// are sent anyway. A cap of 0 or less sends the default
+										// JPEG untouched.
+										if (Global.f.imagesize > 0)
+										{
+											int num9 = Global.f.imagesize * 1024;
+											long num7 = 100L;
+											if (array.Length > num9)
+											{
+												do
+												{
+													using (MemoryStream memoryStream3 = new MemoryStream())
+													{
+														ImageCodecInfo encoder2 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
+														EncoderParameters encoderParameters2 = new EncoderParameters(1);
+														encoderParameters2.Param[0] = new EncoderParameter(Encoder.Quality, num7);
+														resized1.Save(memoryStream3, encoder2, encoderParameters2);
+														compressedImageBytes = memoryStream3.ToArray();
+													}
+													num7 -= 5L;
+													if (compressedImageBytes.Length <= num9)
+													{
+														break;
+													}
+												}
+												while (num7 > 0);
+											}
+											else
+											{
+												compressedImageBytes = array;
+											}
+										}
+										else
+										{
+											compressedImageBytes = array;
+										}
+										try
+										{
+											Global.mainform.label35.Invoke((MethodInvoker)delegate
+											{
+												Global.mainform.label35.Visible = true;
+											});
+										}
+										catch
+										{
+										}
+										// The upload is multipart with a 10 second timeout. The
+										// response is not checked, so a failed upload does not
+										// stop the audio request.
+										RestClient restClient = new RestClient(Global.f.wifijpgApi + Resources.api_buildKitAndroid);
+										restClient.Timeout = 10000;
+										RestRequest restRequest = new RestRequest(Method.POST)
+										{
+											AlwaysMultipartFormData = true
+										};
+										// The tick count makes each uploaded file name distinct.
+										restRequest.AddFile(Resources.image, compressedImageBytes, DateTime.Now.Ticks + Resources.dotjpg, Resources.images_jpeg);
+										restClient.Execute(restRequest);
+										try
+										{
+											// There are three audio modes. The first asks the
+											// device to play its own prompt. With mp3astext, the
+											// filled-in text and language go into the URL path.
+											// Otherwise, an MP3 is generated locally, trimmed to
+											// mp3size KB and uploaded. Audio failures are ignored,
+											// so they never affect the image.
+											if (Global.f.playaudio)
+											{
+												if (!Global.f.texttomp3 && !Global.f.mp3astext)
+												{
+													RestClient restClient2 = new RestClient(Global.f.wifijpgApi + Resources.playaudio);
+													restClient2.Timeout = 10000;
+													RestRequest request = new RestRequest(Method.GET);
+													restClient2.Execute(request);
+												}
+												else if (Global.f.mp3astext)
+												{
+													if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
+													{
+														string text4 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+														// The prompt text is concatenated into the path
+														// without URL encoding.
+														RestClient restClient3 = new RestClient(Global.f.wifijpgApi + Resources.api_buildKitPlayMp3astext + text4 + Resources.slash + Global.f.voicelang);
+														restClient3.Timeout = 10000;
+														RestRequest request2 = new RestRequest(Method.GET);
+														restClient3.Execute(request2);
+													}
+												}
+												else if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
+												{
+													string text5 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+													byte[] array2 = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, text5, Global.f.savewav, Global.f.savemp3);
+													// An empty or null MP3 skips the upload.
+													if (array2 != null && array2.Length != 0)
+													{
+														array2 = EnsureSizeLimit(array2, Global.f.mp3size * 1024);
+														RestClient restClient4 = new RestClient(Global.f.wifijpgApi + Resources.api_audioKitCall);
+														restClient4.Timeout = 10000;
+														RestRequest restRequest2 = new RestRequest(Method.POST)
+														{
+															AlwaysMultipartFormData = true
+														};
+														restRequest2.AddFile(Resources.api_audioKitCall, array2, DateTime.Now.Ticks + Resources.dotmp3, Resources.audio_mpeg);
+														restClient4.Execute(restRequest2);
+													}
+												}
+											}
+										}
+										catch
+										{
+										}
+									}
+									else if (Global.f.displayType.Trim().ToLower() == Resources.I2C)
+									{
+										byte[] array3;
+										using (MemoryStream memoryStream4 = new MemoryStream())
+										{
+											resized1.Save(memoryStream4, ImageFormat.Jpeg);
+											array3 = memoryStream4.ToArray();
+										}
+										// Opens the serial link before the handshake. With showMsg
+										// false, any problems are not shown to the user.
+										Open(showMsg);
+										byte[] compressedImageBytes2;
+										if (Global.f.imagesize > 0)
+										{
+											int num10 = Global.f.imagesize * 1024;
+											long num11 = 100L;
+											if (array3.Length > num10)
+											{
+												do
+												{
+													using (MemoryStream memoryStream5 = new MemoryStream())
+													{
+														ImageCodecInfo encoder3 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
+														EncoderParameters encoderParameters3 = new EncoderParameters(1);
+														encoderParameters3.Param[0] = new EncoderParameter(Encoder.Quality, num11);
+														resized1.Save(memoryStream5, encoder3, encoderParameters3);
+														compressedImageBytes2 = memoryStream5.ToArray();
+													}
+													num11 -= 5L;
+													if (compressedImageBytes2.Length <= num10)
+													{
+														break;
+													}
+												}
+												while (num11 > 0);
+											}
+											else
+											{
+												compressedImageBytes2 = array3;
+											}
+										}
+										else
+										{
+											compressedImageBytes2 = array3;
+										}
+										try
+										{
+											Global.mainform.label35.Invoke((MethodInvoker)delegate
+											{
+												Global.mainform.label35.Visible = true;
+											});
+										}
+										catch
+										{
+										}
+										// The reply buffer is cleared before the header is
+										// written, so a reply left over from an earlier transfer
+										// cannot be taken as this one's acknowledgement. The
+										// buffer is filled by the serial reader, not by this
+										// method.
+										Global.f.readserialdata = "";
+										// The header carries a tick count and the exact byte
+										// length of the payload that follows. The device needs
+										// that length to know where the file ends, so the bytes
+										// sent later must be exactly compressedImageBytes2.
+										string text6 = "[start-sendfile]" + DateTime.Now.Ticks + "\\\\" + compressedImageBytes2.Length + Resources.sendfile_suffix;
+										SendByte.WriteWithoutNewLine(text6);
+										bool flag = true;
+										int num12 = 0;
+										string begin_sendfile = "";
+										// Polls the shared reply buffer every 10 ms for at most
+										// 500 rounds, which is roughly 5 seconds, waiting for the
+										// device to accept the file.
+										while (flag)
+										{
+											if (num12 >= 500)
+											{
+												break;
+											}
+											try
+											{
+												// The buffer is read into a local once per pass, so
+												// a write from the reader thread cannot change it
+												// mid-check.
+												string readserialdata = Global.f.readserialdata;
+												if (!string.IsNullOrWhiteSpace(readserialdata))
+												{
+													begin_sendfile = readserialdata;
+													if (readserialdata.ToLower().ToString().Trim().Contains(Resources.SENDFILE) || readserialdata.ToLower().ToString().Trim().Contains(Resources.SENDFILE_BEGIN))
+													{
+														begin_sendfile = Resources.SENDFILE_BEGIN;
+														break;
+													}
+												}
+											}
+											catch
+											{
+											}
+											Thread.Sleep(10);
+											num12++;
+										}
+										// After the wait loop, begin_sendfile is either the
+										// normalised SENDFILE_BEGIN, the last raw reply, or "" on
+										// silence. Only a recognised acknowledgement lets the
+										// image bytes go out. A timeout skips both the transfer
+										// and the audio without raising an error.
+										if (begin_sendfile.ToLower().ToString().Trim() == Resources.SENDFILE || begin_sendfile.ToLower().ToString().Trim() == Resources.SENDFILE_BEGIN)
+										{
+											// sendCheckjpeg marks a binary transfer in progress
+											// for the rest of the program and is cleared at line
+											// 582 once the transfer ends. A throw before line 582
+											// leaves it set.
+											Global.f.sendCheckjpeg = true;
+											try
+											{
+												Global.f.readserialdata = "";
+												SendByte.WriteWithChunk(compressedImageBytes2);
+												try
+												{
+													bool flag2 = true;
+													int num13 = 0;
+													// Waits up to about 5 seconds for a done reply. On
+													// timeout the method still goes on to the audio
+													// step, so a slow device may receive the play
+													// command while it is still storing the image.
+													while (flag2)
+													{
+														if (num13 >= 500)
+														{
+															break;
+														}
+														try
+														{
+															string readserialdata2 = Global.f.readserialdata;
+															if (!string.IsNullOrWhiteSpace(readserialdata2) && (readserialdata2.ToLower().ToString().Trim().Contains(Resources.sendfile_done) || readserialdata2.ToLower().ToString().Trim().Contains(Resources.API_BuildDone)))
+															{
+																break;
+															}
+														}
+														catch (ObjectDisposedException)
+														{
+														}
+														catch
+														{
+														}
+														Thread.Sleep(10);
+														num13++;
+													}
+												}
+												catch
+												{
+												}
+												try
+												{
+													if (Global.f.playaudio)
+													{
+														if (!Global.f.texttomp3)
+														{
+															SendByte.WriteWithoutNewLine(Resources.play_audio);
+														}
+														else if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
+														{
+															string text7 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+															byte[] array4 = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, text7, Global.f.savewav, Global.f.savemp3);
+															// Unlike the network path, the serial MP3 is sent
+															// only when mp3size is positive, because the trimmed
+															// length must be known before the header is written.
+															if (array4 != null && Global.f.mp3size > 0)
+															{
+																array4 = EnsureSizeLimit(array4, Global.f.mp3size * 1024);
+																Global.f.readserialdata = "";
+																// The MP3 uses the same header, acknowledgement and
+																// done handshake as the image, with its own marker
+																// and length.
+																string text8 = "[Mp3sendFilestart-send]" + DateTime.Now.Ticks + "\\\\" + array4.Length + Resources.sendfile_suffix;
+																SendByte.WriteWithoutNewLine(text8);
+																bool flag3 = true;
+																int num14 = 0;
+																string begin_sendAgainfile = "";
+																while (flag3)
+																{
+																	if (num14 >= 500)
+																	{
+																		break;
+																	}
+																	try
+																	{
+																		string readserialdata3 = Global.f.readserialdata;
+																		if (!string.IsNullOrWhiteSpace(readserialdata3))
+																		{
+																			begin_sendAgainfile = readserialdata3;
+																			if (readserialdata3.ToLower().ToString().Trim().Contains(Resources.SENDFILE) || readserialdata3.ToLower().ToString().Trim().Contains(Resources.SENDFILE_BEGIN))
+																			{
+																				begin_sendAgainfile = Resources.SENDFILE_BEGIN;
+																				break;
+																			}
+																		}
+																	}
+																	catch (ObjectDisposedException)
+																	{
+																	}
+																	catch
+																	{
+																	}
+																	Thread.Sleep(10);
+																	num14++;
+																}
+																// The MP3 bytes go out only after an
+																// acknowledgement. Otherwise it is silently skipped.
+																if (begin_sendAgainfile.ToLower().ToString().Trim() == Resources.SENDFILE || begin_sendAgainfile.ToLower().ToString().Trim() == Resources.SENDFILE_BEGIN)
+																{
+																	Global.f.readserialdata = "";
+																	SendByte.WriteWithChunk(array4);
+																	bool flag4 = true;
+																	int num15 = 0;
+																	while (flag4)
+																	{
+																		if (num15 >= 500)
+																		{
+																			break;
+																		}
+																		try
+																		{
+																			string readserialdata4 = Global.f.readserialdata;
+																			if (!string.IsNullOrWhiteSpace(readserialdata4) && (readserialdata4.ToLower().ToString().Trim().Contains(Resources.mp3file_done) || readserialdata4.ToLower().ToString().Trim().Contains(Resources.API_Mp3Done)))
+																			{
+																				break;
+																			}
+																		}
+																		catch (ObjectDisposedException)
+																		{
+																		}
+																		catch
+																		{
+																		}
+																		Thread.Sleep(10);
+																		num15++;
+																	}
+																}
+															}
+														}
+													}
+												}
+												catch
+												{
+												}
+											}
+											catch
+											{
+											}
+											Global.f.sendCheckjpeg = false;
+										}
+									}
+									else
+									{
+										if (Global.f.displayType.Trim().ToLower() == Resources.RPi_WiringB_Virtual || Global.f.displayType.Trim().ToLower() == Resources.RPI_BCM_Virtual)
+										{
+											try
+											{
+												string androidApi = Global.f.androidApi;
+												if (androidApi.ToString().Trim().ToLower() != "")
+												{
+													if (androidApi.ToString().ToLower().Contains(Resources.HTTPS))
+													{
+														// This sets TLS 1.0–1.2 for the whole process, not
+														// just this request, and only when the endpoint URL
+														// contains the https marker.
+														ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+													}
+													string endpoint = Resources.V2_ScanQr_Sound;
+													// Fills the endpoint template. The QR placeholder is
+													// removed and replaced by the URL-encoded payload,
+													// and the amount and company placeholders are filled
+													// with raw text. A null company or shop name throws
+													// inside Trim, and the catch blanks that placeholder
+													// instead.
+													endpoint = Regex.Replace(endpoint, Resources.REGEX_STR_REPLACE_QRIMAGE, "", RegexOptions.IgnoreCase);
+													endpoint = Regex.Replace(endpoint, Resources.SPARROW_QRSTRING, HttpUtility.UrlEncode(result.Trim()), RegexOptions.IgnoreCase);
+													endpoint = Regex.Replace(endpoint, Resources.SPARROW_VAR, amt.Trim(), RegexOptions.IgnoreCase);
+													try
+													{
+														endpoint = Regex.Replace(endpoint, Resources.cp, Global.f.companyName.Trim(), RegexOptions.IgnoreCase);
+													}
+													catch
+													{
+														endpoint = Regex.Replace(endpoint, Resources.cp, "", RegexOptions.IgnoreCase);
+													}
+													try
+													{
+														endpoint = Regex.Replace(endpoint, Resources.sn, Global.f.shopName.Trim(), RegexOptions.IgnoreCase);
+													}
+													catch
+													{
+														endpoint = Regex.Replace(endpoint, Resources.sn, "", RegexOptions.IgnoreCase);
+													}
+													RestClient restClient5 = new RestClient(androidApi + endpoint);
+													// The timeout here is 30 seconds, longer than the 10
+													// seconds used elsewhere. The body, error message
+													// and exception are appended to the log whether the
+													// call succeeded or not.
+													restClient5.Timeout = 30000;
+													RestRequest request3 = new RestRequest(Method.GET);
+													IRestResponse restResponse = restClient5.Execute(request3);
+													string text9 = restResponse.Content;
+													try
+													{
+														text9 = text9 + Environment.NewLine + restResponse.ErrorMessage + Resources.rupee_symbol + restResponse.ErrorException;
+													}
+													catch
+													{
+													}
+													try
+													{
+														Writer.Write(Environment.NewLine + DateTime.Now + Environment.NewLine + text9);
+													}
+													catch
+													{
+													}
+												}
+												else if (showMsg)
+												{
+													MessageBox.Show(Resources.androidApiSettingsNotfound);
+												}
+											}
+											catch (Exception ex)
+											{
+												if (showMsg)
+												{
+													MessageBox.Show(ex.Message);
+												}
+												try
+												{
+													Writer.Log(Environment.NewLine + DateTime.Now + Environment.NewLine + Resources.error_msg + ex.Message + Environment.NewLine + ex.GetType() + Environment.NewLine + ex.StackTrace);
+												}
+												catch
+												{
+												}
+											}
+										}
+										else if (Global.f.displayType.Trim().ToLower() == Resources.MQTT_Pi || Global.f.displayType.Trim().ToLower() == Resources.MQTT)
+										{
+											// Each call uses a fresh random client id with a clean
+											// session. The stored client is reused only while it
+											// is still connected; otherwise a new one replaces it.
+											MqttClientOptions options = new MqttClientOptionsBuilder().WithClientId(Guid.NewGuid().ToString()).WithTcpServer(Global.f.mqttdomain, Convert.ToInt32(Global.f.mqttport)).WithCleanSession(cleanSession: true).WithCredentials(Global.f.mqttusername, Global.f.mqttpassword)
+												.Build();
+											try
+											{
+												if (Global.f.client1 != null)
+												{
+													if (!Global.f.client1.IsConnected)
+													{
+														Global.f.mqttFactory1 = new MqttFactory();
+														Global.f.client1 = Global.f.mqttFactory1.CreateMqttClient();
+														Global.f.client1.ConnectAsync(options).GetAwaiter().GetResult();
+													}
+												}
+												else
+												{
+													Global.f.mqttFactory1 = new MqttFactory();
+													Global.f.client1 = Global.f.mqttFactory1.CreateMqttClient();
+													Global.f.client1.ConnectAsync(options).GetAwaiter().GetResult();
+												}
+											}
+											catch
+											{
+											}
+											string text10 = Resources.strstrQR + result + Resources.dotciol + amount + Resources.commacmPfqfzap + Global.f.companyName + Resources.commacmPTsvkp + Global.f.shopName + Resources.commacmPfp;
+											MqttApplicationMessage applicationMessage = new MqttApplicationMessageBuilder().WithTopic(Global.f.mqtttopic).WithPayload(text10).WithQualityOfServiceLevel(MQTTnet.Protocol.MqttQualityOfServiceLevel.AtLeastOnce)
+												.Build();
+											// QoS AtLeastOnce means the device may receive the
+											// same payload twice. The call blocks until the
+											// publish completes.
+											Global.f.client1.PublishAsync(applicationMessage).GetAwaiter().GetResult();
+										}
+										else if (Global.f.displayType.Trim().ToLower() == Resources.USB_VP3300.ToLower())
+										{
+											if (checkPort(showMsg))
+											{
+												Open(showMsg);
+												SendByte.Write(Resources.printQR + result.Trim() + Resources.__ + amount + Resources.__ + vpa);
+											}
+										}
+										else if (Global.f.displayType.Trim().ToLower() == Resources.ESC_POS.ToLower())
+										{
+											if (checkPort(showMsg))
+											{
+												// The bitmap is converted first, then compressed,
+												// and the compressed byte size selects the timing
+												// entry below.
+												byte[] array5 = Global.f.ToBmp16(resized1);
+												ImageCompressor imageCompressor = new ImageCompressor();
+												byte[] array6 = imageCompressor.CompressAndSaveImage(array5);
+												try
+												{
+													// The held serial port is closed and disposed so
+													// that the external console tool started below can
+													// open the same port. The serial-type flag decides
+													// which of the two port wrappers holds it.
+													if (Global.f.serialType != 1)
+													{
+														if (MySerial.comSerial != null && MySerial.comSerial.IsOpen)
+														{
+															try
+															{
+																MySerial.comSerial.Close();
+															}
+															catch
+															{
+															}
+															try
+															{
+																MySerial.comSerial.Dispose();
+															}
+															catch
+															{
+															}
+														}
+													}
+													else if (MySerialCore.comSerial != null && MySerialCore.comSerial.IsOpen)
+													{
+														try
+														{
+															MySerialCore.comSerial.Close();
+														}
+														catch
+														{
+														}
+														try
+														{
+															MySerialCore.comSerial.Dispose();
+														}
+														catch
+														{
+														}
+													}
+												}
+												catch
+												{
+												}
+												int prefixSleep = 2;
+												int suffixSleep = 1000;
+												// Each chunk entry has the form
+												// "min-max,prefixSeconds,suffixMs". For example,
+												// "0-20000,1.5,800" applied to a 15000-byte image
+												// gives prefixSleep 1500 and suffixSleep 800. The
+												// first range containing the compressed size wins.
+												// Malformed entries are skipped or stop the scan,
+												// leaving the defaults of 2 and 1000.
+												if (Global.f.callconsoletype == Resources.ESCPOSUSB && Global.f.chunk != null && Global.f.chunk.Length != 0)
+												{
+													try
+													{
+														for (int k = 0; k < Global.f.chunk.Length; k++)
+														{
+															string[] array7 = Global.f.chunk[k].Split(',');
+															if (array7.Length >= 3)
+															{
+																string[] array8 = array7[0].ToString().Split('-');
+																if (array8.Length >= 2 && array6.Length >= Convert.ToInt32(array8[0]) && array6.Length <= Convert.ToInt32(array8[1]))
+																{
+																	prefixSleep = Convert.ToInt32(Convert.ToDouble(array7[1].ToString()) * 1000.0);
+																	suffixSleep = Convert.ToInt32(array7[2].ToString());
+																	break;
+																}
+															}
+														}
+													}
+													catch
+													{
+													}
+												}
+												// The compressed bitmap is written to a fixed file
+												// under the application folder, which the console
+												// tool reads. Each call overwrites the previous
+												// file.
+												File.WriteAllBytes(Application.StartupPath + Resources.print_bmp, array6);
+												ConsoleCall consoleCall = new ConsoleCall();
+												if (Global.f.serialType != 1)
+												{
+													// Port name and baud rate come from whichever
+													// wrapper matches the serial-type flag, mirroring
+													// the port close above.
+													consoleCall.start(MySerial.portName, MySerial.baudRate.ToString(), Application.StartupPath + Resources.print_bmp, Global.f.callconsoletype, prefixSleep, suffixSleep);
+												}
+												else
+												{
+													consoleCall.start(MySerialCore.portName, MySerialCore.baudRate.ToString(), Application.StartupPath + Resources.print_bmp, Global.f.callconsoletype, prefixSleep, suffixSleep);
+												}
+												Thread.Sleep(100);
+											}
+										}
+										else if (Global.f.displayType.Trim().ToLower() == Resources.USB_VirtualCom.ToLower())
+										{
+											if (checkPort(showMsg))
+											{
+												Open(showMsg);
+												SendByte.Write(Global.f.ToBmp16(resized1));
+												if (!string.IsNullOrWhiteSpace(Global.f.atqr))
+												{
+													// There is a 50 ms pause between the bitmap and the
+													// text command, so the device does not read them as
+													// one write.
+													Thread.Sleep(50);
+													SendByte.Write(Global.f.atqr + Environment.NewLine);
+												}
+											}
+										}
+										else if (checkPort(showMsg))
+										{
+											Open(showMsg);
+											SendByte.Write(Global.f.ToBmp16(resized1));
+										}
+									}
+								}
+							}
+							else
+							{
+								// The sound-box display gets a 240 × 320 RGB565 frame instead of
+								// the 320 × 480 bitmap.
+								Bitmap resized2 = new Bitmap(bitmap, new Size(240, 320));
+								Bitmap resized3 = new Bitmap(bitmap, new Size(240, 320));
+								try
+								{
+									Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
+									{
+										Global.mainform.pictureBox1.Image = resized2;
+									});
+								}
+								catch
+								{
+								}
+								try
+								{
+									preImage = resized2;
+								}
+								catch
+								{
+								}
+								if (checkPort(showMsg))
+								{
+									Open(showMsg);
+									// The frame goes out only when the port check passes;
+									// otherwise it is shown only in the preview.
+									SendByte.Write(Global.f.RGB565(resized3));
+								}
+							}
+						}
+						else if (Global.f.displayType.Trim().ToLower() == Resources.LCD2422)
+						{
+							try
+							{
+								Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
+								{
+									Global.mainform.pictureBox1.Visible = true;
+								});
+							}
+							catch
+							{
+							}
+							Bitmap bitmap3 = null;
+							Bitmap bitmap4 = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
+							if (bitmap4 == null)
+							{
+								BarcodeWriter barcodeWriter2 = new BarcodeWriter
+								{
+									Options = new QrCodeEncodingOptions
+									{
+										DisableECI = true,
+										CharacterSet = "UTF-8",
+										Width = 280,
+										Height = 280,
+										Margin = 0,
+										ErrorCorrection = ZXing.QrCode.Internal.ErrorCorrectionLevel.H
+									},
+									Format = BarcodeFormat.QR_CODE
+								};
+								Bitmap image6 = barcodeWriter2.Write(result);
+								string text11 = "";
+								var imageExtensions = Global.f.imageExtensions;
+								// A background is picked at random from the landscape folder,
+								// filtered by the configured extensions. If none are found, the
+								// default landscape background is used.
+								string[] array10 = Directory.GetFiles(Transaction.resource_folder + Resources.landscapeFolder, Resources.ImageFileSearchPattern).Where((string file) => imageExtensions.Contains(Path.GetExtension(file).ToLower())).ToArray();
+								if (array10.Length != 0)
+								{
+									Random random = new Random();
+									text11 = array10[random.Next(array10.Length)];
+								}
+								else
+								{
+									text11 = Transaction.resource_folder + Resources.landscapeBg;
+								}
+								if (string.IsNullOrWhiteSpace(text11))
+								{
+									text11 = Transaction.resource_folder + Resources.landscapeBg;
+								}
+								image = Image.FromFile(text11);
+								// The background is resized to 800 × 480 so that the fixed offsets
+								// below always land in the right-hand panel, whatever size the
+								// source file is.
+								image = new Bitmap(image, new Size(800, 480));
+								image4 = image6;
+								graphics = Graphics.FromImage(image);
+								// The QR goes into the right 320 px panel. With an 800-wide image
+								// and a 280 px QR, it is drawn at ((800 − 280 + 480) / 2, (800 −
+								// 280 − 480) / 2 + 130), which is (500, 150).
+								graphics.DrawImage(image4, (image.Width - image4.Width + 480) / 2, (image.Width - image4.Width - 480) / 2 + 130, image4.Height, image4.Width);
+								string text13 = Transaction.resource_folder + Resources.logo_scan;
+								if (File.Exists(text13))
+								{
+									image2 = Image.FromFile(text13);
+									graphics.DrawImage(image2, (image.Width - image2.Width + 480) / 2, (image.Width - image2.Width - 480) / 2 + 130, image2.Height, image2.Width);
+								}
+								Transaction.font = new Font(Resources.IndianRupee, 20f, FontStyle.Bold);
+								amount = Resources.rupee_prefix + Regex.Match(amount, Resources.REGEX_MATCH_DOT).Value;
+								Size size4 = TextRenderer.MeasureText(amount, Transaction.font);
+								Size size5 = TextRenderer.MeasureText(Resources.SCAN_AND_PAY, Transaction.font);
+								Font font6 = Transaction.font;
+								// The text colour comes from the configured r, g and b values.
+								// Each must be in the range 0–255, or FromArgb throws and the
+								// outer catch reports it.
+								Brush brush = new SolidBrush(Color.FromArgb(Global.f.r, Global.f.g, Global.f.b));
+								// Text is centred within the 320 px panel that starts at x = 480.
+								graphics.DrawString(Resources.SCAN_AND_PAY, font6, brush, (320 - size5.Width) / 2 + 480, 23f);
+								graphics.DrawString(amount, font6, brush, (320 - size4.Width) / 2 + 480, 73f);
+								bitmap3 = (Bitmap)image;
+							}
+							else
+							{
+								bitmap3 = bitmap4;
+							}
+							// The result is resized again so that a DqrImage bitmap of any size
+							// still fills the 800 × 480 screen.
+							Bitmap resized6 = new Bitmap(bitmap3, new Size(800, 480));
+							try
+							{
+								Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
+								{
+									Global.mainform.pictureBox1.Image = resized6;
+								});
+							}
+							catch
+							{
+							}
+							orderid = orderid.Trim();
+							invoiceid = invoiceid.Trim();
+							mnoid = mnoid.Trim();
+							qrcode_id = qrcode_id.Trim();
+							amount = amount.Trim();
+							byte[] array12;
+							using (MemoryStream memoryStream8 = new MemoryStream())
+							{
+								resized6.Save(memoryStream8, ImageFormat.Jpeg);
+								array12 = memoryStream8.ToArray();
+							}
+							byte[] compressedImageBytes3;
+							if (Global.f.imagesize > 0)
+							{
+								int num18 = Global.f.imagesize * 1024;
+								long num19 = 100L;
+								if (array12.Length > num18)
+								{
+									do
+									{
+										using (MemoryStream memoryStream9 = new MemoryStream())
+										{
+											ImageCodecInfo encoder5 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
+											EncoderParameters encoderParameters5 = new EncoderParameters(1);
+											encoderParameters5.Param[0] = new EncoderParameter(Encoder.Quality, num19);
+											resized6.Save(memoryStream9, encoder5, encoderParameters5);
+											compressedImageBytes3 = memoryStream9.ToArray();
+										}
+										num19 -= 5L;
+										if (compressedImageBytes3.Length <= num18)
+										{
+											break;
+										}
+									}
+									while (num19 > 0);
+								}
+								else
+								{
+									compressedImageBytes3 = array12;
+								}
+							}
+							else
+							{
+								compressedImageBytes3 = array12;
+							}
+							try
+							{
+								Global.mainform.label35.Invoke((MethodInvoker)delegate
+								{
+									Global.mainform.label35.Visible = true;
+								});
+							}
+							catch
+							{
+							}
+							// The landscape and multiple layouts send to wifijpgApi1, not
+							// wifijpgApi.
+							RestClient restClient10 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitAndroid);
+							restClient10.Timeout = 10000;
+							RestRequest restRequest5 = new RestRequest(Method.POST)
+							{
+								AlwaysMultipartFormData = true
+							};
+							restRequest5.AddFile(Resources.image, compressedImageBytes3, DateTime.Now.Ticks + Resources.dotjpg, Resources.images_jpeg);
+							restClient10.Execute(restRequest5);
+							try
+							{
+								if (Global.f.playaudio)
+								{
+									if (!Global.f.texttomp3 && !Global.f.mp3astext)
+									{
+										RestClient restClient11 = new RestClient(Global.f.wifijpgApi1 + Resources.playaudio);
+										restClient11.Timeout = 10000;
+										RestRequest request6 = new RestRequest(Method.GET);
+										restClient11.Execute(request6);
+									}
+									else if (Global.f.mp3astext)
+									{
+										if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
+										{
+											string text14 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+											RestClient restClient12 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitPlayMp3astext + text14 + Resources.slash + Global.f.voicelang);
+											restClient12.Timeout = 10000;
+											RestRequest request7 = new RestRequest(Method.GET);
+											restClient12.Execute(request7);
+										}
+									}
+									else if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
+									{
+										string text15 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+										byte[] array11 = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, text15, Global.f.savewav, Global.f.savemp3);
+										if (array11 != null && array11.Length != 0)
+										{
+											// The MP3 is limited to mp3size KB. A value of 0
+											// passes a limit of 0 to EnsureSizeLimit.
+											array11 = EnsureSizeLimit(array11, Global.f.mp3size * 1024);
+											RestClient restClient13 = new RestClient(Global.f.wifijpgApi1 + Resources.api_audioKitCall);
+											restClient13.Timeout = 10000;
+											RestRequest restRequest6 = new RestRequest(Method.POST)
+											{
+												AlwaysMultipartFormData = true
+											};
+											restRequest6.AddFile(Resources.api_audioKitCall, array11, DateTime.Now.Ticks + Resources.dotmp3, Resources.audio_mpeg);
+											restClient13.Execute(restRequest6);
+										}
+									}
+								}
+							}
+							catch
+							{
+							}
+						}
+						else if (Global.f.displayType.Trim().ToLower() == Resources.Multiple)
+						{
+							try
+							{
+								Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
+								{
+									Global.mainform.pictureBox1.Visible = true;
+								});
+							}
+							catch
+							{
+							}
+							Bitmap bitmap5 = null;
+							Bitmap bitmap6 = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
+							if (bitmap6 == null)
+							{
+								BarcodeWriter barcodeWriter3 = new BarcodeWriter
+								{
+									Options = new QrCodeEncodingOptions
+									{
+										DisableECI = true,
+										CharacterSet = "UTF-8",
+										Width = 250,
+										Height = 250,
+										Margin = 0,
+										ErrorCorrection = ZXing.QrCode.Internal.ErrorCorrectionLevel.H
+									},
+									Format = BarcodeFormat.QR_CODE
+								};
+								Bitmap image7 = barcodeWriter3.Write(result);
+								// Only pure white pixels become transparent, and every other pixel
+								// is forced to black. This lets the portrait background show
+								// through the QR's light modules.
+								Bitmap transparentQr = new Bitmap(image7.Width, image7.Height, PixelFormat.Format32bppArgb);
+								for (int y = 0; y < image7.Height; y++)
+								{
+									for (int x = 0; x < image7.Width; x++)
+									{
+										Color pixel = image7.GetPixel(x, y);
+										if (pixel.R == 255 && pixel.G == 255 && pixel.B == 255)
+										{
+											transparentQr.SetPixel(x, y, Color.Transparent);
+										}
+										else
+										{
+											transparentQr.SetPixel(x, y, Color.Black);
+										}
+									}
+								}
+								string text16 = "";
+								var imageExtensions2 = Global.f.imageExtensions;
+								string[] array13 = Directory.GetFiles(Transaction.resource_folder + Resources.portraitFolder, Resources.ImageFileSearchPattern).Where((string file) => imageExtensions2.Contains(Path.GetExtension(file).ToLower())).ToArray();
+								if (array13.Length != 0)
+								{
+									Random random2 = new Random();
+									text16 = array13[random2.Next(array13.Length)];
+								}
+								else
+								{
+									text16 = Transaction.resource_folder + Resources.portraitBg;
+								}
+								if (string.IsNullOrWhiteSpace(text16))
+								{
+									text16 = Transaction.resource_folder + Resources.portraitBg;
+								}
+								image = Image.FromFile(text16);
+								// Portrait backgrounds are forced to 480 × 800 before drawing, for
+								// the same reason as the landscape resize.
+								image = new Bitmap(image, new Size(480, 800));
+								image4 = image7;
+								graphics = Graphics.FromImage(image);
+								// The transparent QR goes at a fixed position of (60, 45) on the
+								// 480 × 800 portrait canvas.
+								graphics.DrawImage(transparentQr, 60, 45, transparentQr.Height, transparentQr.Width);
+								Transaction.font = new Font(Resources.IndianRupee, 20f, FontStyle.Bold);
+								amount = Resources.rupee_prefix + Regex.Match(amount, Resources.REGEX_MATCH_DOT).Value;
+								Size size6 = TextRenderer.MeasureText(amount, Transaction.font);
+								Size size7 = TextRenderer.MeasureText(Resources.SCAN_AND_PAY, Transaction.font);
+								Font font7 = Transaction.font;
+								Brush brush2 = new SolidBrush(Color.FromArgb(Global.f.r, Global.f.g, Global.f.b));
+								// The text is centred in a 140 px band starting at x = 280, beside
+								// the QR.
+								graphics.DrawString(Resources.SCAN_AND_PAY, font7, brush2, (140 - size7.Width) / 2 + 280, 120f);
+								graphics.DrawString(amount, font7, brush2, (140 - size6.Width) / 2 + 280, 170f);
+								bitmap5 = (Bitmap)image;
+							}
+							else
+							{
+								bitmap5 = bitmap6;
+							}
+							// Resizing to 480 × 800 makes a DqrImage bitmap fit the portrait
+							// screen.
+							Bitmap resized7 = new Bitmap(bitmap5, new Size(480, 800));
+							try
+							{
+								Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
+								{
+									Global.mainform.pictureBox1.Image = resized7;
+								});
+							}
+							catch
+							{
+							}
+							// The values are trimmed again after drawing changed amount.
+							orderid = orderid.Trim();
+							invoiceid = invoiceid.Trim();
+							mnoid = mnoid.Trim();
+							qrcode_id = qrcode_id.Trim();
+							amount = amount.Trim();
+							byte[] array14;
+							using (MemoryStream memoryStream10 = new MemoryStream())
+							{
+								resized7.Save(memoryStream10, ImageFormat.Jpeg);
+								array14 = memoryStream10.ToArray();
+							}
+							byte[] compressedImageBytes4;
+							if (Global.f.imagesize > 0)
+							{
+								int num20 = Global.f.imagesize * 1024;
+								long num21 = 100L;
+								if (array14.Length > num20)
+								{
+									do
+									{
+										using (MemoryStream memoryStream11 = new MemoryStream())
+										{
+											ImageCodecInfo encoder6 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
+											EncoderParameters encoderParameters6 = new EncoderParameters(1);
+											encoderParameters6.Param[0] = new EncoderParameter(Encoder.Quality, num21);
+											resized7.Save(memoryStream11, encoder6, encoderParameters6);
+											compressedImageBytes4 = memoryStream11.ToArray();
+										}
+										num21 -= 5L;
+										if (compressedImageBytes4.Length <= num20)
+										{
+											break;
+										}
+									}
+									while (num21 > 0);
+								}
+								else
+								{
+									compressedImageBytes4 = array14;
+								}
+							}
+							else
+							{
+								compressedImageBytes4 = array14;
+							}
+							try
+							{
+								Global.mainform.label35.Invoke((MethodInvoker)delegate
+								{
+									Global.mainform.label35.Visible = true;
+								});
+							}
+							catch
+							{
+							}
+							RestClient restClient14 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitAndroid);
+							restClient14.Timeout = 10000;
+							RestRequest restRequest7 = new RestRequest(Method.POST)
+							{
+								AlwaysMultipartFormData = true
+							};
+							restRequest7.AddFile(Resources.image, compressedImageBytes4, DateTime.Now.Ticks + Resources.dotjpg, Resources.images_jpeg);
+							restClient14.Execute(restRequest7);
+							try
+							{
+								if (Global.f.playaudio)
+								{
+									if (!Global.f.texttomp3 && !Global.f.mp3astext)
+									{
+										RestClient restClient15 = new RestClient(Global.f.wifijpgApi1 + Resources.playaudio);
+										restClient15.Timeout = 10000;
+										RestRequest request8 = new RestRequest(Method.GET);
+										restClient15.Execute(request8);
+									}
+									else if (Global.f.mp3astext)
+									{
+										if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
+										{
+											string text17 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+											RestClient restClient16 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitPlayMp3astext + text17 + Resources.slash + Global.f.voicelang);
+											restClient16.Timeout = 10000;
+											RestRequest request9 = new RestRequest(Method.GET);
+											restClient16.Execute(request9);
+										}
+									}
+									else if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
+									{
+										string text18 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+										byte[] array15 = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, text18, Global.f.savewav, Global.f.savemp3);
+										if (array15 != null && array15.Length != 0)
+										{
+											array15 = EnsureSizeLimit(array15, Global.f.mp3size * 1024);
+											RestClient restClient17 = new RestClient(Global.f.wifijpgApi1 + Resources.api_audioKitCall);
+											restClient17.Timeout = 10000;
+											RestRequest restRequest8 = new RestRequest(Method.POST)
+											{
+												AlwaysMultipartFormData = true
+											};
+											restRequest8.AddFile(Resources.api_audioKitCall, array15, DateTime.Now.Ticks + Resources.dotmp3, Resources.audio_mpeg);
+											restClient17.Execute(restRequest8);
+										}
+									}
+								}
+							}
+							catch
+							{
+							}
+						}
+						else
+						{
+							// Both the landscape and portrait branches below assign
+							// compressedImageBytes5, which is then sent over the serial handshake
+							// at line 1510.
+							byte[] compressedImageBytes5 = null;
+							// The portrait flag chooses a 480 × 800 layout with a 200 px
+							// transparent QR. Otherwise the 800 × 480 landscape layout is used.
+							if (!Global.f.portrait)
+							{
+								try
+								{
+									Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
+									{
+										Global.mainform.pictureBox1.Visible = true;
+									});
+								}
+								catch
+								{
+								}
+								Bitmap bitmap7 = null;
+								Bitmap bitmap8 = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
+								if (bitmap8 == null)
+								{
+									BarcodeWriter barcodeWriter4 = new BarcodeWriter
+									{
+										Options = new QrCodeEncodingOptions
+										{
+											DisableECI = true,
+											CharacterSet = "UTF-8",
+											Width = 280,
+											Height = 280,
+											Margin = 0,
+											ErrorCorrection = ZXing.QrCode.Internal.ErrorCorrectionLevel.H
+										},
+										Format = BarcodeFormat.QR_CODE
+									};
+									Bitmap image8 = barcodeWriter4.Write(result);
+									string text19 = "";
+									var imageExtensions3 = Global.f.imageExtensions;
+									string[] array16 = Directory.GetFiles(Transaction.resource_folder + Resources.landscapeFolder, Resources.ImageFileSearchPattern).Where((string file) => imageExtensions3.Contains(Path.GetExtension(file).ToLower())).ToArray();
+									if (array16.Length != 0)
+									{
+										Random random3 = new Random();
+										text19 = array16[random3.Next(array16.Length)];
+									}
+									else
+									{
+										text19 = Transaction.resource_folder + Resources.landscapeBg;
+									}
+									if (string.IsNullOrWhiteSpace(text19))
+									{
+										text19 = Transaction.resource_folder + Resources.landscapeBg;
+									}
+									image = Image.FromFile(text19);
+									image = new Bitmap(image, new Size(800, 480));
+									image4 = image8;
+									graphics = Graphics.FromImage(image);
+									graphics.DrawImage(image4, (image.Width - image4.Width + 480) / 2, (image.Width - image4.Width - 480) / 2 + 130, image4.Height, image4.Width);
+									string text20 = Transaction.resource_folder + Resources.logo_scan;
+									if (File.Exists(text20))
+									{
+										image2 = Image.FromFile(text20);
+										graphics.DrawImage(image2, (image.Width - image2.Width + 480) / 2, (image.Width - image2.Width - 480) / 2 + 130, image2.Height, image2.Width);
+									}
+									Transaction.font = new Font(Resources.IndianRupee, 20f, FontStyle.Bold);
+									amount = Resources.rupee_prefix + Regex.Match(amount, Resources.REGEX_MATCH_DOT).Value;
+									Size size8 = TextRenderer.MeasureText(amount, Transaction.font);
+									Size size9 = TextRenderer.MeasureText(Resources.SCAN_AND_PAY, Transaction.font);
+									Font font8 = Transaction.font;
+									Brush brush3 = new SolidBrush(Color.FromArgb(Global.f.r, Global.f.g, Global.f.b));
+									graphics.DrawString(Resources.SCAN_AND_PAY, font8, brush3, (320 - size9.Width) / 2 + 480, 23f);
+									graphics.DrawString(amount, font8, brush3, (320 - size8.Width) / 2 + 480, 73f);
+									bitmap7 = (Bitmap)image;
+								}
+								else
+								{
+									bitmap7 = bitmap8;
+								}
+								// This matches the LCD2422 landscape pipeline, but the bytes are
+								// sent over serial rather than HTTP.
+								Bitmap resized8 = new Bitmap(bitmap7, new Size(800, 480));
+								try
+								{
+									Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
+									{
+										Global.mainform.pictureBox1.Image = resized8;
+									});
+								}
+								catch
+								{
+								}
+								orderid = orderid.Trim();
+								invoiceid = invoiceid.Trim();
+								mnoid = mnoid.Trim();
+								qrcode_id = qrcode_id.Trim();
+								amount = amount.Trim();
+								byte[] array17;
+								using (MemoryStream memoryStream12 = new MemoryStream())
+								{
+									resized8.Save(memoryStream12, ImageFormat.Jpeg);
+									array17 = memoryStream12.ToArray();
+								}
+								if (Global.f.imagesize > 0)
+								{
+									int num22 = Global.f.imagesize * 1024;
+									long num23 = 100L;
+									if (array17.Length > num22)
+									{
+										do
+										{
+											using (MemoryStream memoryStream13 = new MemoryStream())
+											{
+												ImageCodecInfo encoder7 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
+												EncoderParameters encoderParameters7 = new EncoderParameters(1);
+												encoderParameters7.Param[0] = new EncoderParameter(Encoder.Quality, num23);
+												resized8.Save(memoryStream13, encoder7, encoderParameters7);
+												compressedImageBytes5 = memoryStream13.ToArray();
+											}
+											num23 -= 5L;
+											if (compressedImageBytes5.Length <= num22)
+											{
+												break;
+											}
+										}
+										while (num23 > 0);
+									}
+									else
+									{
+										compressedImageBytes5 = array17;
+									}
+								}
+								else
+								{
+									compressedImageBytes5 = array17;
+								}
+								try
+								{
+									Global.mainform.label35.Invoke((MethodInvoker)delegate
+									{
+										Global.mainform.label35.Visible = true;
+									});
+								}
+								catch
+								{
+								}
+							}
+							else
+							{
+								try
+								{
+									Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
+									{
+										Global.mainform.pictureBox1.Visible = true;
+									});
+								}
+								catch
+								{
+								}
+								Bitmap bitmap9 = null;
+								Bitmap bitmap10 = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
+								if (bitmap10 == null)
+								{
+									BarcodeWriter barcodeWriter5 = new BarcodeWriter
+									{
+										Options = new QrCodeEncodingOptions
+										{
+											DisableECI = true,
+											CharacterSet = "UTF-8",
+											Width = 200,
+											Height = 200,
+											Margin = 0,
+											ErrorCorrection = ZXing.QrCode.Internal.ErrorCorrectionLevel.H
+										},
+										Format = BarcodeFormat.QR_CODE
+									};
+									Bitmap image9 = barcodeWriter5.Write(result);
+									Bitmap transparentQr2 = new Bitmap(image9.Width, image9.Height, PixelFormat.Format32bppArgb);
+									for (int y = 0; y < image9.Height; y++)
+									{
+										for (int x = 0; x < image9.Width; x++)
+										{
+											Color pixel2 = image9.GetPixel(x, y);
+											if (pixel2.R == 255 && pixel2.G == 255 && pixel2.B == 255)
+											{
+												transparentQr2.SetPixel(x, y, Color.Transparent);
+											}
+											else
+											{
+												transparentQr2.SetPixel(x, y, Color.Black);
+											}
+										}
+									}
+									string text21 = "";
+									var imageExtensions4 = Global.f.imageExtensions;
+									string[] array18 = Directory.GetFiles(Transaction.resource_folder + Resources.portraitFolder, Resources.ImageFileSearchPattern).Where((string file) => imageExtensions4.Contains(Path.GetExtension(file).ToLower())).ToArray();
+									if (array18.Length != 0)
+									{
+										Random random4 = new Random();
+										text21 = array18[random4.Next(array18.Length)];
+									}
+									else
+									{
+										text21 = Transaction.resource_folder + Resources.portraitBg;
+									}
+									if (string.IsNullOrWhiteSpace(text21))
+									{
+										text21 = Transaction.resource_folder + Resources.portraitBg;
+									}
+									image = Image.FromFile(text21);
+									image = new Bitmap(image, new Size(480, 800));
+									image4 = image9;
+									graphics = Graphics.FromImage(image);
+									graphics.DrawImage(transparentQr2, 60, 45, transparentQr2.Height, transparentQr2.Width);
+									Transaction.font = new Font(Resources.IndianRupee, 20f, FontStyle.Bold);
+									amount = Resources.rupee_prefix + Regex.Match(amount, Resources.REGEX_MATCH_DOT).Value;
+									Size size10 = TextRenderer.MeasureText(amount, Transaction.font);
+									Size size11 = TextRenderer.MeasureText(Resources.SCAN_AND_PAY, Transaction.font);
+									Font font9 = Transaction.font;
+									Brush brush4 = new SolidBrush(Color.FromArgb(Global.f.r, Global.f.g, Global.f.b));
+									graphics.DrawString(Resources.SCAN_AND_PAY, font9, brush4, (140 - size11.Width) / 2 + 280, 120f);
+									graphics.DrawString(amount, font9, brush4, (140 - size10.Width) / 2 + 280, 170f);
+									bitmap9 = (Bitmap)image;
+								}
+								else
+								{
+									bitmap9 = bitmap10;
+								}
+								// The portrait frame is resized, previewed and compressed under
+								// the same KB cap as the landscape one.
+								Bitmap resized9 = new Bitmap(bitmap9, new Size(480, 800));
+								try
+								{
+									Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
+									{
+										Global.mainform.pictureBox1.Image = resized9;
+									});
+								}
+								catch
+								{
+								}
+								orderid = orderid.Trim();
+								invoiceid = invoiceid.Trim();
+								mnoid = mnoid.Trim();
+								qrcode_id = qrcode_id.Trim();
+								amount = amount.Trim();
+								byte[] array19;
+								using (MemoryStream memoryStream14 = new MemoryStream())
+								{
+									resized9.Save(memoryStream14, ImageFormat.Jpeg);
+									array19 = memoryStream14.ToArray();
+								}
+								if (Global.f.imagesize > 0)
+								{
+									int num24 = Global.f.imagesize * 1024;
+									long num25 = 100L;
+									if (array19.Length > num24)
+									{
+										do
+										{
+											using (MemoryStream memoryStream15 = new MemoryStream())
+											{
+												ImageCodecInfo encoder8 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
+												EncoderParameters encoderParameters8 = new EncoderParameters(1);
+												encoderParameters8.Param[0] = new EncoderParameter(Encoder.Quality, num25);
+												resized9.Save(memoryStream15, encoder8, encoderParameters8);
+												compressedImageBytes5 = memoryStream15.ToArray();
+											}
+											num25 -= 5L;
+											if (compressedImageBytes5.Length <= num24)
+											{
+												break;
+											}
+										}
+										while (num25 > 0);
+									}
+									else
+									{
+										compressedImageBytes5 = array19;
+									}
+								}
+								else
+								{
+									compressedImageBytes5 = array19;
+								}
+								try
+								{
+									Global.mainform.label35.Invoke((MethodInvoker)delegate
+									{
+										Global.mainform.label35.Visible = true;
+									});
+								}
+								catch
+								{
+								}
+							}
+							// This is the same header, acknowledgement, chunked send and done
+							// handshake as the I2C path, with the same 5 second limits and the
+							// same silent skip on timeout.
+							if (compressedImageBytes5 != null)
+							{
+								Open(showMsg);
+								try
+								{
+									Global.mainform.label35.Invoke((MethodInvoker)delegate
+									{
+										Global.mainform.label35.Visible = true;
+									});
+								}
+								catch
+								{
+								}
+								Global.f.readserialdata = "";
+								string text22 = "[start-sendfile]" + DateTime.Now.Ticks + "\\\\" + compressedImageBytes5.Length + Resources.sendfile_suffix;
+								SendByte.WriteWithoutNewLine(text22);
+								bool flag5 = true;
+								int num26 = 0;
+								string begin_sendfile2 = "";
+								while (flag5)
+								{
+									if (num26 >= 500)
+									{
+										break;
+									}
+									try
+									{
+										string readserialdata5 = Global.f.readserialdata;
+										if (!string.IsNullOrWhiteSpace(readserialdata5))
+										{
+											begin_sendfile2 = readserialdata5;
+											if (readserialdata5.ToLower().ToString().Trim().Contains(Resources.SENDFILE) || readserialdata5.ToLower().ToString().Trim().Contains(Resources.SENDFILE_BEGIN))
+											{
+												begin_sendfile2 = Resources.SENDFILE_BEGIN;
+												break;
+											}
+										}
+									}
+									catch (ObjectDisposedException)
+									{
+									}
+									catch
+									{
+									}
+									Thread.Sleep(10);
+									num26++;
+								}
+								if (begin_sendfile2.ToLower().ToString().Trim() == Resources.SENDFILE || begin_sendfile2.ToLower().ToString().Trim() == Resources.SENDFILE_BEGIN)
+								{
+									Global.f.readserialdata = "";
+									SendByte.WriteWithChunk(compressedImageBytes5);
+									try
+									{
+										bool flag6 = true;
+										int num27 = 0;
+										while (flag6)
+										{
+											if (num27 >= 500)
+											{
+												break;
+											}
+											try
+											{
+												string readserialdata6 = Global.f.readserialdata;
+												if (!string.IsNullOrWhiteSpace(readserialdata6) && (readserialdata6.ToLower().ToString().Trim().Contains(Resources.sendfile_done) || readserialdata6.ToLower().ToString().Trim().Contains(Resources.API_BuildDone)))
+												{
+													break;
+												}
+											}
+											catch (ObjectDisposedException)
+											{
+											}
+											catch
+											{
+											}
+											Thread.Sleep(10);
+											num27++;
+										}
+									}
+									catch
+									{
+									}
+									try
+									{
+										if (Global.f.playaudio)
+										{
+											// Without texttomp3, the device plays its own stored
+											// prompt. Otherwise a generated MP3 is transferred
+											// first.
+											if (!Global.f.texttomp3)
+											{
+												SendByte.WriteWithoutNewLine(Resources.play_audio);
+											}
+											else if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
+											{
+												string text23 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+												byte[] array20 = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, text23, Global.f.savewav, Global.f.savemp3);
+												if (array20 != null && Global.f.mp3size > 0)
+												{
+													array20 = EnsureSizeLimit(array20, Global.f.mp3size * 1024);
+													Global.f.readserialdata = "";
+													string text24 = "[Mp3sendFilestart-send]" + DateTime.Now.Ticks + "\\\\" + array20.Length + Resources.sendfile_suffix;
+													SendByte.WriteWithoutNewLine(text24);
+													bool flag7 = true;
+													int num28 = 0;
+													string begin_sendAgainfile2 = "";
+													while (flag7)
+													{
+														if (num28 >= 500)
+														{
+															break;
+														}
+														try
+														{
+															string readserialdata7 = Global.f.readserialdata;
+															if (!string.IsNullOrWhiteSpace(readserialdata7))
+															{
+																begin_sendAgainfile2 = readserialdata7;
+																if (readserialdata7.ToLower().ToString().Trim().Contains(Resources.SENDFILE) || readserialdata7.ToLower().ToString().Trim().Contains(Resources.SENDFILE_BEGIN))
+																{
+																	begin_sendAgainfile2 = Resources.SENDFILE_BEGIN;
+																	break;
+																}
+															}
+														}
+														catch (ObjectDisposedException)
+														{
+														}
+														catch
+														{
+														}
+														Thread.Sleep(10);
+														num28++;
+													}
+													if (begin_sendAgainfile2.ToLower().ToString().Trim() == Resources.SENDFILE || begin_sendAgainfile2.ToLower().ToString().Trim() == Resources.SENDFILE_BEGIN)
+													{
+														Global.f.readserialdata = "";
+														SendByte.WriteWithChunk(array20);
+														bool flag8 = true;
+														int num29 = 0;
+														while (flag8)
+														{
+															if (num29 >= 500)
+															{
+																break;
+															}
+															try
+															{
+																string readserialdata8 = Global.f.readserialdata;
+																if (!string.IsNullOrWhiteSpace(readserialdata8) && (readserialdata8.ToLower().ToString().Trim().Contains(Resources.mp3file_done) || readserialdata8.ToLower().ToString().Trim().Contains(Resources.API_Mp3Done)))
+																{
+																	break;
+																}
+															}
+															catch (ObjectDisposedException)
+															{
+															}
+															catch
+															{
+															}
+															Thread.Sleep(10);
+															num29++;
+														}
+													}
+												}
+											}
+										}
+									}
+									catch
+									{
+									}
+								}
+							}
+						}
+					}
+					catch (Exception ex2)
+					{
+						// Errors from the drawing and sending steps are shown only when showMsg is
+						// true, and are always logged with their type and stack trace.
+						if (showMsg)
+						{
+							MessageBox.Show(ex2.Message);
+						}
+						try
+						{
+							Writer.Log(Environment.NewLine + DateTime.Now + Environment.NewLine + Resources.error_msg + ex2.Message + Environment.NewLine + ex2.GetType() + Environment.NewLine + ex2.StackTrace);
+						}
+						catch
+						{
+						}
+					}
+				}
+				catch (Exception ex3)
+				{
+					if (showMsg)
+					{
+						MessageBox.Show(ex3.Message);
+					}
+					try
+					{
+						Writer.Log(Environment.NewLine + DateTime.Now + Environment.NewLine + Resources.error_msg + ex3.Message + Environment.NewLine + ex3.GetType() + Environment.NewLine + ex3.StackTrace);
+					}
+					catch
+					{
+					}
+				}
+				finally
+				{
+					// This disposes the background, its Graphics object, the locally built QR and
+					// the logo. Disposal errors are ignored so that the final flag reset still
+					// runs.
+					try
+					{
+						image?.Dispose();
+						graphics?.Dispose();
+						image4?.Dispose();
+						image2?.Dispose();
+					}
+					catch
+					{
+					}
+				}
+				// Loading is re-enabled here, after all the try blocks, so it happens after both
+				// success and a reported failure.
+				Global.f.checkqrload = true;
+				return result;
+			}
+		}
+	}
+}
