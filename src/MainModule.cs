@@ -35,6 +35,52 @@ namespace QrDisplayPaymentGateway
 {
     public partial class MainModule
     {
+        // Settings loaded by the Read* methods.
+        public int samplesPerSecond, sampleRate, channels, averageBytesPerSecond, blockAlign, bitsPerSampleResampler, ResamplerQuality;
+        public string bitsPerSample, channel, waveFormatEncoding, LAMEPreset;
+        public AudioBitsPerSample audioBitsPerSample;
+        public AudioChannel audioChannel;
+        public WaveFormatEncoding waveFormatEncodingValue;
+        public NAudio.Lame.LAMEPreset lAMEPresetValue;
+        public bool texttomp3, savewav, savemp3, usemp3api, playaudio, mp3astext;
+        public string texttomp3api, voicelang;
+        public string statusCheck, onManuallyPaymentGateway, onqrreadisamountPaymentGateway, onqrreadPaymentGateway, onssPaymentGateway;
+        public int paygtime, imagesize, mp3size, r, g, b, chunkSize, delayinmillisecond;
+        public string cashfreesoftpos_cf_terminal_id, cashfreesoftpos_customer_email, cashfreesoftpos_customer_id, cashfreesoftpos_customer_phone,
+            cashfreesoftpos_x_api_version, cashfreesoftpos_x_client_id, cashfreesoftpos_x_client_secret;
+        public string wifijpgApi, wifijpgApi1, audioDriver = "xaudio2";
+        public string amazon_Mid, amazon_Access, amazon_Secret, amazon_StoreId, sabPaisaQrUrl, sabPaisaStatusUrl;
+        public string kioskApiKey, kioskApiUsername, kioskPosName;
+        public string razorpayKey, razorpaySecret, razorpayName, razorpayCustomerId;
+        public int razorpayQrExpireTime_Minute;
+        public string statuslog = "{}", amazonlog = "{}", webhooklog = "{}", qrlog = "{}";
+        public string onSuccess1, useamazonbackground, onWelcome1, onFail1, onPending1, onSuccess, onFail, onPending, findAndSelectVpaInSS;
+        public string paytmmerchantKeyData, paytmclientId, paytmversion, paytmbusinessType, paytmmid, paytmposid, paytmchanelid;
+        public string paysharp, paygmid, paygmerchantkeyid, paygauthenticationkey, paygauthenticationtoken, paymentgateway;
+        public string[] adArray;
+        public string qrreadisamount;
+        public int sleepTime, autosetwelcometime, autosetwelcometime1, advertisementTime, advertisementTime1;
+        public string amountstring, amountstringseperator, amountcashstring, amountcashstringseperator,
+            welcomestring, welcomestringseperator, successstring, successstringseperator;
+        public string displayType = "", companyName = "", shopName = "", welcomeText;
+        public string mqtttopic, mqttpassword, mqttusername, mqttport, mqttdomain, androidApi, qrreadapi, ocrUrl, ocrGrammer;
+        public int x1, x2, x3, x4, x5, x6, x7, x8, x11, x21, x31, x41, x51, x61, x71, x81;
+        public bool sendDisplay, sendApi, sendCloud;
+        public string successgrammar, failgrammar, pendinggrammar, SuccessGrammar, FailGrammar, BlockGrammar, UsedGrammar;
+
+        // Helpers' state.
+        public ICryptoTransform encryptor, decryptor;
+        public System.Text.Encoding enc;
+        public string IP_FILE, reqlog;
+        public System.Collections.Generic.List<string> ipList;
+
+        // Shared state of the display flow.
+        public readonly object lockscreen = new object(), _ConsoleLock = new object(), lockLog = new object();
+        public string readserialdata = "", qrVoice, orderidQrString, callconsoletype, atqr;
+        public string[] chunk;
+        public int serialType;
+        public bool portrait, sendCheckjpeg, checkadflag, checkadflag1, checkqrload;
+
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetMacAddress()

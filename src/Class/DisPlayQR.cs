@@ -1,6 +1,9 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
+using ZXing;
+using ZXing.QrCode;
 using System.Runtime.CompilerServices;
 
 
@@ -771,6 +774,26 @@ namespace QrDisplayPaymentGateway.Class
 				// label changes nothing.
 				Global.mainform.label35.Text = "";
 			}
+		}
+
+		/// <summary>
+		/// Draws the QR code of text at size x size pixels and saves it as a PNG in the images
+		/// folder; path receives that file's path.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Image createImage(string text, int size, out string path)
+		{
+			string folder = MainForm.ImagesFolder;
+			Directory.CreateDirectory(folder);
+			path = Path.Combine(folder, "qrcode.png");
+			BarcodeWriter writer = new BarcodeWriter
+			{
+				Format = BarcodeFormat.QR_CODE,
+				Options = new QrCodeEncodingOptions { Width = size, Height = size, Margin = 0, CharacterSet = "UTF-8" }
+			};
+			Bitmap bitmap = writer.Write(text);
+			bitmap.Save(path, ImageFormat.Png);
+			return bitmap;
 		}
 	}
 }

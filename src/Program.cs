@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+namespace QrDisplayPaymentGateway
+{
+    public static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Start();
+            Application.Run(Global.mainform);
+        }
+
+        /// <summary>
+        /// Creates the settings module, loads every setting (writing the default files that are
+        /// missing) and creates the windows.
+        /// </summary>
+        public static void Start()
+        {
+            Directory.CreateDirectory(Path.Combine(Application.StartupPath, "storage"));
+            MainModule f = new MainModule();
+            Global.f = f;
+            f.Readcolorr(); f.Readcolorg(); f.Readcolorb(); f.ReadwifijpgApi(); f.ReadwifijpgApi1(); f.ReadaudioDriver();
+            f.ReadAmazon(); f.ReadSabPaisaUrl(); f.ReadKiosk(); f.ReadRazorpay(); f.ReadchunkSize(); f.Readdelayinmillisecond();
+            f.Readonstatuslog(); f.Readonamazonlog(); f.Readonwebhooklog(); f.Readonqrlog(); f.ReadonSuccess1();
+            f.Readuseamazonbackground(); f.ReadonWelcome1(); f.ReadonFail1(); f.ReadonPending1(); f.ReadonSuccess(); f.ReadonFail();
+            f.Readpaytm(); f.Readpaysharp(); f.Readpayg(); f.Readpaymentgateway(); f.Readmenus(); f.ReadAdvertisement();
+            f.Readqrmenus(); f.ReadQrReadIsAmount(); f.ReadonPending(); f.ReadFindAndSelectVpaInSS(); f.ReadOfflineocr();
+            f.Readofflineqrcode(); f.ReadSleepTime(); f.Readautosetwelcometime(); f.Readautosetwelcometime1(); f.ReadadvertisementTime();
+            f.ReadAmountstring(); f.ReadAmountstringseperator(); f.ReadAmountCashstring(); f.ReadAmountCashstringseperator();
+            f.ReadWelcomestringseperator(); f.ReadWelcomestring(); f.ReadSuccessstringseperator(); f.ReadSuccessstring();
+            f.ReadDisplayType(); f.Readmqtttopic(); f.Readmqttpassword(); f.Readmqttusername(); f.Readmqttport(); f.Readmqttdomain();
+            f.ReadWelcomeText(); f.ReadCompanyName(); f.ReadShopName(); f.ReadAndroidApi(); f.Readqrreadapi(); f.ReadOcrUrl();
+            f.ReadCrop1(); f.ReadCrop(); f.ReadOcrGrammer(); f.ReadSendType(); f.ReadGrammar(); f.ReadMp3Config(); f.Readtexttomp3();
+            f.Readtexttomp3api(); f.Readsavewav(); f.Readsavemp3(); f.Readusemp3api(); f.Readplayaudio(); f.Readmp3astext();
+            f.Readvoicelang(); f.ReadvoicelangList(); f.ReadstatusCheck(); f.ReadonManuallyPaymentGateway();
+            f.ReadonqrreadisamountPaymentGateway(); f.ReadonqrreadPaymentGateway(); f.ReadonssPaymentGateway(); f.ReadStatusTime();
+            f.ReadCashfreesoftpos(); f.Readimagesize(); f.Readmp3size();
+            Global.mainform = new MainForm();
+            Global.busy21 = new MainForm();
+            Global.busy21Cash = new MainForm();
+            Global.petPooja = new MainForm();
+        }
+    }
+}
