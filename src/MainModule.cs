@@ -807,5 +807,11 @@ namespace QrDisplayPaymentGateway
 
 
 
+        /// <summary>The 240x320 frame as RGB565 bytes for the SOUNDBOX panel.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public byte[] RGB565(Bitmap bitmap)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -5,6 +5,7 @@ using System.IO;
 using ZXing;
 using ZXing.QrCode;
 using System.Runtime.CompilerServices;
+using System.Threading;
 
 
 namespace QrDisplayPaymentGateway.Class
@@ -794,6 +795,42 @@ namespace QrDisplayPaymentGateway.Class
 			Bitmap bitmap = writer.Write(text);
 			bitmap.Save(path, ImageFormat.Png);
 			return bitmap;
+		}
+
+		/// <summary>The thread showing the welcome screen; a new QR stops it.</summary>
+		public static Thread showWelcomeScreen;
+
+		/// <summary>The last image sent to the display.</summary>
+		public static Bitmap preImage;
+
+		/// <summary>The UPI id shown beside the QR on text displays.</summary>
+		public string vpa = "";
+
+		/// <summary>
+		/// The dynamic-QR layout image for this QR and amount, or null when none applies and the
+		/// caller composes the image itself.
+		/// </summary>
+		public static Bitmap DqrImage(string name, string qr, string amount, string orderid, string category = "")
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>Opens the display's serial port.</summary>
+		public void Open(bool showMsg)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>Whether the display's serial port can be used.</summary>
+		public bool checkPort(bool showMsg)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>Re-encodes data until it fits in maxBytes.</summary>
+		public byte[] EnsureSizeLimit(byte[] data, int maxBytes)
+		{
+			throw new NotImplementedException();
 		}
 	}
 }

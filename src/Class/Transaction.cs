@@ -1,0 +1,15 @@
+using System.Drawing;
+
+namespace QrDisplayPaymentGateway.Class
+{
+    /// <summary>
+    /// Settings of the display flow: speaking the amount, the font of the amount text and the
+    /// folder of backgrounds and overlays.
+    /// </summary>
+    public static class Transaction
+    {
+        public static bool allowVoiceGenerate;
+        public static Font font;
+        public static string resource_folder;
+    }
+}
