@@ -691,7 +691,7 @@ namespace QrDisplayPaymentGateway
             try
             {
                 var vs = File.ReadAllText(Application.StartupPath + "\\successgrammar.txt");
-                successgrammar = vs;
+                SuccessGrammar = vs;
             }
             catch
             {
@@ -699,7 +699,7 @@ namespace QrDisplayPaymentGateway
             try
             {
                 var vs = File.ReadAllText(Application.StartupPath + "\\failgrammar.txt");
-                failgrammar = vs;
+                FailGrammar = vs;
             }
             catch
             {
@@ -707,7 +707,7 @@ namespace QrDisplayPaymentGateway
             try
             {
                 var vs = File.ReadAllText(Application.StartupPath + "\\pendinggrammar.txt");
-                pendinggrammar = vs;
+                UsedGrammar = vs;
             }
             catch
             {

@@ -66,13 +66,13 @@ namespace QrDisplayPaymentGateway
         public string mqtttopic, mqttpassword, mqttusername, mqttport, mqttdomain, androidApi, qrreadapi, ocrUrl, ocrGrammer;
         public int x1, x2, x3, x4, x5, x6, x7, x8, x11, x21, x31, x41, x51, x61, x71, x81;
         public bool sendDisplay, sendApi, sendCloud;
-        public string successgrammar, failgrammar, pendinggrammar, SuccessGrammar, FailGrammar, BlockGrammar, UsedGrammar;
+        public string SuccessGrammar, FailGrammar, BlockGrammar, UsedGrammar;
 
         // Helpers' state.
         public ICryptoTransform encryptor, decryptor;
         public System.Text.Encoding enc;
-        public string IP_FILE, reqlog;
-        public System.Collections.Generic.List<string> ipList;
+        public string IP_FILE = Application.StartupPath + "\\ip.txt", reqlog = "";
+        public System.Collections.Generic.List<string> ipList = new System.Collections.Generic.List<string>();
 
         // Shared state of the display flow.
         public readonly object lockscreen = new object(), _ConsoleLock = new object(), lockLog = new object();

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows.Forms;
 
 namespace QrDisplayPaymentGateway
@@ -24,6 +26,10 @@ namespace QrDisplayPaymentGateway
             Directory.CreateDirectory(Path.Combine(Application.StartupPath, "storage"));
             MainModule f = new MainModule();
             Global.f = f;
+            f.enc = Encoding.UTF8;
+            Aes aes = Aes.Create();
+            f.encryptor = aes.CreateEncryptor();
+            f.decryptor = aes.CreateDecryptor();
             f.Readcolorr(); f.Readcolorg(); f.Readcolorb(); f.ReadwifijpgApi(); f.ReadwifijpgApi1(); f.ReadaudioDriver();
             f.ReadAmazon(); f.ReadSabPaisaUrl(); f.ReadKiosk(); f.ReadRazorpay(); f.ReadchunkSize(); f.Readdelayinmillisecond();
             f.Readonstatuslog(); f.Readonamazonlog(); f.Readonwebhooklog(); f.Readonqrlog(); f.ReadonSuccess1();
