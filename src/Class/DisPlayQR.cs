@@ -827,10 +827,16 @@ namespace QrDisplayPaymentGateway.Class
 			throw new NotImplementedException();
 		}
 
-		/// <summary>Re-encodes data until it fits in maxBytes.</summary>
+		/// <summary>Trims data to its first maxBytes bytes when it is longer.</summary>
 		public byte[] EnsureSizeLimit(byte[] data, int maxBytes)
 		{
-			throw new NotImplementedException();
+			if (data.Length <= maxBytes)
+			{
+				return data;
+			}
+			byte[] trimmed = new byte[maxBytes];
+			Array.Copy(data, trimmed, maxBytes);
+			return trimmed;
 		}
 	}
 }
