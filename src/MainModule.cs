@@ -524,6 +524,27 @@ namespace QrDisplayPaymentGateway
             catch { }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ReadqrVoice()
+        {
+            try
+            {
+                // The voice prompt; {{amount}} is replaced by the amount to pay.
+                if (File.Exists(Application.StartupPath + "\\qrvoice.txt"))
+                {
+                    qrVoice = File.ReadAllText(Application.StartupPath + "\\qrvoice.txt");
+                }
+                else
+                {
+                    qrVoice = "Please pay {{amount}} rupees";
+                    File.WriteAllText(Application.StartupPath + "\\qrvoice.txt", qrVoice);
+                }
+            }
+            catch
+            {
+                qrVoice = "Please pay {{amount}} rupees";
+            }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public byte[] ToBmp16(Bitmap bitmap1)
         {
             // The clone is read and then disposed here, so the caller's bitmap is left untouched
