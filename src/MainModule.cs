@@ -298,8 +298,7 @@ namespace QrDisplayPaymentGateway
                 }
                 else
                 {
-                    // The file is created with defaults but the fields are not assigned in this
-                    // branch, so on first run they keep whatever values they held before the call.
+                    // The file is created with defaults and then read back like an existing one.
                     string[] s = new string[11] {"samplespersecond=16000",
                                                                 "bitspersample=8",
                                                                 "channel=Mono",
@@ -312,6 +311,7 @@ namespace QrDisplayPaymentGateway
                                                                 "resamplerquality=60",
                                                                 "lamepreset=VBR_50" };
                     File.WriteAllLines(Application.StartupPath + "\\mp3config.txt", s);
+                    ReadMp3Config();
                 }
             }
             catch
