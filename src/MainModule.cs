@@ -80,6 +80,8 @@ namespace QrDisplayPaymentGateway
         public string[] chunk;
         public int serialType;
         public bool portrait, sendCheckjpeg, checkadflag, checkadflag1, checkqrload;
+        public string serialPortName = "";
+        public int serialBaudRate;
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -811,7 +813,50 @@ namespace QrDisplayPaymentGateway
         [MethodImpl(MethodImplOptions.NoInlining)]
         public byte[] RGB565(Bitmap bitmap)
         {
-            throw new NotImplementedException();
+            // Two bytes a pixel, high byte first as in ToBmp16, but rows top-down: the panel
+            // fills from its top-left corner.
+            byte[] frame = new byte[bitmap.Width * bitmap.Height * 2];
+            int k = 0;
+            for (int y = 0; y < bitmap.Height; y++)
+            {
+                for (int x = 0; x < bitmap.Width; x++)
+                {
+                    Color c = bitmap.GetPixel(x, y);
+                    ushort color16 = (ushort)(((c.R >> 3) << 11) | ((c.G >> 2) << 5) | (c.B >> 3));
+                    frame[k] = (byte)(color16 >> 8);
+                    frame[k + 1] = (byte)color16;
+                    k += 2;
+                }
+            }
+            return frame;
+        }
+
+        /// <summary>
+        /// The display's serial port: SerialPort.txt holds its name on the first line and the baud
+        /// rate on the second. A missing file is written with COM1 at 115200.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ReadSerialPort()
+        {
+            try
+            {
+                if (File.Exists(Application.StartupPath + "\\SerialPort.txt"))
+                {
+                    string[] lines = File.ReadAllLines(Application.StartupPath + "\\SerialPort.txt");
+                    serialPortName = lines[0].Trim();
+                    serialBaudRate = Convert.ToInt32(lines[1]);
+                }
+                else
+                {
+                    serialPortName = "COM1";
+                    serialBaudRate = 115200;
+                    File.WriteAllLines(Application.StartupPath + "\\SerialPort.txt", new[] { "COM1", "115200" });
+                }
+            }
+            catch
+            {
+                serialBaudRate = 115200;
+            }
         }
     }
 }

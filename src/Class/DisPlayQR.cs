@@ -2,6 +2,9 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.IO.Ports;
+using System.Linq;
+using System.Windows.Forms;
 using ZXing;
 using ZXing.QrCode;
 using System.Runtime.CompilerServices;
@@ -815,16 +818,37 @@ namespace QrDisplayPaymentGateway.Class
 			throw new NotImplementedException();
 		}
 
-		/// <summary>Opens the display's serial port.</summary>
+		/// <summary>
+		/// Opens the display's serial port (MySerial's, or MySerialCore's when Global.f.serialType
+		/// is 1) unless it is open, and starts passing the device's replies on.
+		/// </summary>
 		public void Open(bool showMsg)
 		{
-			throw new NotImplementedException();
+			try
+			{
+				SerialPort port = Global.f.serialType != 1 ? MySerial.comSerial : MySerialCore.comSerial;
+				if (!port.IsOpen)
+				{
+					port.Open();
+					MySerial.Listen(port, Global.f.serialType != 1 ? MySerial.ComSerial_DataReceived : MySerialCore.ComSerial_DataReceived);
+				}
+			}
+			catch (Exception ex)
+			{
+				if (showMsg)
+					MessageBox.Show(ex.Message);
+			}
 		}
 
-		/// <summary>Whether the display's serial port can be used.</summary>
+		/// <summary>Whether the display's serial port is set and present on this machine.</summary>
 		public bool checkPort(bool showMsg)
 		{
-			throw new NotImplementedException();
+			string name = Global.f.serialType != 1 ? MySerial.portName : MySerialCore.portName;
+			if (!string.IsNullOrWhiteSpace(name) && (SerialPort.GetPortNames().Contains(name) || File.Exists(name)))
+				return true;
+			if (showMsg)
+				MessageBox.Show("Serial port \"" + name + "\" not found: set the display's port.");
+			return false;
 		}
 
 		/// <summary>Re-encodes data until it fits in maxBytes.</summary>

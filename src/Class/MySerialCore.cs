@@ -79,7 +79,7 @@ namespace QrDisplayPaymentGateway.Class
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void ComSerial_DataReceived(object sender, SerialDataReceivedEventArgs e)
+        internal static void ComSerial_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             try
             {

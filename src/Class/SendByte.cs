@@ -1,3 +1,7 @@
+using System;
+using System.IO.Ports;
+using System.Threading;
+
 namespace QrDisplayPaymentGateway.Class
 {
     /// <summary>
@@ -6,12 +10,23 @@ namespace QrDisplayPaymentGateway.Class
     /// </summary>
     public static class SendByte
     {
-        public static void Write(string text) => throw new System.NotImplementedException();
+        private static SerialPort Port => Global.f.serialType != 1 ? MySerial.comSerial : MySerialCore.comSerial;
 
-        public static void Write(byte[] data) => throw new System.NotImplementedException();
+        public static void Write(string text) => Port.WriteLine(text);
 
-        public static void WriteWithoutNewLine(string text) => throw new System.NotImplementedException();
+        public static void Write(byte[] data) => Port.Write(data, 0, data.Length);
 
-        public static void WriteWithChunk(byte[] data) => throw new System.NotImplementedException();
+        public static void WriteWithoutNewLine(string text) => Port.Write(text);
+
+        /// <summary>Writes data in pieces of Global.f.chunkSize bytes, Global.f.delayinmillisecond apart.</summary>
+        public static void WriteWithChunk(byte[] data)
+        {
+            for (int i = 0; i < data.Length; i += Global.f.chunkSize)
+            {
+                if (i > 0)
+                    Thread.Sleep(Global.f.delayinmillisecond);
+                Port.Write(data, i, Math.Min(Global.f.chunkSize, data.Length - i));
+            }
+        }
     }
 }
