@@ -13,15 +13,18 @@ namespace QrDisplayPaymentGateway
         public PictureBox pictureBox1;
         public Label label35;
         public Label lbldisplaymsg;
+        public Button btnCentralTMS;
 
         public MainForm()
         {
             pictureBox1 = new PictureBox { Location = new Point(12, 12), Size = new Size(295, 427), SizeMode = PictureBoxSizeMode.Zoom };
             label35 = new Label { Location = new Point(12, 445), Size = new Size(295, 20) };
             lbldisplaymsg = new Label { Location = new Point(12, 468), Size = new Size(295, 20) };
+            btnCentralTMS = new Button { Location = new Point(12, 492), Size = new Size(100, 24), Text = "Central TMS" };
+            btnCentralTMS.Click += (sender, e) => new Forms.CentralTMS().Show();
             Text = "QrDisplayPaymentGateway";
-            ClientSize = new Size(320, 500);
-            Controls.AddRange(new Control[] { pictureBox1, label35, lbldisplaymsg });
+            ClientSize = new Size(320, 524);
+            Controls.AddRange(new Control[] { pictureBox1, label35, lbldisplaymsg, btnCentralTMS });
         }
 
         /// <summary>The folder of display images that getQR_V3 reads.</summary>

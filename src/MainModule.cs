@@ -81,6 +81,13 @@ namespace QrDisplayPaymentGateway
         public int serialType;
         public bool portrait, sendCheckjpeg, checkadflag, checkadflag1, checkqrload;
 
+        // Audio players of the central link (AudioProcessor).
+        public WMPLib.WindowsMediaPlayer player;
+        public DirectShowLib.IGraphBuilder graphBuilder;
+        public DirectShowLib.IMediaControl mediaControl;
+        public AudioFileReader audioFileReader;
+        public WaveOutEvent waveOut;
+
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetMacAddress()

@@ -13,7 +13,6 @@ namespace MQTTnet.Client.Subscribing { internal static class NamespacePlaceholde
 namespace MQTTnet.Extensions.ManagedClient { internal static class NamespacePlaceholder { } }
 namespace MQTTnet.Server { internal static class NamespacePlaceholder { } }
 namespace Razorpay.Api { internal static class NamespacePlaceholder { } }
-namespace DirectShowLib { internal static class NamespacePlaceholder { } }
 namespace MQTTnet { internal static class NamespacePlaceholder { } }
 namespace MQTTnet.Client { internal static class NamespacePlaceholder { } }
 namespace MQTTnet.Protocol { internal static class NamespacePlaceholder { } }

@@ -832,5 +832,45 @@ namespace QrDisplayPaymentGateway.Class
 		{
 			throw new NotImplementedException();
 		}
+
+		/// <summary>
+		/// Shows a paid order on the main window: a green screen with the amount, order and bank
+		/// reference in place of the QR; showMsg also writes the result under it.
+		/// </summary>
+		public System.Threading.Tasks.Task ShowSuccess(string amount, string orderid, string invoiceid, string mnoid, string qrcode_id, string bankrrn, bool showMsg)
+		{
+			return ShowResult("Payment Successful", Color.SeaGreen, amount, orderid, bankrrn, showMsg);
+		}
+
+		/// <summary>Shows a failed payment the same way, on a red screen.</summary>
+		public System.Threading.Tasks.Task ShowFail(string amount, string orderid, string invoiceid, string mnoid, string qrcode_id, string bankrrn, bool showMsg)
+		{
+			return ShowResult("Payment Failed", Color.Firebrick, amount, orderid, bankrrn, showMsg);
+		}
+
+		private System.Threading.Tasks.Task ShowResult(string title, Color background, string amount, string orderid, string bankrrn, bool showMsg)
+		{
+			string[] lines = { title, "₹" + amount, "Order : " + orderid, "Ref : " + bankrrn };
+			Bitmap screen = new Bitmap(295, 427);
+			using (Graphics g = Graphics.FromImage(screen))
+			using (Font font = new Font(FontFamily.GenericSansSerif, 14f))
+			{
+				g.Clear(background);
+				for (int i = 0; i < lines.Length; i++)
+				{
+					g.DrawString(lines[i], font, Brushes.White, new RectangleF(10, 110 + i * 50, 275, 50));
+				}
+			}
+			System.Windows.Forms.MethodInvoker show = delegate
+			{
+				Global.mainform.pictureBox1.Image = screen;
+				Global.mainform.lbldisplaymsg.Text = showMsg ? title + " : ₹" + amount : "";
+			};
+			if (Global.mainform.InvokeRequired)
+				Global.mainform.Invoke(show);
+			else
+				show();
+			return System.Threading.Tasks.Task.CompletedTask;
+		}
 	}
 }

@@ -92,7 +92,7 @@ namespace QrDisplayPaymentGateway.Class
                 {
                 }
 
-                Rg_Offline_WebSoc = new WebSocket("ws://" + url.Trim());
+                Rg_Offline_WebSoc = new WebSocket(url.Contains("://") ? url.Trim() : "ws://" + url.Trim());
                 if (Rg_Offline_WebSoc.State == WebSocketState.Open)
                 {
                     Rg_Offline_WebSoc.Close();
@@ -686,7 +686,7 @@ namespace QrDisplayPaymentGateway.Class
                                     }
                                 }
                             }
-                            File.WriteAllLines(Application.StartupPath + @"\Assets\Ad.txt", path);
+                            File.WriteAllLines(Application.StartupPath + @"\storage\advertisement.txt", path);
                             Global.f.adArray = path.ToArray();
                         }
                         else
@@ -868,22 +868,22 @@ namespace QrDisplayPaymentGateway.Class
                         return;
                     }
 
-                    string BannerImages = Images + @"\BannerImages";
+                    string BannerImages = Images + @"\BannerImages\";
                     GlobalStatic.CreateDirectory(BannerImages);
 
-                    string TableImages = Images + @"\TableImages";
+                    string TableImages = Images + @"\TableImages\";
                     GlobalStatic.CreateDirectory(TableImages);
 
-                    string SilkColorImages = Images + @"\SilkColorImages";
+                    string SilkColorImages = Images + @"\SilkColorImages\";
                     GlobalStatic.CreateDirectory(SilkColorImages);
 
-                    string LogoImages = Images + @"\LogoImages";
+                    string LogoImages = Images + @"\LogoImages\";
                     GlobalStatic.CreateDirectory(LogoImages);
 
-                    string ExampleImages = Images + @"\ExampleImages";
+                    string ExampleImages = Images + @"\ExampleImages\";
                     GlobalStatic.CreateDirectory(ExampleImages);
 
-                    string ImpsLogoImages = Images + @"\ImpsLogoImages";
+                    string ImpsLogoImages = Images + @"\ImpsLogoImages\";
                     GlobalStatic.CreateDirectory(ImpsLogoImages);
 
                     if (!Directory.Exists(Images))

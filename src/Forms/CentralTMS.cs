@@ -82,6 +82,7 @@ namespace QrDisplayPaymentGateway.Forms
 									// The five lines are read back by position in CentralTMS_Load:
 									// URL, user, key, the "Is Active" flag as "True"/"False",
 									// device ID. Reordering here breaks loading.
+									GlobalStatic.CreateDirectory(Application.StartupPath + "\\AppConfig");
 									File.WriteAllLines(Application.StartupPath + "\\AppConfig\\WsConfig.dat", new string[5]
 									{
 										this.txtRgOffUrl.Text.ToString().Trim(),
