@@ -83,6 +83,13 @@ namespace QrDisplayPaymentGateway
         public string serialPortName = "";
         public int serialBaudRate;
 
+        // Audio players of the central link (AudioProcessor).
+        public WMPLib.WindowsMediaPlayer player;
+        public DirectShowLib.IGraphBuilder graphBuilder;
+        public DirectShowLib.IMediaControl mediaControl;
+        public AudioFileReader audioFileReader;
+        public WaveOutEvent waveOut;
+
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetMacAddress()
