@@ -15,6 +15,12 @@ namespace QrDisplayPaymentGateway
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Start();
+            // The Central TMS link saved as active in its window starts with the program.
+            string[] ws = File.Exists(Application.StartupPath + "\\AppConfig\\WsConfig.dat") ? File.ReadAllLines(Application.StartupPath + "\\AppConfig\\WsConfig.dat") : new string[0];
+            if (ws.Length >= 5 && ws[3].Trim().ToLower() == "true")
+            {
+                WebSocketProcessor.start(ws[0], ws[1], ws[2], ws[4]);
+            }
             Application.Run(Global.mainform);
         }
 
