@@ -80,6 +80,9 @@ namespace QrDisplayPaymentGateway
         public string[] chunk;
         public int serialType;
         public bool portrait, sendCheckjpeg, checkadflag, checkadflag1, checkqrload;
+        public string[] imageExtensions = new Class.VideoExtentions().imageExtensions;
+        public MQTTnet.Client.MqttClient client1;
+        public MQTTnet.MqttFactory mqttFactory1;
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -14,6 +14,3 @@ namespace MQTTnet.Extensions.ManagedClient { internal static class NamespacePlac
 namespace MQTTnet.Server { internal static class NamespacePlaceholder { } }
 namespace Razorpay.Api { internal static class NamespacePlaceholder { } }
 namespace DirectShowLib { internal static class NamespacePlaceholder { } }
-namespace MQTTnet { internal static class NamespacePlaceholder { } }
-namespace MQTTnet.Client { internal static class NamespacePlaceholder { } }
-namespace MQTTnet.Protocol { internal static class NamespacePlaceholder { } }

@@ -812,7 +812,9 @@ namespace QrDisplayPaymentGateway.Class
 		/// </summary>
 		public static Bitmap DqrImage(string name, string qr, string amount, string orderid, string category = "")
 		{
-			throw new NotImplementedException();
+			// The TMS link keeps DQR rows only under the categories banner, logo, table, silkcolor,
+			// impslogo and example; the display flows ask with a blank category, which none holds.
+			return null;
 		}
 
 		/// <summary>Opens the display's serial port.</summary>

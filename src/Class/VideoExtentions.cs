@@ -1,3 +1,6 @@
+using System.IO;
+using System.Linq;
+
 namespace QrDisplayPaymentGateway.Class
 {
     /// <summary>
@@ -5,8 +8,8 @@ namespace QrDisplayPaymentGateway.Class
     /// </summary>
     public class VideoExtentions
     {
-        public static readonly string[] imageExtensions = { ".png", ".jpg", ".jpeg", ".bmp" };
+        public string[] imageExtensions = { ".png", ".jpg", ".jpeg", ".bmp" };
 
-        public bool IsImageFile(string path) => throw new System.NotImplementedException();
+        public bool IsImageFile(string path) => imageExtensions.Contains(Path.GetExtension(path).ToLower());
     }
 }

@@ -1,0 +1,202 @@
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Web;
+using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
+using QrDisplayFree.Forms;
+using QrDisplayPaymentGateway;
+using QrDisplayPaymentGateway.Class;
+using Xunit;
+using ZXing;
+
+/// <summary>
+/// The customer display flows as the program joins them, delivering to the HTTP display device
+/// stand-in (stubs/display_device.py) and to mosquitto, both started by tests/run.
+/// </summary>
+[Collection("Global")]
+public class DisplayTests
+{
+    const string Qr = "upi://pay?pa=shop@bank&pn=Acme&am=5.00&cu=INR&tr=ORD1";
+    static readonly string Device = Path.Combine(Path.GetTempPath(), "qrdisplay", "device");
+
+    /// <summary>Writes the settings files of one display kind, then starts the program.</summary>
+    static void Start(string kind, string imagesize = "-1")
+    {
+        string dir = Application.StartupPath;
+        var files = new Dictionary<string, string>
+        {
+            { "DisplayType.txt", kind }, { @"storage\wifijpgapi.txt", "http://127.0.0.1:18080/wifi" },
+            { @"storage\wifijpgapi1.txt", "http://127.0.0.1:18080/wifi1" }, { @"storage\amazonbg.txt", "false" },
+            { "AndroidApi.txt", "http://127.0.0.1:18080/" }, { "domain.txt", "127.0.0.1" }, { "port.txt", "1883" },
+            { "user.txt", "display" }, { "pass.txt", "display-pass" }, { "topic.txt", "qrdisplay/test" },
+            { "CompanyName.txt", "Acme Stores" }, { "ShopName.txt", "Counter 1" }, { "playaudio.txt", "false" },
+            { "qrimagesize.txt", imagesize }
+        };
+        Directory.CreateDirectory(Path.Combine(dir, "storage"));
+        foreach (var file in files) File.WriteAllText(Path.Combine(dir, file.Key.Replace('\\', '/')), file.Value);
+        if (kind == null) File.Delete(Path.Combine(dir, "DisplayType.txt"));
+        Program.Start();
+        Global.mainform.Show();
+        foreach (string old in Directory.GetFiles(Device)) File.Delete(old);
+    }
+
+    static string Show(string amount = "5.00") =>
+        new DisPlayQR().DisplayQR(Qr, " ORD1 ", "INV1", "MNO1", "QRID1", amount, false).GetAwaiter().GetResult();
+
+    static string Decode(Image image) => new BarcodeReader { Options = { TryHarder = true } }.Decode((Bitmap)image)?.Text;
+
+    static string[] Requests() => Directory.GetFiles(Device, "*.request").Select(File.ReadAllText).ToArray();
+
+    static Bitmap Upload() => new Bitmap(new MemoryStream(File.ReadAllBytes(Directory.GetFiles(Device, "*-*.jpeg").Single())));
+
+    [Fact]
+    public void AndroidKindShowsThePreviewAndSendsNothing()
+    {
+        Start("android");
+
+        Assert.Equal(Qr, Show());
+
+        Assert.Equal(new Size(320, 480), Global.mainform.pictureBox1.Image.Size);
+        Assert.Equal(Qr, Decode(Global.mainform.pictureBox1.Image));
+        Assert.Same(Global.mainform.pictureBox1.Image, DisPlayQR.preImage);
+        Assert.Empty(Directory.GetFiles(Device));
+    }
+
+    [Theory]
+    [InlineData("aglient", "/wifi//data/images", 320, 480)]
+    [InlineData("lcd2422", "/wifi1//data/images", 800, 480)]
+    [InlineData("multiple", "/wifi1//data/images", 480, 800)]
+    public void HttpKindsUploadTheQrJpegToTheirDevice(string kind, string path, int width, int height)
+    {
+        Start(kind);
+
+        Show();
+
+        Assert.StartsWith("POST " + path + "\n", Requests().Single());
+        using (Bitmap jpeg = Upload())
+        {
+            Assert.Equal(new Size(width, height), jpeg.Size);
+            Assert.Equal(Qr, Decode(jpeg));
+        }
+        Assert.Equal(new Size(width, height), Global.mainform.pictureBox1.Image.Size);
+    }
+
+    [Fact]
+    public void UploadIsReencodedUntilItFitsTheSizeCap()
+    {
+        Start("aglient");
+        Show();
+        long uncapped = Directory.GetFiles(Device, "*-*.jpeg").Select(f => new FileInfo(f).Length).Single();
+
+        Start("aglient", "12");
+        Show();
+
+        long capped = Directory.GetFiles(Device, "*-*.jpeg").Select(f => new FileInfo(f).Length).Single();
+        Assert.True(uncapped > 12 * 1024, "uncapped " + uncapped);
+        Assert.True(capped <= 12 * 1024, "capped " + capped);
+        using (Bitmap jpeg = Upload()) Assert.Equal(Qr, Decode(jpeg));
+    }
+
+    [Fact]
+    public void RpiKindGetsTheTemplateFilledWithQrAmountCompanyAndShop()
+    {
+        Start("rpi wiringb virtual");
+
+        Show(" 5.00 ");
+
+        string request = Requests().Single();
+        Assert.StartsWith("GET /v2/scanqr/sound?", request);
+        NameValueCollection query = HttpUtility.ParseQueryString(request.Split(' ', '\n')[1].Split('?')[1]);
+        Assert.Equal(Qr, query["qrstring"]);
+        Assert.Equal("5.00", query["amount"]);
+        Assert.Equal("Acme Stores", query["companyname"]);
+        Assert.Equal("Counter 1", query["shopname"]);
+    }
+
+    /// <summary>
+    /// Subscribes to the display topic, runs show once the subscription stands and returns the
+    /// first message published to it.
+    /// </summary>
+    internal static JObject Published(System.Action show)
+    {
+        var sub = new ProcessStartInfo("stdbuf", "-oL mosquitto_sub -h 127.0.0.1 -u display -P display-pass -t qrdisplay/test -C 1 -W 30 -d")
+        {
+            UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8
+        };
+        using (Process process = Process.Start(sub))
+        {
+            string line;
+            while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains("SUBACK")) { }
+            show();
+            while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains("received PUBLISH")) { }
+            return JObject.Parse(process.StandardOutput.ReadLine());
+        }
+    }
+
+    [Theory]
+    [InlineData("mqtt", "5.00", "₹5.00")]
+    [InlineData("mqtt pi", "Rs 125.50 INR", "₹125.50")]
+    [InlineData("mqtt", "0.00", "Rs.0.00")]
+    public void MqttKindsPublishTheQrWithTheAmountAsDrawn(string kind, string amount, string shown)
+    {
+        Start(kind);
+
+        JObject payload = Published(() => Show(amount));
+
+        Assert.Equal(Qr, (string)payload["qrstring"]);
+        Assert.Equal(shown, (string)payload["amount"]);
+        Assert.Equal("Acme Stores", (string)payload["companyname"]);
+        Assert.Equal("Counter 1", (string)payload["shopname"]);
+    }
+
+    /// <summary>Waits for an open window that matches and returns it.</summary>
+    internal static Form WaitForm(System.Func<Form, bool> match)
+    {
+        for (int i = 0; i < 300; i++)
+        {
+            try
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => match(f) && f.Visible);
+                if (form != null) return form;
+            }
+            catch { }
+            Thread.Sleep(50);
+        }
+        throw new System.TimeoutException();
+    }
+
+    [Fact]
+    public void MissingDisplayKindAsksForItAndSavesTheChoice()
+    {
+        Start(null);
+        var user = new Thread(() =>
+        {
+            Form box = WaitForm(f => !(f is MainForm) && !(f is SetDisplay));
+            box.Invoke((MethodInvoker)box.Close);
+            SetDisplay dialog = (SetDisplay)WaitForm(f => f is SetDisplay);
+            dialog.Invoke((MethodInvoker)(() =>
+            {
+                dialog.cmbDisplay.SelectedItem = "aglient";
+                dialog.cmbPort.Text = "/dev/ttyS5";
+                dialog.cmbBaud.Text = "9600";
+                dialog.btnSave.PerformClick();
+            }));
+        });
+        user.Start();
+
+        Assert.Equal("", Show());
+
+        user.Join();
+        Assert.Equal("aglient", Global.f.displayType);
+        Assert.Equal("aglient", File.ReadAllText(Path.Combine(Application.StartupPath, "DisplayType.txt")));
+        Assert.Equal(new[] { "/dev/ttyS5", "9600" }, File.ReadAllLines(Path.Combine(Application.StartupPath, "SerialPort.txt")));
+        Assert.True(Global.f.checkqrload);
+        Assert.Empty(Directory.GetFiles(Device));
+    }
+}
