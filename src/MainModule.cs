@@ -76,7 +76,7 @@ namespace QrDisplayPaymentGateway
 
         // Shared state of the display flow.
         public readonly object lockscreen = new object(), _ConsoleLock = new object(), lockLog = new object();
-        public string readserialdata = "", qrVoice, orderidQrString, callconsoletype, atqr;
+        public string readserialdata = "", qrVoice, orderidQrString = Properties.Resources.AMOUNT_CAMEL_CASE, callconsoletype, atqr;
         public string[] chunk;
         public int serialType;
         public bool portrait, sendCheckjpeg, checkadflag, checkadflag1, checkqrload;

@@ -199,4 +199,102 @@ public class DisplayTests
         Assert.True(Global.f.checkqrload);
         Assert.Empty(Directory.GetFiles(Device));
     }
+
+    static string Generate(string from, string amount = "5.00")
+    {
+        foreach (Form window in new Form[] { Global.busy21, Global.busy21Cash, Global.petPooja }) window.Show();
+        return new DisPlayQR().qrGenerateTest(amount, " ORD1 ", "INV1", "MNO1", "QRID1", Qr, from, false).GetAwaiter().GetResult();
+    }
+
+    static Image Preview(string window) =>
+        new Dictionary<string, MainForm> { { "main", Global.mainform }, { "busy21", Global.busy21 }, { "busy21Cash", Global.busy21Cash }, { "petPooja", Global.petPooja } }[window].pictureBox1.Image;
+
+    [Theory]
+    [InlineData("a13", "busy21")]
+    [InlineData("a13cash", "busy21Cash")]
+    [InlineData("petpooja", "petPooja")]
+    public void ScreenKindPreviewsOnlyOnTheWindowFromNames(string from, string window)
+    {
+        Start("screen");
+
+        Assert.Equal(Qr, Generate(from));
+
+        Assert.Equal(new Size(320, 480), Preview(window).Size);
+        Assert.Equal(Qr, Decode(Preview(window)));
+        Assert.Same(Preview(window), DisPlayQR.preImage);
+        Assert.Equal(1, new[] { "main", "busy21", "busy21Cash", "petPooja" }.Count(w => Preview(w) != null));
+        Assert.Empty(Directory.GetFiles(Device));
+    }
+
+    [Theory]
+    [InlineData("android", "/wifi//data/images", 320, 480)]
+    [InlineData("a13pro", "/wifi1//data/images", 800, 480)]
+    [InlineData("qr450", "/wifi1//data/images", 480, 800)]
+    public void GenerateTestHttpKindsUploadTheQrJpeg(string kind, string path, int width, int height)
+    {
+        Start(kind);
+
+        Generate("a13");
+
+        Assert.StartsWith("POST " + path + "\n", Requests().Single());
+        using (Bitmap jpeg = Upload())
+        {
+            Assert.Equal(new Size(width, height), jpeg.Size);
+            Assert.Equal(Qr, Decode(jpeg));
+        }
+    }
+
+    [Fact]
+    public void GenerateTestApiKindGetsTheQueryFilledWithQrAmountCompanyAndShop()
+    {
+        Start("api");
+        File.WriteAllText(Path.Combine(Application.StartupPath, "AndroidApi.txt"), "http://127.0.0.1:18080/api?");
+        Global.f.ReadAndroidApi();
+
+        Generate("a13", " 5.00 ");
+
+        string request = Requests().Single();
+        Assert.StartsWith("GET /api?qrstring=", request);
+        NameValueCollection query = HttpUtility.ParseQueryString(request.Split(' ', '\n')[1].Split('?')[1]);
+        Assert.Equal(Qr, query["qrstring"]);
+        Assert.Equal("5.00", query["amount"]);
+        Assert.Equal("Acme Stores", query["companyname"]);
+        Assert.Equal("Counter 1", query["shopname"]);
+    }
+
+    [Fact]
+    public void GenerateTestMqttKindPublishesTheQrWithTheAmountAsDrawn()
+    {
+        Start("mqttqr");
+
+        JObject payload = Published(() => Generate("a13", "Rs 125.50 INR"));
+
+        Assert.Equal(Qr, (string)payload["qrstring"]);
+        Assert.Equal("₹125.50", (string)payload["amount"]);
+        Assert.Equal("Acme Stores", (string)payload["companyname"]);
+    }
+
+    [Theory]
+    [InlineData("generateQR", "main")]
+    [InlineData("PlutusCashImg", "busy21Cash")]
+    [InlineData("PetPoojaImg", "petPooja")]
+    [InlineData("generateQR_Test", "busy21")]
+    public void GetQrV3ShowsTheDisplayImageOnTheWindowFromNames(string from, string window)
+    {
+        Start("screen");
+        if (Directory.Exists("images")) Directory.Delete("images", true);
+        Directory.CreateDirectory("images");
+        using (var other = new Bitmap(50, 50)) other.Save("images/banner.png");
+        using (var display = new Bitmap(123, 77))
+        {
+            display.SetPixel(5, 5, Color.Red);
+            display.Save("images/shopdisplay.png");
+        }
+
+        Assert.Equal("", new DisPlayQR().getQR_V3("5.00", "ORD1", "INV1", "MNO1", "QRID1", Qr, from, false).GetAwaiter().GetResult());
+
+        Assert.Equal(new Size(123, 77), Preview(window).Size);
+        Assert.Equal(Color.Red.ToArgb(), ((Bitmap)Preview(window)).GetPixel(5, 5).ToArgb());
+        Assert.Equal(1, new[] { "main", "busy21", "busy21Cash", "petPooja" }.Count(w => Preview(w) != null));
+    }
 }

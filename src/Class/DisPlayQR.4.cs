@@ -38,7 +38,7 @@ namespace QrDisplayPaymentGateway.Class
         /// render or send happens at a time. The method returns the QR string that was used, or ""
         /// when no display is configured.
         /// </summary>
-        public async Task<string> qrGenerateTest()
+        public async Task<string> qrGenerateTest(string amount, string orderid, string invoiceid, string mnoid, string qrcode_id, string qrString, string from, bool showMsg, string vpa = "")
         {
             lock (Global.f.lockscreen)
             {
@@ -800,7 +800,7 @@ namespace QrDisplayPaymentGateway.Class
                                                     // affects every later request in the app.
                                                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                                                 }
-                                                string sPath = "?qrstring=QR+Code&amount=5.00&receipt=N0&orderid=70168&minutes=5&voiceOut=YES&vocalText=payment+received&companyname=&shopname=&qrdisplay=n2d2&paymentgateway=Evvatro&setorderstatus=0&auth=payqr";
+                                                string sPath = "?qrstring={{qrcode}}&amount={{amount}}&receipt=N0&orderid=70168&minutes=5&voiceOut=YES&vocalText=payment+received&companyname={{companyname}}&shopname={{shopname}}&qrdisplay=n2d2&paymentgateway=Evvatro&setorderstatus=0&auth=payqr";
 
                                                 // The leading "?" is removed, so mqtthost must end
                                                 // with whatever separator the endpoint expects
