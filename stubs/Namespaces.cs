@@ -11,6 +11,3 @@ namespace MQTTnet.Client.Options { internal static class NamespacePlaceholder { 
 namespace MQTTnet.Client.Subscribing { internal static class NamespacePlaceholder { } }
 namespace MQTTnet.Extensions.ManagedClient { internal static class NamespacePlaceholder { } }
 namespace MQTTnet.Server { internal static class NamespacePlaceholder { } }
-namespace MQTTnet { internal static class NamespacePlaceholder { } }
-namespace MQTTnet.Client { internal static class NamespacePlaceholder { } }
-namespace MQTTnet.Protocol { internal static class NamespacePlaceholder { } }
