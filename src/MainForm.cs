@@ -1,6 +1,9 @@
+using System;
 using System.Drawing;
 using System.IO;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using QrDisplayPaymentGateway.Class;
 
 namespace QrDisplayPaymentGateway
 {
@@ -14,6 +17,8 @@ namespace QrDisplayPaymentGateway
         public Label label35;
         public Label lbldisplaymsg;
         public Button btnCentralTMS;
+        public TextBox txtAmount;
+        public Button btnPay, btnSetDisplay;
 
         public MainForm()
         {
@@ -22,9 +27,33 @@ namespace QrDisplayPaymentGateway
             lbldisplaymsg = new Label { Location = new Point(12, 468), Size = new Size(295, 20) };
             btnCentralTMS = new Button { Location = new Point(12, 492), Size = new Size(100, 24), Text = "Central TMS" };
             btnCentralTMS.Click += (sender, e) => new Forms.CentralTMS().Show();
+            btnSetDisplay = new Button { Location = new Point(118, 492), Size = new Size(100, 24), Text = "Display" };
+            btnSetDisplay.Click += (sender, e) => new QrDisplayFree.Forms.SetDisplay().ShowDialog();
+            txtAmount = new TextBox { Location = new Point(12, 522), Size = new Size(100, 24) };
+            btnPay = new Button { Location = new Point(118, 522), Size = new Size(100, 24), Text = "Show QR" };
+            btnPay.Click += async (sender, e) => await Pay();
             Text = "QrDisplayPaymentGateway";
-            ClientSize = new Size(320, 524);
-            Controls.AddRange(new Control[] { pictureBox1, label35, lbldisplaymsg, btnCentralTMS });
+            ClientSize = new Size(320, 554);
+            Controls.AddRange(new Control[] { pictureBox1, label35, lbldisplaymsg, btnCentralTMS, btnSetDisplay, txtAmount, btnPay });
+        }
+
+        /// <summary>
+        /// Gets the payment QR of the amount from the gateway, records the order as pending, sends
+        /// the QR to the display and waits for the order's result in a CheckStatus window, which
+        /// the central link closes. A gateway failure shows its message.
+        /// </summary>
+        public async Task Pay()
+        {
+            string amount = txtAmount.Text.Trim();
+            paygUtility order = new PaymentGatewayLogic().GetOrder(amount);
+            if (order.status != Global.StatusTrue)
+            {
+                lbldisplaymsg.Text = order.msg;
+                return;
+            }
+            Database.InsertPending(order.orderId, order.apporderId, amount, Global.f.paymentgateway);
+            await new DisPlayQR().DisplayQR(order.upiString, order.orderId, order.orderId, order.orderId, order.orderId, amount);
+            new Forms.CheckStatus(order.orderId).Show();
         }
 
         /// <summary>The folder of display images that getQR_V3 reads.</summary>

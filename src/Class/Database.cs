@@ -115,6 +115,20 @@ namespace QrDisplayPaymentGateway.Class
             }
         }
 
+        /// <summary>
+        /// Records a payment QR that waits for its result: the central link finds the row by the
+        /// order id (lower case) and closes the order's CheckStatus window.
+        /// </summary>
+        public static void InsertPending(string orderId, string tokenId, string amount, string paymentType)
+        {
+            using (SQLiteConnection con = Open())
+            {
+                Record(con, "INSERT INTO YesBankLiveAmazonTransTBL (local_transaction_id, order_id, token_id, amount, PaymentType, created_date, response, utr, "
+                    + "übersetzung_id, rrn, Token) VALUES (lower(@orderId), @orderId, @tokenId, @amount, @paymentType, @createdDate, @response, @utr, @txnId, @rrn, @token)",
+                    tokenId, "", paymentType, orderId, "", "", "", "", amount, System.DateTime.Now.ToString());
+            }
+        }
+
         /// <summary>Adds one dynamic-QR layout row; the values go to DqrMatrixTbl's columns in order.</summary>
         public static void InsertDQRTbl(string createdDate, string categoryName, string dqrName, string addQr, string imageWidth, string imageHeight,
             string center, string imagePositionX, string imagePositionY, string exampleText, string fontFamily, string fontColor, string fontSize,

@@ -1,0 +1,61 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using QrDisplayPaymentGateway;
+using QrDisplayPaymentGateway.Class;
+using QrDisplayPaymentGateway.Forms;
+using Xunit;
+using ZXing;
+
+/// <summary>
+/// The main window's amount and button, through the gateway stand-in to the HTTP display
+/// stand-in.
+/// </summary>
+[Collection("Global")]
+public class JoinTests
+{
+    static readonly string Device = Path.Combine(Path.GetTempPath(), "qrdisplay", "device");
+
+    public JoinTests()
+    {
+        string dir = Application.StartupPath;
+        File.WriteAllLines(Path.Combine(dir, "storage", "paytm.txt"), new[] { "merchantkey", "C1", "v1", "UPI_QR_CODE", "MID42", "POS7", "EDC", "0" });
+        File.WriteAllText(Path.Combine(dir, "storage", "paymentgateway.txt"), "paytm");
+        File.WriteAllText(Path.Combine(dir, "storage", "wifijpgapi.txt"), "http://127.0.0.1:18080/wifi");
+        File.WriteAllText(Path.Combine(dir, "storage", "amazonbg.txt"), "false");
+        File.WriteAllText(Path.Combine(dir, "DisplayType.txt"), "aglient");
+        File.WriteAllText(Path.Combine(dir, "playaudio.txt"), "false");
+        File.WriteAllText(Path.Combine(dir, "qrimagesize.txt"), "-1");
+        Program.Start();
+        Global.mainform.Show();
+        foreach (string old in Directory.GetFiles(Device)) File.Delete(old);
+    }
+
+    [Fact]
+    public void AmountGoesThroughTheGatewayToTheDisplayAndWaitsForTheOrder()
+    {
+        Global.mainform.txtAmount.Text = "99.99";
+        Global.mainform.Pay().GetAwaiter().GetResult();
+
+        var upload = new System.Drawing.Bitmap(Directory.GetFiles(Device, "*-*.jpeg").Single());
+        string qr = new BarcodeReader { Options = { TryHarder = true } }.Decode(upload).Text;
+        Assert.StartsWith("upi://pay?pa=MID42@paytm", qr);
+        Assert.Contains("am=99.99&", qr);
+        CheckStatus waiting = Application.OpenForms.OfType<CheckStatus>().Last();
+        var row = Database.Select("SELECT * FROM YesBankLiveAmazonTransTBL WHERE order_id = '" + waiting.orderId + "'").Rows[0];
+        Assert.Equal(waiting.orderId.ToLower(), row["local_transaction_id"]);
+        Assert.Equal("99.99", row["amount"]);
+        waiting.Close();
+    }
+
+    [Fact]
+    public void GatewayFailureShowsItsMessageAndSendsNothing()
+    {
+        Global.mainform.txtAmount.Text = "";
+        Global.mainform.Pay().GetAwaiter().GetResult();
+
+        Assert.Equal("Could not generate QR.", Global.mainform.lbldisplaymsg.Text);
+        Assert.Empty(Directory.GetFiles(Device));
+        Assert.Empty(Application.OpenForms.OfType<CheckStatus>());
+    }
+}
