@@ -44,7 +44,7 @@ public class JoinTests
         CheckStatus waiting = Application.OpenForms.OfType<CheckStatus>().Last();
         var row = Database.Select("SELECT * FROM YesBankLiveAmazonTransTBL WHERE order_id = '" + waiting.orderId + "'").Rows[0];
         Assert.Equal(waiting.orderId.ToLower(), row["local_transaction_id"]);
-        Assert.Equal("99.99", row["amount"]);
+        Assert.Equal("99.99", row["paid_amount"]);
         waiting.Close();
     }
 

@@ -123,8 +123,8 @@ namespace QrDisplayPaymentGateway.Class
         {
             using (SQLiteConnection con = Open())
             {
-                Record(con, "INSERT INTO YesBankLiveAmazonTransTBL (local_transaction_id, order_id, token_id, amount, PaymentType, created_date, response, utr, "
-                    + "übersetzung_id, rrn, Token) VALUES (lower(@orderId), @orderId, @tokenId, @amount, @paymentType, @createdDate, @response, @utr, @txnId, @rrn, @token)",
+                Record(con, "INSERT INTO YesBankLiveAmazonTransTBL (local_transaction_id, order_id, token_id, amount, paid_amount, PaymentType, created_date) "
+                    + "VALUES (lower(@orderId), @orderId, @tokenId, @amount, @amount, @paymentType, @createdDate)",
                     tokenId, "", paymentType, orderId, "", "", "", "", amount, System.DateTime.Now.ToString());
             }
         }

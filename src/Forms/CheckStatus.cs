@@ -16,8 +16,8 @@ namespace QrDisplayPaymentGateway.Forms
             this.orderId = orderId;
             Name = "CheckStatus";
             Text = "CheckStatus";
-            ClientSize = new Size(300, 60);
-            Controls.Add(new Label { Location = new Point(12, 20), Size = new Size(276, 20), Text = "Waiting for the payment of order " + orderId });
+            ClientSize = new Size(420, 60);
+            Controls.Add(new Label { Location = new Point(12, 20), AutoSize = true, Text = "Waiting for the payment of order " + orderId });
         }
     }
 }
