@@ -68,6 +68,32 @@ public class DisplayTests
         Assert.Empty(Directory.GetFiles(Device));
     }
 
+    [Fact]
+    public void StoredDqrLayoutIsDrawnInsteadOfTheLocalOne()
+    {
+        Start("android");
+        string banner = Path.Combine(Application.StartupPath, "dqr-banner.png");
+        using (var image = new Bitmap(10, 10))
+        {
+            using (var g = Graphics.FromImage(image)) g.Clear(Color.Red);
+            image.Save(banner);
+        }
+        Database.Select1("DELETE FROM DqrMatrixTbl");
+        Database.InsertDQRTbl("", "banner", "Counter", "false", "400", "600", "false", "0", "0", "", "", "", "", "", "", "b", "b.png", banner, "", "", "", "", "", "", "", "");
+        Database.InsertDQRTbl("", "table", "Counter", "true", "300", "300", "true", "0", "200", "", "DejaVu Sans", "#000000", "30", "20", "40", "t", "", "", "", "", "", "", "", "", "", "");
+        try
+        {
+            Assert.Equal(Qr, Show());
+            Color corner = DisPlayQR.preImage.GetPixel(2, 2);
+            Assert.True(corner.R > 200 && corner.G < 200, corner.ToString());
+            Assert.Equal(Qr, Decode(DisPlayQR.preImage));
+        }
+        finally
+        {
+            Database.Select1("DELETE FROM DqrMatrixTbl");
+        }
+    }
+
     [Theory]
     [InlineData("aglient", "/wifi//data/images", 320, 480)]
     [InlineData("lcd2422", "/wifi1//data/images", 800, 480)]

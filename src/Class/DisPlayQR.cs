@@ -810,14 +810,63 @@ namespace QrDisplayPaymentGateway.Class
 		public string vpa = "";
 
 		/// <summary>
-		/// The dynamic-QR layout image for this QR and amount, or null when none applies and the
-		/// caller composes the image itself.
+		/// The dynamic-QR layout the central link stored (DqrMatrixTbl) drawn for this QR and
+		/// amount, or null when no layout with a banner and a QR place is stored and the caller
+		/// composes the image itself. The banner row gives the canvas; every other row puts its
+		/// image at its position and size (centred across when Center is true), the QR instead
+		/// where AddQr is true, and the amount in its font where it has a font size.
 		/// </summary>
-		public static Bitmap DqrImage(string name, string qr, string amount, string orderid, string category = "")
+		public static Bitmap DqrImage(string name, string qr, string amount, string orderid, string dqrName = "")
 		{
-			// The TMS link keeps DQR rows only under the categories banner, logo, table, silkcolor,
-			// impslogo and example; the display flows ask with a blank category, which none holds.
-			return null;
+			try
+			{
+				return DrawDqrLayout(qr, amount, dqrName);
+			}
+			catch
+			{
+				return null;
+			}
+		}
+
+		private static Bitmap DrawDqrLayout(string qr, string amount, string dqrName)
+		{
+			var rows = Database.Select("SELECT * FROM DqrMatrixTbl ORDER BY id")?.Rows.Cast<System.Data.DataRow>()
+				.Where(row => dqrName == "" || row["DQRName"].ToString().Trim().ToLower() == dqrName.Trim().ToLower()).ToList();
+			var banner = rows?.FirstOrDefault(row => row["CategoryName"].ToString().Trim().ToLower() == "banner");
+			if (banner == null || !rows.Any(row => row["AddQr"].ToString().Trim().ToLower() == "true"))
+			{
+				return null;
+			}
+			Bitmap layout = new Bitmap(Convert.ToInt32(banner["ImageWidth"]), Convert.ToInt32(banner["ImageHeight"]));
+			using (Graphics g = Graphics.FromImage(layout))
+			{
+				g.Clear(Color.White);
+				foreach (var row in rows)
+				{
+					int width = row == banner ? layout.Width : Convert.ToInt32(row["ImageWidth"]);
+					int height = row == banner ? layout.Height : Convert.ToInt32(row["ImageHeight"]);
+					int x = row == banner ? 0 : row["Center"].ToString().Trim().ToLower() == "true" ? (layout.Width - width) / 2 : Convert.ToInt32(row["ImagePositionX"]);
+					int y = row == banner ? 0 : Convert.ToInt32(row["ImagePositionY"]);
+					if (row["AddQr"].ToString().Trim().ToLower() == "true")
+					{
+						BarcodeWriter writer = new BarcodeWriter { Format = BarcodeFormat.QR_CODE, Options = new QrCodeEncodingOptions { Width = width, Height = height, Margin = 0, CharacterSet = "UTF-8" } };
+						using (Bitmap code = writer.Write(qr)) g.DrawImage(code, x, y, width, height);
+					}
+					else if (File.Exists(row["SavePath"].ToString()))
+					{
+						using (Bitmap image = new Bitmap(new MemoryStream(File.ReadAllBytes(row["SavePath"].ToString())))) g.DrawImage(image, x, y, width, height);
+					}
+					if (row["FontSize"].ToString().Trim() != "")
+					{
+						using (Font font = new Font(row["FontFamily"].ToString(), Convert.ToSingle(row["FontSize"]), GraphicsUnit.Pixel))
+						using (Brush brush = new SolidBrush(ColorTranslator.FromHtml(row["FontColor"].ToString())))
+						{
+							g.DrawString("₹" + amount, font, brush, Convert.ToSingle(row["TextPositionX"]), Convert.ToSingle(row["TextPositionY"]));
+						}
+					}
+				}
+			}
+			return layout;
 		}
 
 		/// <summary>
