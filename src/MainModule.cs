@@ -557,6 +557,27 @@ namespace QrDisplayPaymentGateway
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ReadallowVoiceGenerate()
+        {
+            try
+            {
+                // Whether the amount of a new QR is also spoken on this machine.
+                if (File.Exists(Application.StartupPath + "\\allowvoicegenerate.txt"))
+                {
+                    Class.Transaction.allowVoiceGenerate = Convert.ToBoolean(File.ReadAllText(Application.StartupPath + "\\allowvoicegenerate.txt"));
+                }
+                else
+                {
+                    Class.Transaction.allowVoiceGenerate = false;
+                    File.WriteAllText(Application.StartupPath + "\\allowvoicegenerate.txt", "false");
+                }
+            }
+            catch
+            {
+                Class.Transaction.allowVoiceGenerate = false;
+            }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public byte[] ToBmp16(Bitmap bitmap1)
         {
             // The clone is read and then disposed here, so the caller's bitmap is left untouched

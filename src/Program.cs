@@ -50,7 +50,7 @@ namespace QrDisplayPaymentGateway
             f.ReadWelcomeText(); f.ReadCompanyName(); f.ReadShopName(); f.ReadAndroidApi(); f.Readqrreadapi(); f.ReadOcrUrl();
             f.ReadCrop1(); f.ReadCrop(); f.ReadOcrGrammer(); f.ReadSendType(); f.ReadGrammar(); f.ReadMp3Config(); f.Readtexttomp3();
             f.Readtexttomp3api(); f.Readsavewav(); f.Readsavemp3(); f.Readusemp3api(); f.Readplayaudio(); f.Readmp3astext();
-            f.Readvoicelang(); f.ReadvoicelangList(); f.ReadqrVoice(); f.ReadstatusCheck(); f.ReadonManuallyPaymentGateway();
+            f.Readvoicelang(); f.ReadvoicelangList(); f.ReadqrVoice(); f.ReadallowVoiceGenerate(); f.ReadstatusCheck(); f.ReadonManuallyPaymentGateway();
             f.ReadonqrreadisamountPaymentGateway(); f.ReadonqrreadPaymentGateway(); f.ReadonssPaymentGateway(); f.ReadStatusTime();
             f.ReadCashfreesoftpos(); f.Readimagesize(); f.Readmp3size();
             f.ReadSerialPort(); MySerialCore.GetSettings(f.serialPortName, f.serialBaudRate, false); MySerial.GetSettings(f.serialPortName, f.serialBaudRate);

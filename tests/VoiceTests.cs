@@ -30,7 +30,7 @@ public class VoiceTests : IDisposable
     public void Dispose()
     {
         File.WriteAllText(Setting("playaudio.txt"), "false");
-        Transaction.allowVoiceGenerate = false;
+        File.WriteAllText(Setting("allowvoicegenerate.txt"), "false");
     }
 
     // Walks the MP3 frames; gives the length in seconds and the sample rate of the frames.
@@ -129,7 +129,7 @@ public class VoiceTests : IDisposable
     public void DisplayQrUploadsTheMp3OfThePromptWithTheAmountCappedAtMp3size()
     {
         // The amount is also spoken here; with no sound card that must not stop the upload.
-        Transaction.allowVoiceGenerate = true;
+        File.WriteAllText(Setting("allowvoicegenerate.txt"), "true");
 
         string[] got = ShowWithVoice("aglient", true, false);
 
