@@ -6,7 +6,8 @@ It keeps each burst it receives (bytes followed by 50 ms of quiet) as FOLDER/NNN
 that announces a file (the JPEG or MP3 headers of DisPlayQR: `"jpg_size":N` / `"mp3_size":N`, or
 `[start-sendfile]TICKS\\\\N` / `[Mp3sendFilestart-send]TICKS\\\\N`) is answered with "okjpg" or
 "okmp3"; the next N bytes are kept as FOLDER/NNNNN.jpg or .mp3 and answered with "true". A file
-that stops arriving for 6 s is kept as a burst. While FOLDER/noack exists it answers nothing.
+that stops arriving for 6 s is kept as a burst. While FOLDER/noack exists it answers nothing and
+waits for no file.
 """
 import os, re, select, sys, time, tty
 
@@ -29,8 +30,10 @@ def keep(data, ext):
 
 
 def answer(text):
-    if not os.path.exists(os.path.join(folder, "noack")):
-        os.write(fd, text.encode() + b"\r\n")
+    if os.path.exists(os.path.join(folder, "noack")):
+        return False
+    os.write(fd, text.encode() + b"\r\n")
+    return True
 
 
 buf, want, ext, last = b"", 0, "", time.time()
@@ -52,5 +55,5 @@ while True:
         buf = b""
         if m:
             ext = "mp3" if m.group(1) == b"mp3" or (m.group(3) or b"").startswith(b"Mp3") else "jpg"
-            want = int(m.group(2) or m.group(4))
-            answer("ok" + ext)
+            if answer("ok" + ext):
+                want = int(m.group(2) or m.group(4))

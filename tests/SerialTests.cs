@@ -1,12 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using QrDisplayPaymentGateway;
 using QrDisplayPaymentGateway.Class;
 using Xunit;
+using ZXing;
 
 // The display port is the program's end of the socat pty pair that tests/run opens; the stand-in
 // device on the other end keeps each burst it receives as a numbered file in serial/received.
@@ -26,17 +29,45 @@ public class SerialTests : IDisposable
 
     public void Dispose() => Start();
 
+    const string Qr = "upi://pay?pa=shop@bank&pn=Acme&am=5.00&cu=INR&tr=ORD1";
+
+    /// <summary>
+    /// Starts the program with display kind `kind` on the stand-in device's port, shows the QR
+    /// through `flow` (DisplayQR or qrGenerateTest) and returns the files the device kept once
+    /// `count` have come.
+    /// </summary>
+    static string[] Deliver(string flow, string kind, int count, Action<MainModule> settings = null)
+    {
+        var files = new Dictionary<string, string> { { "DisplayType.txt", kind }, { "playaudio.txt", "false" }, { "qrimagesize.txt", "-1" }, { "storage/amazonbg.txt", "false" } };
+        foreach (var file in files) File.WriteAllText(Path.Combine(Application.StartupPath, file.Key), file.Value);
+        Start();
+        settings?.Invoke(Global.f);
+        foreach (Form window in new Form[] { Global.mainform, Global.busy21 }) window.Show();
+        int after = Last();
+        var display = new DisPlayQR { vpa = "shop@bank" };
+        string shown = flow == "qrGenerateTest"
+            ? display.qrGenerateTest("5.00", "ORD1", "INV1", "MNO1", "QRID1", Qr, "a13", false, "shop@bank").GetAwaiter().GetResult()
+            : display.DisplayQR(Qr, "ORD1", "INV1", "MNO1", "QRID1", "5.00", false).GetAwaiter().GetResult();
+        Assert.Equal(Qr, shown);
+        return Arrived(after, count);
+    }
+
+    static string Text(string file) => Encoding.UTF8.GetString(File.ReadAllBytes(file));
+
     static int Number(string file) => int.Parse(Path.GetFileName(file).Substring(0, 5));
 
-    static int Last() => Directory.GetFiles(Received).Where(f => !f.EndsWith(".part")).Select(Number).DefaultIfEmpty(0).Max();
+    // The files the device has kept so far.
+    static string[] Kept() => Directory.GetFiles(Received).Where(f => char.IsDigit(Path.GetFileName(f)[0]) && !f.EndsWith(".part")).ToArray();
+
+    static int Last() => Kept().Select(Number).DefaultIfEmpty(0).Max();
 
     // The files the device kept after number `after`, once `count` have come and 300 ms passed.
     static string[] Arrived(int after, int count)
     {
-        for (int i = 0; i < 100 && Directory.GetFiles(Received).Count(f => !f.EndsWith(".part") && Number(f) > after) < count; i++)
+        for (int i = 0; i < 100 && Kept().Count(f => Number(f) > after) < count; i++)
             Thread.Sleep(100);
         Thread.Sleep(300);
-        return Directory.GetFiles(Received).Where(f => !f.EndsWith(".part") && Number(f) > after).OrderBy(f => f).ToArray();
+        return Kept().Where(f => Number(f) > after).OrderBy(f => f).ToArray();
     }
 
     static bool WaitFor(string reply)
@@ -126,5 +157,96 @@ public class SerialTests : IDisposable
         string[] files = Arrived(after, 3);
         Assert.Equal(3, files.Length);
         Assert.Equal(data, files.SelectMany(File.ReadAllBytes));
+    }
+
+    // Both frames are 5-6-5 bits a pixel, high byte first; the QR's top-left finder ring is black.
+    [Theory]
+    [InlineData("DisplayQR", "Serial COM Port(Phaze4)", null)]
+    [InlineData("DisplayQR", "USB VirtualCom", "AT+QR=1")]
+    [InlineData("qrGenerateTest", "Serial COM Port(Phaze4)", null)]
+    [InlineData("qrGenerateTest", "AT", "AT+QR=1")]
+    public void RawFrameKindsSendTheBottomUpBmp16FrameThenTheAtCommand(string flow, string kind, string atqr)
+    {
+        byte[] sent = Deliver(flow, kind, 1, f => f.atqr = atqr).SelectMany(File.ReadAllBytes).ToArray();
+
+        Assert.Equal(320 * 480 * 2, sent.Length - (atqr == null ? 0 : atqr.Length + 2));
+        Assert.Equal(new byte[] { 0, 0 }, sent.Skip(((479 - 210) * 320 + 50) * 2).Take(2));
+        Assert.Equal(new byte[] { 0xFF, 0xFF }, sent.Skip(((479 - 269) * 320 + 50) * 2).Take(2));
+        Assert.Equal(atqr == null ? "" : atqr + "\n\n", Encoding.ASCII.GetString(sent, 307200, sent.Length - 307200));
+    }
+
+    [Theory]
+    [InlineData("DisplayQR", "soundbox")]
+    [InlineData("qrGenerateTest", "3.2")]
+    public void SmallPanelKindsSendTheTopDownRgb565Frame(string flow, string kind)
+    {
+        byte[] sent = Deliver(flow, kind, 1).SelectMany(File.ReadAllBytes).ToArray();
+
+        Assert.Equal(240 * 320 * 2, sent.Length);
+        Assert.Equal(new byte[] { 0, 0 }, sent.Skip((140 * 240 + 38) * 2).Take(2));
+        Assert.Equal(new byte[] { 0xFF, 0xFF }, sent.Skip((179 * 240 + 38) * 2).Take(2));
+    }
+
+    [Theory]
+    [InlineData("DisplayQR", "i2c", false, 320, 480)]
+    [InlineData("DisplayQR", "view on browser", false, 800, 480)]
+    [InlineData("DisplayQR", "view on browser", true, 480, 800)]
+    [InlineData("qrGenerateTest", "wifi", false, 320, 480)]
+    [InlineData("qrGenerateTest", "a13", false, 800, 480)]
+    [InlineData("qrGenerateTest", "a13", true, 480, 800)]
+    public void JpegKindsAnnounceTheFileAndSendItOnceAcknowledged(string flow, string kind, bool portrait, int width, int height)
+    {
+        string[] files = Deliver(flow, kind, 2, f => f.portrait = portrait);
+
+        Assert.Equal(2, files.Length);
+        byte[] jpeg = File.ReadAllBytes(files[1]);
+        Assert.Contains(jpeg.Length.ToString(), Text(files[0]));
+        using (Bitmap image = new Bitmap(new MemoryStream(jpeg)))
+        {
+            Assert.Equal(new Size(width, height), image.Size);
+            Assert.Equal(Qr, new BarcodeReader { Options = { TryHarder = true } }.Decode(image)?.Text);
+        }
+    }
+
+    [Fact]
+    public void UnacknowledgedJpegHeaderIsAllThatIsSent()
+    {
+        File.WriteAllText(Path.Combine(Received, "noack"), "");
+        try
+        {
+            string[] files = Deliver("qrGenerateTest", "wifi", 1);
+
+            Assert.Contains("\"jpg_size\":", Text(files.Single()));
+        }
+        finally
+        {
+            File.Delete(Path.Combine(Received, "noack"));
+        }
+    }
+
+    [Theory]
+    [InlineData("DisplayQR", "USB VP3300")]
+    [InlineData("qrGenerateTest", "Text")]
+    public void TextKindsSendQrAmountAndVpaAsOneCommand(string flow, string kind)
+    {
+        string sent = Text(Deliver(flow, kind, 1).Single());
+
+        // The port's default ASCII encoding turns the rupee sign drawn before the amount into "?".
+        Assert.StartsWith("QR#" + Qr + "#", sent);
+        Assert.EndsWith("5.00#shop@bank\n", sent);
+    }
+
+    // The one chunk entry gives ESCPOSUSB a 200 ms lead and "chunk" 5000-byte pieces 200 ms apart.
+    [Theory]
+    [InlineData("DisplayQR", "ESC/POS", "ESCPOSUSB", 1)]
+    [InlineData("qrGenerateTest", "Console", "chunk", 2)]
+    public void EscPosKindsHandTheCompressedFrameToTheConsoleTool(string flow, string kind, string type, int pieces)
+    {
+        string[] files = Deliver(flow, kind, pieces, f => { f.callconsoletype = type; f.chunk = new[] { "1-999999,0.2,5000" }; });
+
+        byte[] expected = new ImageCompressor().CompressAndSaveImage(Global.f.ToBmp16(DisPlayQR.preImage));
+        Assert.Equal(expected, File.ReadAllBytes(Path.Combine(Application.StartupPath, "qr.bin")));
+        Assert.Equal(expected, files.SelectMany(File.ReadAllBytes));
+        Assert.Equal(pieces, files.Length);
     }
 }
