@@ -236,10 +236,10 @@ public class SerialTests : IDisposable
         Assert.EndsWith("5.00#shop@bank\n", sent);
     }
 
-    // The one chunk entry gives ESCPOSUSB a 200 ms lead and "chunk" 5000-byte pieces 200 ms apart.
+    // The one chunk entry gives "chunk" 5000-byte pieces 200 ms apart; another type sends the file whole.
     [Theory]
-    [InlineData("DisplayQR", "ESC/POS", "ESCPOSUSB", 1)]
-    [InlineData("qrGenerateTest", "Console", "chunk", 2)]
+    [InlineData("DisplayQR", "ESC/POS", "chunk", 2)]
+    [InlineData("qrGenerateTest", "Console", "ESCPOS", 1)]
     public void EscPosKindsHandTheCompressedFrameToTheConsoleTool(string flow, string kind, string type, int pieces)
     {
         string[] files = Deliver(flow, kind, pieces, f => { f.callconsoletype = type; f.chunk = new[] { "1-999999,0.2,5000" }; });
