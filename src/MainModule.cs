@@ -910,5 +910,56 @@ namespace QrDisplayPaymentGateway
                 serialBaudRate = 115200;
             }
         }
+        /// <summary>
+        /// Options of the serial display kinds, each in its own file next to the program: the
+        /// port class (serialtype.txt, 1 for MySerialCore), the console tool type
+        /// (callconsoletype.txt) and its chunk table (chunk.txt, a line per range), the command
+        /// sent after a frame (atqr.txt) and the portrait layout (portrait.txt). A missing file
+        /// leaves its option off.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ReadSerialOptions()
+        {
+            try
+            {
+                serialType = Convert.ToInt32(File.ReadAllText(Application.StartupPath + "\\serialtype.txt"));
+            }
+            catch
+            {
+                serialType = 0;
+            }
+            try
+            {
+                callconsoletype = File.ReadAllText(Application.StartupPath + "\\callconsoletype.txt").Trim();
+            }
+            catch
+            {
+                callconsoletype = "";
+            }
+            try
+            {
+                chunk = File.ReadAllLines(Application.StartupPath + "\\chunk.txt");
+            }
+            catch
+            {
+                chunk = null;
+            }
+            try
+            {
+                atqr = File.ReadAllText(Application.StartupPath + "\\atqr.txt").Trim();
+            }
+            catch
+            {
+                atqr = "";
+            }
+            try
+            {
+                portrait = Convert.ToBoolean(File.ReadAllText(Application.StartupPath + "\\portrait.txt"));
+            }
+            catch
+            {
+                portrait = false;
+            }
+        }
     }
 }

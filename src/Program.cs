@@ -53,7 +53,7 @@ namespace QrDisplayPaymentGateway
             f.Readvoicelang(); f.ReadvoicelangList(); f.ReadqrVoice(); f.ReadallowVoiceGenerate(); f.ReadstatusCheck(); f.ReadonManuallyPaymentGateway();
             f.ReadonqrreadisamountPaymentGateway(); f.ReadonqrreadPaymentGateway(); f.ReadonssPaymentGateway(); f.ReadStatusTime();
             f.ReadCashfreesoftpos(); f.Readimagesize(); f.Readmp3size();
-            f.ReadSerialPort(); MySerialCore.GetSettings(f.serialPortName, f.serialBaudRate, false); MySerial.GetSettings(f.serialPortName, f.serialBaudRate);
+            f.ReadSerialOptions(); f.ReadSerialPort(); MySerialCore.GetSettings(f.serialPortName, f.serialBaudRate, false); MySerial.GetSettings(f.serialPortName, f.serialBaudRate);
             Global.mainform = new MainForm();
             Global.busy21 = new MainForm();
             Global.busy21Cash = new MainForm();

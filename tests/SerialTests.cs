@@ -36,12 +36,13 @@ public class SerialTests : IDisposable
     /// through `flow` (DisplayQR or qrGenerateTest) and returns the files the device kept once
     /// `count` have come.
     /// </summary>
-    static string[] Deliver(string flow, string kind, int count, Action<MainModule> settings = null)
+    static string[] Deliver(string flow, string kind, int count, string atqr = "", bool portrait = false, string callconsoletype = "")
     {
-        var files = new Dictionary<string, string> { { "DisplayType.txt", kind }, { "playaudio.txt", "false" }, { "qrimagesize.txt", "-1" }, { "storage/amazonbg.txt", "false" } };
+        var files = new Dictionary<string, string> { { "DisplayType.txt", kind }, { "playaudio.txt", "false" }, { "qrimagesize.txt", "-1" }, { "storage/amazonbg.txt", "false" },
+            { "atqr.txt", atqr }, { "portrait.txt", portrait.ToString() }, { "callconsoletype.txt", callconsoletype }, { "chunk.txt", "1-999999,0.2,5000" } };
         foreach (var file in files) File.WriteAllText(Path.Combine(Application.StartupPath, file.Key), file.Value);
         Start();
-        settings?.Invoke(Global.f);
+        foreach (string option in new[] { "atqr.txt", "portrait.txt", "callconsoletype.txt", "chunk.txt" }) File.Delete(Path.Combine(Application.StartupPath, option));
         foreach (Form window in new Form[] { Global.mainform, Global.busy21 }) window.Show();
         int after = Last();
         var display = new DisPlayQR { vpa = "shop@bank" };
@@ -167,7 +168,7 @@ public class SerialTests : IDisposable
     [InlineData("qrGenerateTest", "AT", "AT+QR=1")]
     public void RawFrameKindsSendTheBottomUpBmp16FrameThenTheAtCommand(string flow, string kind, string atqr)
     {
-        byte[] sent = Deliver(flow, kind, 1, f => f.atqr = atqr).SelectMany(File.ReadAllBytes).ToArray();
+        byte[] sent = Deliver(flow, kind, 1, atqr: atqr).SelectMany(File.ReadAllBytes).ToArray();
 
         Assert.Equal(320 * 480 * 2, sent.Length - (atqr == null ? 0 : atqr.Length + 2));
         Assert.Equal(new byte[] { 0, 0 }, sent.Skip(((479 - 210) * 320 + 50) * 2).Take(2));
@@ -196,7 +197,7 @@ public class SerialTests : IDisposable
     [InlineData("qrGenerateTest", "a13", true, 480, 800)]
     public void JpegKindsAnnounceTheFileAndSendItOnceAcknowledged(string flow, string kind, bool portrait, int width, int height)
     {
-        string[] files = Deliver(flow, kind, 2, f => f.portrait = portrait);
+        string[] files = Deliver(flow, kind, 2, portrait: portrait);
 
         Assert.Equal(2, files.Length);
         byte[] jpeg = File.ReadAllBytes(files[1]);
@@ -242,7 +243,7 @@ public class SerialTests : IDisposable
     [InlineData("qrGenerateTest", "Console", "ESCPOS", 1)]
     public void EscPosKindsHandTheCompressedFrameToTheConsoleTool(string flow, string kind, string type, int pieces)
     {
-        string[] files = Deliver(flow, kind, pieces, f => { f.callconsoletype = type; f.chunk = new[] { "1-999999,0.2,5000" }; });
+        string[] files = Deliver(flow, kind, pieces, callconsoletype: type);
 
         byte[] expected = new ImageCompressor().CompressAndSaveImage(Global.f.ToBmp16(DisPlayQR.preImage));
         Assert.Equal(expected, File.ReadAllBytes(Path.Combine(Application.StartupPath, "qr.bin")));
