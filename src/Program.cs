@@ -53,11 +53,20 @@ namespace QrDisplayPaymentGateway
             f.Readvoicelang(); f.ReadvoicelangList(); f.ReadqrVoice(); f.ReadallowVoiceGenerate(); f.ReadstatusCheck(); f.ReadonManuallyPaymentGateway();
             f.ReadonqrreadisamountPaymentGateway(); f.ReadonqrreadPaymentGateway(); f.ReadonssPaymentGateway(); f.ReadStatusTime();
             f.ReadCashfreesoftpos(); f.Readimagesize(); f.Readmp3size();
-            f.ReadSerialOptions(); f.ReadSerialPort(); MySerialCore.GetSettings(f.serialPortName, f.serialBaudRate, false); MySerial.GetSettings(f.serialPortName, f.serialBaudRate);
+            f.ReadSerialOptions(); ApplySerialPort();
             Global.mainform = new MainForm();
             Global.busy21 = new MainForm();
             Global.busy21Cash = new MainForm();
             Global.petPooja = new MainForm();
+        }
+
+        /// <summary>Loads the display's serial port and baud rate and hands them to both port classes.</summary>
+        public static void ApplySerialPort()
+        {
+            MainModule f = Global.f;
+            f.ReadSerialPort();
+            MySerialCore.GetSettings(f.serialPortName, f.serialBaudRate, false);
+            MySerial.GetSettings(f.serialPortName, f.serialBaudRate);
         }
     }
 }

@@ -222,6 +222,8 @@ public class DisplayTests
         Assert.Equal("aglient", Global.f.displayType);
         Assert.Equal("aglient", File.ReadAllText(Path.Combine(Application.StartupPath, "DisplayType.txt")));
         Assert.Equal(new[] { "/dev/ttyS5", "9600" }, File.ReadAllLines(Path.Combine(Application.StartupPath, "SerialPort.txt")));
+        Assert.Equal("/dev/ttyS5", MySerial.portName);
+        Assert.Equal(9600, MySerialCore.baudRate);
         Assert.True(Global.f.checkqrload);
         Assert.Empty(Directory.GetFiles(Device));
     }

@@ -35,7 +35,9 @@ namespace QrDisplayFree.Forms
             cmbDisplay.Items.AddRange(DisplayKinds);
             cmbPort = new ComboBox { Location = new Point(100, 42), Width = 188 };
             cmbPort.Items.AddRange(SerialPort.GetPortNames());
-            cmbBaud = new ComboBox { Location = new Point(100, 72), Width = 188, Text = "115200" };
+            cmbDisplay.Text = Global.f.displayType.Trim();
+            cmbPort.Text = Global.f.serialPortName;
+            cmbBaud = new ComboBox { Location = new Point(100, 72), Width = 188, Text = Global.f.serialBaudRate.ToString() };
             cmbBaud.Items.AddRange(new object[] { "9600", "19200", "38400", "57600", "115200" });
             btnSave = new Button { Location = new Point(213, 108), Text = "Save" };
             btnSave.Click += btnSave_Click;
@@ -52,6 +54,7 @@ namespace QrDisplayFree.Forms
             File.WriteAllText(Application.StartupPath + "\\DisplayType.txt", cmbDisplay.Text);
             File.WriteAllLines(Application.StartupPath + "\\SerialPort.txt", new[] { cmbPort.Text, cmbBaud.Text });
             Global.f.displayType = cmbDisplay.Text;
+            Program.ApplySerialPort();
             Close();
         }
     }
