@@ -1,5 +1,8 @@
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Threading;
+using Newtonsoft.Json;
 using System.Windows.Forms;
 using QrDisplayPaymentGateway;
 using QrDisplayPaymentGateway.Class;
@@ -45,7 +48,31 @@ public class JoinTests
         var row = Database.Select("SELECT * FROM YesBankLiveAmazonTransTBL WHERE order_id = '" + waiting.orderId + "'").Rows[0];
         Assert.Equal(waiting.orderId.ToLower(), row["local_transaction_id"]);
         Assert.Equal("99.99", row["paid_amount"]);
-        waiting.Close();
+
+        // The central server's result for the order closes the waiting window and shows success.
+        WebSocketProcessor.start("127.0.0.1:18082/socket.ashx", "Shop", "key1", "POS1");
+        try
+        {
+            Until(() => WebSocketProcessor.IsConnected);
+            string msg = JsonConvert.SerializeObject(new { sellerOrderId = waiting.orderId, status = new { status = "SUCCESS" }, transactionDate = 1700000000000, transactionUtr = "UTR77" });
+            using (var web = new WebClient()) web.UploadString("http://127.0.0.1:18082/send", JsonConvert.SerializeObject(new { Action = "trans_status", Msg = msg }));
+            Until(() => waiting.IsDisposed && Directory.GetFiles(Device, "*-*.jpeg").Length == 2);
+        }
+        finally
+        {
+            WebSocketProcessor.Stop();
+        }
+        Assert.Equal("UTR77", Database.Select("SELECT utr FROM YesBankLiveAmazonTransTBL WHERE order_id = '" + waiting.orderId + "'").Rows[0][0]);
+    }
+
+    static void Until(System.Func<bool> done)
+    {
+        for (int i = 0; i < 400 && !done(); i++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(50);
+        }
+        Assert.True(done());
     }
 
     [Fact]

@@ -5,6 +5,7 @@ using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Windows.Forms;
+using RestSharp;
 using ZXing;
 using ZXing.QrCode;
 using System.Runtime.CompilerServices;
@@ -916,7 +917,8 @@ namespace QrDisplayPaymentGateway.Class
 
 		/// <summary>
 		/// Shows a paid order on the main window: a green screen with the amount, order and bank
-		/// reference in place of the QR; showMsg also writes the result under it.
+		/// reference in place of the QR; showMsg also writes the result under it. The HTTP
+		/// displays get the same screen the way they get the QR.
 		/// </summary>
 		public System.Threading.Tasks.Task ShowSuccess(string amount, string orderid, string invoiceid, string mnoid, string qrcode_id, string bankrrn, bool showMsg)
 		{
@@ -940,6 +942,20 @@ namespace QrDisplayPaymentGateway.Class
 				for (int i = 0; i < lines.Length; i++)
 				{
 					g.DrawString(lines[i], font, Brushes.White, new RectangleF(10, 110 + i * 50, 275, 50));
+				}
+			}
+			string kind = Global.f.displayType.Trim().ToLower();
+			string api = kind == Properties.Resources.Aglient ? Global.f.wifijpgApi
+				: kind == Properties.Resources.LCD2422 || kind == Properties.Resources.Multiple ? Global.f.wifijpgApi1 : null;
+			if (api != null)
+			{
+				using (MemoryStream jpeg = new MemoryStream())
+				{
+					screen.Save(jpeg, ImageFormat.Jpeg);
+					RestClient client = new RestClient(api + Properties.Resources.api_buildKitAndroid) { Timeout = 10000 };
+					RestRequest request = new RestRequest(Method.POST) { AlwaysMultipartFormData = true };
+					request.AddFile(Properties.Resources.image, jpeg.ToArray(), DateTime.Now.Ticks + Properties.Resources.dotjpg, Properties.Resources.images_jpeg);
+					client.Execute(request);
 				}
 			}
 			System.Windows.Forms.MethodInvoker show = delegate
