@@ -40,7 +40,8 @@ namespace QrDisplayPaymentGateway
         /// <summary>
         /// Gets the payment QR of the amount from the gateway, records the order as pending, sends
         /// the QR to the display and waits for the order's result in a CheckStatus window, which
-        /// the central link closes. A gateway failure shows its message.
+        /// the central link closes. A gateway failure shows its message; when nothing was shown,
+        /// no window waits.
         /// </summary>
         public async Task Pay()
         {
@@ -52,8 +53,9 @@ namespace QrDisplayPaymentGateway
                 return;
             }
             Database.InsertPending(order.orderId, order.apporderId, amount, Global.f.paymentgateway);
-            await new DisPlayQR().DisplayQR(order.upiString, order.orderId, order.orderId, order.orderId, order.orderId, amount);
-            new Forms.CheckStatus(order.orderId).Show();
+            if (await new DisPlayQR().DisplayQR(order.upiString, order.orderId, order.orderId, order.orderId, order.orderId, amount) == "") return;
+            // A SoftPOS result names the order by the id the program sent to Cashfree.
+            new Forms.CheckStatus(Global.f.paymentgateway.Trim().ToLower() == "cashfreesoftpos" ? order.apporderId : order.orderId).Show();
         }
 
         /// <summary>The folder of display images that getQR_V3 reads.</summary>

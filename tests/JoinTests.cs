@@ -76,6 +76,27 @@ public class JoinTests
     }
 
     [Fact]
+    public void NoDisplayKindOpensNoWaitingWindow()
+    {
+        File.Delete(Path.Combine(Application.StartupPath, "DisplayType.txt"));
+        Program.Start();
+        int waiting = Application.OpenForms.OfType<CheckStatus>().Count();
+        var user = new Thread(() =>
+        {
+            Form box = DisplayTests.WaitForm(f => !(f is MainForm || f is QrDisplayFree.Forms.SetDisplay || f is CheckStatus));
+            box.Invoke((MethodInvoker)box.Close);
+            Form dialog = DisplayTests.WaitForm(f => f is QrDisplayFree.Forms.SetDisplay);
+            dialog.Invoke((MethodInvoker)dialog.Close);
+        });
+        user.Start();
+        Global.mainform.txtAmount.Text = "5.00";
+        Global.mainform.Pay().GetAwaiter().GetResult();
+
+        user.Join();
+        Assert.Equal(waiting, Application.OpenForms.OfType<CheckStatus>().Count());
+    }
+
+    [Fact]
     public void GatewayFailureShowsItsMessageAndSendsNothing()
     {
         Global.mainform.txtAmount.Text = "";

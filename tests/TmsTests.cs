@@ -212,29 +212,40 @@ public class TmsTests : IDisposable
     }
 
     [Fact]
-    public void SoftPosSuccessStoresTheCardPaymentAndShowsSuccess()
+    public void SoftPosSuccessStoresTheCardPaymentClosesItsWaitingWindowAndShowsSuccess()
     {
-        AddPendingRow("cf-" + id, "tok-" + id, "ORD-" + id);
+        string dir = Application.StartupPath;
+        File.WriteAllLines(Path.Combine(dir, "cashfreesoftpos.txt"), new[] { "T3", "c@example.com", "cust3", "9999999999", "2023-08-01", "client3", "secret3", "5" });
+        File.WriteAllText(Path.Combine(dir, "storage", "paymentgateway.txt"), "cashfreesoftpos");
+        File.WriteAllText(Path.Combine(dir, "DisplayType.txt"), "android");
+        Global.f.ReadCashfreesoftpos(); Global.f.Readpaymentgateway(); Global.f.ReadDisplayType();
+        Global.mainform.Show();
+        Global.mainform.txtAmount.Text = "19.99";
+        Global.mainform.Pay().GetAwaiter().GetResult();
+        CheckStatus waiting = Application.OpenForms.OfType<CheckStatus>().Last();
+        DataRow row = Query("SELECT * FROM YesBankLiveAmazonTransTBL ORDER BY id DESC LIMIT 1").Rows[0];
+        string sentOrderId = (string)row["token_id"];
         ClearScreen();
 
         Send("softpos_status", new
         {
             data = new
             {
-                order = new { order_id = "CFORD-" + id },
+                order = new { order_id = sentOrderId },
                 payment = new
                 {
-                    cf_payment_id = "CF-" + id, payment_status = "SUCCESS", payment_time = "2024-05-06T10:11:12",
+                    cf_payment_id = row["local_transaction_id"], payment_status = "SUCCESS", payment_time = "2024-05-06T10:11:12",
                     bank_reference = "BANK" + id, payment_method = new { upi = new { upi_id = "payer@upi" } }
                 }
             }
         });
 
         Assert.Equal(Color.SeaGreen.ToArgb(), WaitForResultScreen().ToArgb());
-        DataRow row = Row("YesBankLiveAmazonTransTBL", "tok-" + id);
+        Wait(() => waiting.IsDisposed);
+        row = Row("YesBankLiveAmazonTransTBL", sentOrderId);
         Assert.Equal("BANK" + id, row["utr"]);
         Assert.Equal("payer@upi", row["rrn"]);
-        Assert.Equal("CFORD-" + id, row["order_id"]);
+        Assert.Equal(sentOrderId, row["order_id"]);
         Assert.Equal(new DateTime(2024, 5, 6, 10, 11, 12).ToString(), row["created_date"]);
     }
 
