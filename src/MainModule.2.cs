@@ -437,7 +437,7 @@ namespace QrDisplayPaymentGateway
             try
             {
                 string temp = System.IO.File.ReadAllText(Application.StartupPath + "\\storage\\wifijpgapi.txt");
-                wifijpgApi = temp;
+                wifijpgApi = temp.Trim();
                 if (wifijpgApi.ToString().EndsWith("/"))
                 {
                     //do nothing

@@ -43,7 +43,7 @@ System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                         }
                         else
                         {
-                            string grammarS = mulsc[i].Replace("%DOT%", ".").Replace("%COMMA%", ".").Trim().Replace("%MINUS%", "-").Replace("%ROUNDOPEN%", "(").Replace("%ROUNDCLOSE%", ")").Replace("%SQUAREOPEN%", "[").Replace("%SQURECLOSE%", "]").Replace("%Queston%", "?").Replace("%Asterix%", ".").Replace("%Uparrow%", "^").Replace("%LINE%", "|");
+                            string grammarS = mulsc[i].Replace("%DOT%", ".").Replace("%COMMA%", ".").Trim().Replace("%MINUS%", "-").Replace("%ROUNDOPEN%", "(").Replace("%ROUNDCLOSE%", ")").Replace("%SQUAREOPEN%", "[").Replace("%SQURECLOSE%", "]").Replace("%Queston%", "?").Replace("%Asterix%", "*").Replace("%Uparrow%", "^").Replace("%LINE%", "|");
                             // The message gets the same %DOT%/%COMMA%/%MINUS% substitution as the
                             // patterns. Repeating it on each pass changes nothing after the first.
                             grammarMsg = grammarMsg.Replace("%DOT%", ".").Replace("%COMMA%", ".").Trim().Replace("%MINUS%", "-");
@@ -61,7 +61,7 @@ System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                                 customData += "\",\"status\":\"" + JsonText(success.Groups["Status"].Value.Trim());
                                 customData += "\",\"vpa\":\"" + JsonText(success.Groups["UPIID"].Value.Trim());
                                 customData += "\",\"name\":\"" + JsonText(success.Groups["MerchantName"].Value.Trim());
-                                customData += "\",\"BankRefNo\":\"" + JsonText(success.Groups["BankRefNo"].Value.Trim());
+                                customData += "\",\"BankRefNo\":\"" + JsonText(success.Groups["BankRefNo"].Value.Trim()) + "\"}";
                                 break;
                             }
                             else
@@ -73,7 +73,7 @@ System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                                 customData += "\",\"status\":\"" + JsonText(success.Groups["Status"].Value.Trim());
                                 customData += "\",\"vpa\":\"" + JsonText(success.Groups["UPIID"].Value.Trim());
                                 customData += "\",\"name\":\"" + JsonText(success.Groups["MerchantName"].Value.Trim());
-                                customData += "\",\"BankRefNo\":\"" + JsonText(success.Groups["BankRefNo"].Value.Trim());
+                                customData += "\",\"BankRefNo\":\"" + JsonText(success.Groups["BankRefNo"].Value.Trim()) + "\"}";
                             }
                         }
                     }
@@ -81,7 +81,7 @@ System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                 }
                 else
                 {
-                    string singleS = SuccessGrammar.Replace("%DOT%", ".").Replace("%COMMA%", ".").Trim().Replace("%MINUS%", "-").Replace("%ROUNDOPEN%", "(").Replace("%ROUNDCLOSE%", ")").Replace("%SQUAREOPEN%", "[").Replace("%SQURECLOSE%", "]").Replace("%Queston%", "?").Replace("%Asterix%", ".").Replace("%Uparrow%", "^").Replace("%LINE%", "|");
+                    string singleS = SuccessGrammar.Replace("%DOT%", ".").Replace("%COMMA%", ".").Trim().Replace("%MINUS%", "-").Replace("%ROUNDOPEN%", "(").Replace("%ROUNDCLOSE%", ")").Replace("%SQUAREOPEN%", "[").Replace("%SQURECLOSE%", "]").Replace("%Queston%", "?").Replace("%Asterix%", "*").Replace("%Uparrow%", "^").Replace("%LINE%", "|");
                     grammarMsg = grammarMsg.Replace("%DOT%", ".").Replace("%COMMA%", ".").Trim().Replace("%MINUS%", "-");
                     Regex r = new Regex(singleS, RegexOptions.IgnoreCase);
                     Match success = r.Match(grammarMsg);
@@ -93,7 +93,7 @@ System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                         customData += "\",\"status\":\"" + JsonText(success.Groups["Status"].Value.Trim());
                         customData += "\",\"vpa\":\"" + JsonText(success.Groups["UPIID"].Value.Trim());
                         customData += "\",\"name\":\"" + JsonText(success.Groups["MerchantName"].Value.Trim());
-                        customData += "\",\"BankRefNo\":\"" + JsonText(success.Groups["BankRefNo"].Value.Trim());
+                        customData += "\",\"BankRefNo\":\"" + JsonText(success.Groups["BankRefNo"].Value.Trim()) + "\"}";
                         return customData;
                     }
                     else
@@ -104,7 +104,7 @@ System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                         customData += "\",\"status\":\"" + JsonText(success.Groups["Status"].Value.Trim());
                         customData += "\",\"vpa\":\"" + JsonText(success.Groups["UPIID"].Value.Trim());
                         customData += "\",\"name\":\"" + JsonText(success.Groups["MerchantName"].Value.Trim());
-                        customData += "\",\"BankRefNo\":\"" + JsonText(success.Groups["BankRefNo"].Value.Trim());
+                        customData += "\",\"BankRefNo\":\"" + JsonText(success.Groups["BankRefNo"].Value.Trim()) + "\"}";
                         return customData;
                     }
                 }

@@ -883,7 +883,10 @@ namespace QrDisplayPaymentGateway
                                     HttpWebResponse response;
                                     if ((response = webex.Response as HttpWebResponse) != null)
                                     {
-                                        var otherError = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                                        string otherError;
+                                        using (response)
+                                        using (StreamReader errorReader = new StreamReader(response.GetResponseStream()))
+                                            otherError = errorReader.ReadToEnd();
                                         if (!string.IsNullOrWhiteSpace(otherError))
                                         {
                                             success = false;
@@ -1600,7 +1603,7 @@ namespace QrDisplayPaymentGateway
                     // is decoded. Invalid Base64 throws to the outer catch.
                     using (System.IO.MemoryStream ms = new System.IO.MemoryStream(Convert.FromBase64String(imgUrl.Contains(",") ? imgUrl.Split(',')[1] : imgUrl)))
                     {
-                        System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(ms);
+                        using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(ms))
                         // If no QR is found, Decode returns null and the .Text access throws to
                         // the outer catch, so the null check below only ever sees a decoded
                         // string.

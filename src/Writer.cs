@@ -39,12 +39,12 @@ namespace QrDisplayPaymentGateway
                     if (!Directory.Exists(Application.StartupPath + "\\QRlogs"))
                     {
                         Directory.CreateDirectory(Application.StartupPath + "\\QRlogs");
-                        //HIP-91225 - code for all permision for logs folders and files.
+                        //HIP-91225 - the account running the program gets full control of the logs folders and files.
                         try
                         {
                             DirectoryInfo dInfo = new DirectoryInfo(Application.StartupPath + "\\QRlogs");
                             DirectorySecurity dSecurity = dInfo.GetAccessControl();
-                            dSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
+                            dSecurity.AddAccessRule(new FileSystemAccessRule(WindowsIdentity.GetCurrent().User, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
                             dInfo.SetAccessControl(dSecurity);
                         }
                         catch { }
@@ -68,12 +68,12 @@ namespace QrDisplayPaymentGateway
                     if (!Directory.Exists(Application.StartupPath + "\\AmazonLogs"))
                     {
                         Directory.CreateDirectory(Application.StartupPath + "\\AmazonLogs");
-                        //HIP-91225 - code for all permision for logs folders and files.
+                        //HIP-91225 - the account running the program gets full control of the logs folders and files.
                         try
                         {
                             DirectoryInfo dInfo = new DirectoryInfo(Application.StartupPath + "\\AmazonLogs");
                             DirectorySecurity dSecurity = dInfo.GetAccessControl();
-                            dSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
+                            dSecurity.AddAccessRule(new FileSystemAccessRule(WindowsIdentity.GetCurrent().User, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
                             dInfo.SetAccessControl(dSecurity);
                         }
                         catch { }
@@ -118,9 +118,9 @@ namespace QrDisplayPaymentGateway
                         csvDatavalue.Append(",");
                         csvDatavalue.Append(orderId);
                         csvDatavalue.Append(",");
-                        csvDatavalue.AppendFormat("\"{0}\"", request.ToString("dd/MM/yyyy hh:mm:ss:fff").Replace(",", "").Replace("\"", "").Replace(Environment.NewLine, "").Replace("\"", ""));
+                        csvDatavalue.AppendFormat("\"{0}\"", request.ToString("dd/MM/yyyy HH:mm:ss:fff").Replace(",", "").Replace("\"", "").Replace(Environment.NewLine, "").Replace("\"", ""));
                         csvDatavalue.Append(",");
-                        csvDatavalue.AppendFormat("\"{0}\"",response.ToString("dd/MM/yyyy hh:mm:ss:fff").Replace(",", "").Replace("\"", "").Replace(Environment.NewLine, "").Replace("\"", ""));
+                        csvDatavalue.AppendFormat("\"{0}\"",response.ToString("dd/MM/yyyy HH:mm:ss:fff").Replace(",", "").Replace("\"", "").Replace(Environment.NewLine, "").Replace("\"", ""));
                         csvDatavalue.Append(",");
                         csvDatavalue.AppendFormat("\"{0}\"", totalSeconds.ToString().Replace(",", "").Replace("\"", "").Replace(Environment.NewLine, "").Replace("\"", ""));
                         csvDatavalue.Append(",");
@@ -150,12 +150,12 @@ namespace QrDisplayPaymentGateway
                     if (!Directory.Exists(Application.StartupPath + "\\QRStatuslogs"))
                     {
                         Directory.CreateDirectory(Application.StartupPath + "\\QRStatuslogs");
-                        //HIP-91225 - code for all permision for logs folders and files.
+                        //HIP-91225 - the account running the program gets full control of the logs folders and files.
                         try
                         {
                             DirectoryInfo dInfo = new DirectoryInfo(Application.StartupPath + "\\QRStatuslogs");
                             DirectorySecurity dSecurity = dInfo.GetAccessControl();
-                            dSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
+                            dSecurity.AddAccessRule(new FileSystemAccessRule(WindowsIdentity.GetCurrent().User, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
                             dInfo.SetAccessControl(dSecurity);
                         }
                         catch { }
@@ -182,12 +182,12 @@ namespace QrDisplayPaymentGateway
                     if (!Directory.Exists(Application.StartupPath + "\\Webhooklogs"))
                     {
                         Directory.CreateDirectory(Application.StartupPath + "\\Webhooklogs");
-                        //HIP-91225 - code for all permision for logs folders and files.
+                        //HIP-91225 - the account running the program gets full control of the logs folders and files.
                         try
                         {
                             DirectoryInfo dInfo = new DirectoryInfo(Application.StartupPath + "\\Webhooklogs");
                             DirectorySecurity dSecurity = dInfo.GetAccessControl();
-                            dSecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
+                            dSecurity.AddAccessRule(new FileSystemAccessRule(WindowsIdentity.GetCurrent().User, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
                             dInfo.SetAccessControl(dSecurity);
                         }
                         catch { }

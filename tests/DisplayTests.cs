@@ -31,7 +31,7 @@ public class DisplayTests
         string dir = Application.StartupPath;
         var files = new Dictionary<string, string>
         {
-            { "DisplayType.txt", kind }, { @"storage\wifijpgapi.txt", "http://127.0.0.1:18080/wifi" },
+            { "DisplayType.txt", kind }, { @"storage\wifijpgapi.txt", "http://127.0.0.1:18080/wifi\n" },
             { @"storage\wifijpgapi1.txt", "http://127.0.0.1:18080/wifi1" }, { @"storage\amazonbg.txt", "false" },
             { "AndroidApi.txt", "http://127.0.0.1:18080/" }, { "domain.txt", "127.0.0.1" }, { "port.txt", "1883" },
             { "user.txt", "display" }, { "pass.txt", "display-pass" }, { "topic.txt", "qrdisplay/test" },

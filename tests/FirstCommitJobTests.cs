@@ -51,5 +51,11 @@ public class FirstCommitJobTests
             DQRGenerator.GetCanonicalRequest("POST", "/v1/qr", payload, headers));
         Assert.Equal("GET\n/v1/qr\namount=1.00&isMobilePayment=\nx-a=a%20b&x-b=2\n",
             DQRGenerator.GetCanonicalRequest("GET", "/v1/qr", payload, headers));
+
+        // The order's QR expires five minutes from now, and its payment modes are signed by value.
+        var order = DQRGenerator.DQRGenertorParams("ORD1", "S1", "1.00", "M1");
+        double minutes = (System.DateTimeOffset.Parse((string)order["expiryTime"]) - System.DateTimeOffset.UtcNow).TotalMinutes;
+        Assert.InRange(minutes, 4, 5);
+        Assert.Contains("&paymentMode=UPI&", DQRGenerator.GetCanonicalRequest("POST", "/v1/qr", order, headers));
     }
 }

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
 using QrDisplayPaymentGateway;
 using Xunit;
 
@@ -22,16 +23,21 @@ public class HelperTests
     [Fact]
     public void GrammarChecksUseTheFilesTheStartLoads()
     {
-        LoadGrammars("nothing here|(?<UPITransactionID>[0-9]+) credited by (?<UPIID>\\S+)",
+        LoadGrammars("nothing here|(?<UPITransactionID>[0-9]%Asterix%) credited by (?<UPIID>\\S+)",
             "nothing here|(?<t>\\w+) declined",
             "nothing here|(?<Even>[0-9]+) used");
 
-        Assert.StartsWith("{\"txId\":\"4711\",\"status\":\"\",\"vpa\":\"a@bank\"", Global.f.checkRegexSuccess("4711 credited by a@bank"));
-        Assert.StartsWith("{\"txId\":\"\"", Global.f.checkRegexSuccess("no payment"));
+        Assert.Equal("{\"txId\":\"4711\",\"status\":\"\",\"vpa\":\"a@bank\",\"name\":\"\",\"BankRefNo\":\"\"}", Global.f.checkRegexSuccess("4711 credited by a@bank"));
+        Assert.Equal("", (string)JObject.Parse(Global.f.checkRegexSuccess("no payment"))["txId"]);
         Assert.Equal("Duplicate Pattern ( ID = Found Match )->card->->->->", Global.f.checkRegexFail("card declined"));
         Assert.Equal("Duplicate Pattern->->->->->", Global.f.checkRegexFail("all good"));
         Assert.Equal("♫♫♫ S 42    ", Global.f.checkRegexUsed("42 used"));
         Assert.Equal("♫♫♫ F     ", Global.f.checkRegexUsed("fresh"));
+
+        // A single pattern: %Asterix% repeats, and the record is whole JSON either way.
+        LoadGrammars("ref(?<BankRefNo>[0-9]%Asterix%)$", "(?<t>x)|", "(?<Even>y)|");
+        Assert.Equal("123", (string)JObject.Parse(Global.f.checkRegexSuccess("ref123"))["BankRefNo"]);
+        Assert.Equal("", (string)JObject.Parse(Global.f.checkRegexSuccess("none"))["BankRefNo"]);
 
         // A blank last entry leaves an unmatched check empty.
         LoadGrammars("(?<Status>ok)|", "(?<t>x)|", "(?<Even>y)|");

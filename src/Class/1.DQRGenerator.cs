@@ -29,7 +29,8 @@ namespace QrDisplayPaymentGateway.Class
         #region Initalize
         public static Dictionary<string, Object> DQRGenertorParams(string orderId, string storeId, string amount, string mid)
         {
-            DateTime X_MinutesInFuture = DateTime.UtcNow;
+            // India time (UTC+05:30), as the offset written with it says.
+            DateTime X_MinutesInFuture = DateTime.UtcNow.AddMinutes(330);
             // The QR stops being payable five minutes after this call.
             X_MinutesInFuture = X_MinutesInFuture.AddMinutes(5);  //Expire QR
             string ExpiryTime = X_MinutesInFuture.ToString("yyyy-MM-dd" + "T" + "HH:mm:ss" + "+05:30", CultureInfo.InvariantCulture);
@@ -117,8 +118,9 @@ namespace QrDisplayPaymentGateway.Class
                 }
                 else
                 {
-                    // Keys and values are percent-escaped. A null value throws here.
-                    stringBuilder.AppendFormat("{0}={1}&", Uri.EscapeDataString(param.Key), Uri.EscapeDataString(param.Value.ToString()));
+                    // Keys and values are percent-escaped; a list of strings is written comma-joined.
+                    // A null value throws here.
+                    stringBuilder.AppendFormat("{0}={1}&", Uri.EscapeDataString(param.Key), Uri.EscapeDataString(param.Value is IEnumerable<string> list ? string.Join(",", list) : param.Value.ToString()));
                 }
             }
             // Removes the trailing '&'. An empty dictionary gives an empty string.
@@ -190,7 +192,8 @@ namespace QrDisplayPaymentGateway.Class
         // SHA384 for the given bytes
         private static byte[] Hash(byte[] bytes)
         {
-            return SHA384.Create().ComputeHash(bytes);
+            using (SHA384 sha = SHA384.Create())
+                return sha.ComputeHash(bytes);
         }
         private static string DictionaryToString(Dictionary<string, string> dictionary)
         {
@@ -207,10 +210,12 @@ namespace QrDisplayPaymentGateway.Class
             string algorithm = "HmacSHA384";
             // The algorithm is created by name, and the given key replaces the random key it
             // starts with.
-            KeyedHashAlgorithm kha = KeyedHashAlgorithm.Create(algorithm);
-            kha.Key = key;
+            using (KeyedHashAlgorithm kha = KeyedHashAlgorithm.Create(algorithm))
+            {
+                kha.Key = key;
 
-            return kha.ComputeHash(Encoding.UTF8.GetBytes(data));
+                return kha.ComputeHash(Encoding.UTF8.GetBytes(data));
+            }
         }
         public static string encodeToUrlString(byte[] array)
         {
