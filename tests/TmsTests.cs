@@ -175,11 +175,10 @@ public class TmsTests : IDisposable
         Assert.Contains("UTR" + id, (string)row["response"]);
         Assert.Equal(DBNull.Value, row["status_response"]);
         Wait(() => check.IsDisposed);
-        Assert.Null(Row("yesbanklivehsbctranstbl", "tok-" + id));
     }
 
     [Fact]
-    public void TransStatusFailureIsRecordedAsFailedAndShowsFailure()
+    public void FailureIsRecordedOnThePendingRowAndShowsFailure()
     {
         AddPendingRow("ord-" + id, "tok-" + id, "ORD-" + id);
         ClearScreen();
@@ -187,10 +186,16 @@ public class TmsTests : IDisposable
         Send("trans_status", new { sellerOrderId = "ORD-" + id, status = new { status = "FAILED" }, transactionDate = 1700000000000, transactionUtr = "UTR" + id });
 
         Assert.Equal(Color.Firebrick.ToArgb(), WaitForResultScreen().ToArgb());
-        DataRow failed = Row("yesbanklivehsbctranstbl", "tok-" + id);
+        DataRow failed = Row("YesBankLiveAmazonTransTBL", "tok-" + id);
         Assert.Equal("ORD-" + id, failed["order_id"]);
         Assert.Contains("FAILED", (string)failed["response"]);
-        Assert.Equal(DBNull.Value, Row("YesBankLiveAmazonTransTBL", "tok-" + id)["response"]);
+
+        // A SoftPOS failure lands on the row of its payment id too.
+        AddPendingRow("cf-" + id, "sp-" + id, "SP-" + id);
+        ClearScreen();
+        Send("softpos_status", new { data = new { order = new { order_id = "SP-" + id }, payment = new { cf_payment_id = "cf-" + id, payment_status = "FAILED" } } });
+        Assert.Equal(Color.Firebrick.ToArgb(), WaitForResultScreen().ToArgb());
+        Assert.Contains("FAILED", (string)Row("YesBankLiveAmazonTransTBL", "sp-" + id)["response"]);
     }
 
     [Fact]
@@ -198,7 +203,7 @@ public class TmsTests : IDisposable
     {
         AddPendingRow("ord-" + id, "tok-" + id, "ORD-" + id);
         ClearScreen();
-        int rows = Query("SELECT * FROM YesBankLiveAmazonTransTBL").Rows.Count + Query("SELECT * FROM yesbanklivehsbctranstbl").Rows.Count;
+        int rows = Query("SELECT * FROM YesBankLiveAmazonTransTBL").Rows.Count;
 
         Send("trans_status", new { sellerOrderId = "ORD-" + id, status = new { status = "PGC" }, transactionDate = 1700000000000, transactionUtr = "" });
         Send("trans_status", new { sellerOrderId = "NONE-" + id, status = new { status = "SUCCESS" }, transactionDate = 1700000000000, transactionUtr = "U" });
@@ -207,7 +212,7 @@ public class TmsTests : IDisposable
         DataRow row = Row("YesBankLiveAmazonTransTBL", "tok-" + id);
         Assert.Contains("PGC", (string)row["status_response"]);
         Assert.Equal(DBNull.Value, row["response"]);
-        Assert.Equal(rows, Query("SELECT * FROM YesBankLiveAmazonTransTBL").Rows.Count + Query("SELECT * FROM yesbanklivehsbctranstbl").Rows.Count);
+        Assert.Equal(rows, Query("SELECT * FROM YesBankLiveAmazonTransTBL").Rows.Count);
         Assert.Null(Global.mainform.pictureBox1.Image);
     }
 

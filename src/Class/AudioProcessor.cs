@@ -12,12 +12,16 @@ namespace QrDisplayPaymentGateway.Class;
 /// </summary>
 public class AudioProcessor
 {
+    private static readonly object PlayLock = new object();
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void PlayAudio(string filePath)
     {
         try
         {
             // A missing file plays nothing, but the playback log lines below are still written.
+            // One call at a time replaces the shared player.
+            lock (PlayLock)
             if (File.Exists(filePath))
             {
                 if (Global.f.audioDriver.ToString().Trim().ToLower() == btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(100286).ToString().Trim()
@@ -30,6 +34,7 @@ public class AudioProcessor
                         if (Global.f.player != null)
                         {
                             Global.f.player.controls.stop();
+                            Marshal.ReleaseComObject(Global.f.player);
                         }
                     }
                     catch
@@ -69,13 +74,14 @@ public class AudioProcessor
                         if (Global.f.mediaControl != null)
                         {
                             Global.f.mediaControl.Stop();
+                            Marshal.ReleaseComObject(Global.f.graphBuilder);
                         }
                     }
                     catch
                     {
                     }
-                    // A fresh graph is built on each call and the previous one is only stopped,
-                    // not released.
+                    // A fresh graph is built on each call; the previous one is stopped and released
+                    // above.
                     Global.f.graphBuilder = (IGraphBuilder)new FilterGraph();
                     Global.f.mediaControl = (IMediaControl)Global.f.graphBuilder;
                     Global.f.graphBuilder.RenderFile(filePath, null);

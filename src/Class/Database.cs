@@ -7,8 +7,8 @@ namespace QrDisplayPaymentGateway.Class
 {
     /// <summary>
     /// The program's SQLite record, a file next to the program whose tables are created on first
-    /// use: the transactions (YesBankLiveAmazonTransTBL), the failed payment results
-    /// (yesbanklivehsbctranstbl, same columns) and the dynamic-QR layout rows (DqrMatrixTbl).
+    /// use: the transactions (YesBankLiveAmazonTransTBL) and the dynamic-QR layout rows
+    /// (DqrMatrixTbl).
     /// A final payment result goes to response, an interim one to status_response.
     /// </summary>
     public static class Database
@@ -27,7 +27,6 @@ namespace QrDisplayPaymentGateway.Class
             SQLiteConnection con = new SQLiteConnection("Data Source=" + FilePath);
             con.Open();
             using (SQLiteCommand cmd = new SQLiteCommand("CREATE TABLE IF NOT EXISTS YesBankLiveAmazonTransTBL " + TransColumns
-                + "; CREATE TABLE IF NOT EXISTS yesbanklivehsbctranstbl " + TransColumns
                 + "; CREATE TABLE IF NOT EXISTS DqrMatrixTbl (id INTEGER PRIMARY KEY AUTOINCREMENT, " + string.Join(" TEXT, ", DqrColumns) + " TEXT)", con))
             {
                 cmd.ExecuteNonQuery();

@@ -46,6 +46,8 @@ namespace QrDisplayPaymentGateway.Class
 
         public static string GetFileNameFromUrl(string url)
         {
+            if (String.IsNullOrWhiteSpace(url))
+                return "";
             Uri uri = new Uri(url);
             return Path.GetFileName(uri.LocalPath);
         }
@@ -92,8 +94,7 @@ namespace QrDisplayPaymentGateway.Class
                 {
                 }
 
-                Rg_Offline_WebSoc = new WebSocket(url.Contains("://") ? url.Trim() : "ws://" + url.Trim());
-                if (Rg_Offline_WebSoc.State == WebSocketState.Open)
+                if (Rg_Offline_WebSoc != null && Rg_Offline_WebSoc.State == WebSocketState.Open)
                 {
                     Rg_Offline_WebSoc.Close();
                 }
@@ -133,7 +134,7 @@ namespace QrDisplayPaymentGateway.Class
                 {
                 }
 
-
+                Rg_Offline_WebSoc = new WebSocket(url.Contains("://") ? url.Trim() : "ws://" + url.Trim());
                 Rg_Offline_WebSoc.Opened += new EventHandler(Rg_Offline_WebSoc_Opened);
                 Rg_Offline_WebSoc.MessageReceived += new EventHandler<MessageReceivedEventArgs>(Rg_Offline_WebSoc_MessageReceived);
                 Rg_Offline_WebSoc.Error += new EventHandler<SuperSocket.ClientEngine.ErrorEventArgs>(Rg_Offline_WebSoc_Error);
@@ -354,7 +355,7 @@ namespace QrDisplayPaymentGateway.Class
                                 || status.ToString().ToLower().Trim() == "5000" 
                                 || status.ToString().ToLower().Trim() == "cancelled")
                             {
-                                Database.UpdateDataStatus("yesbanklivehsbctranstbl", tokenId, onr.Msg, type, orderId, utr, txnId, rrn, token, amount, crtdt);
+                                Database.UpdateDataStatus("YesBankLiveAmazonTransTBL", tokenId, onr.Msg, type, orderId, utr, txnId, rrn, token, amount, crtdt);
                                 
                                 try
                                 {
@@ -538,7 +539,7 @@ namespace QrDisplayPaymentGateway.Class
                             || status.ToString().ToLower().Trim() == "5000"
                             || status.ToString().ToLower().Trim() == "cancelled")
                         {
-                            Database.UpdateDataStatus("yesbanklivehsbctranstbl", tokenId, onr.Msg, type, orderId, bankRef, txnId, rrn, token, amount, crtdt);
+                            Database.UpdateDataStatus("YesBankLiveAmazonTransTBL", tokenId, onr.Msg, type, orderId, bankRef, txnId, rrn, token, amount, crtdt);
 
                             try
                             {
@@ -744,7 +745,7 @@ namespace QrDisplayPaymentGateway.Class
                                 }
                                 else
                                 {
-                                    bool isExist = false, isDownload = true;
+                                    bool isExist = false, isDownload = true, isPlayable = true;
                                     
                                     savePath = dirPath + savePath;
                                     if (File.Exists(savePath))
@@ -817,15 +818,17 @@ namespace QrDisplayPaymentGateway.Class
                                                     Thread.Sleep(2000);
                                                     continue;
                                                 }
+                                                isPlayable = false;
                                                 break;
                                             }
                                         }
                                     }
-                                    ThreadPool.QueueUserWorkItem(o =>
-                                    {
-                                        AudioProcessor obj = new AudioProcessor();
-                                        obj.PlayAudio(savePath);
-                                    });
+                                    if (isPlayable)
+                                        ThreadPool.QueueUserWorkItem(o =>
+                                        {
+                                            AudioProcessor obj = new AudioProcessor();
+                                            obj.PlayAudio(savePath);
+                                        });
                                 }
                             }
                         }
@@ -1023,6 +1026,7 @@ namespace QrDisplayPaymentGateway.Class
                                     InsertLog(DateTime.Now + " Error in DQR CategoryName is null. CategoryNo: " + i
                                         + " ImageNo: " + j + System.Environment.NewLine);
                                     InsertLog("---------------------------------------------------------------------------------------------------------------------");
+                                    continue;
 
                                 }
 
@@ -1137,14 +1141,14 @@ namespace QrDisplayPaymentGateway.Class
                         {
                             TimeSpan ts = new TimeSpan();
                             ts = DateTime.Now - PingTime;
-                            if (ts.Seconds > PingInterval)
+                            if (ts.TotalSeconds > PingInterval)
                             {
                                 Rg_Offline_WebSoc.Send(Newtonsoft.Json.JsonConvert.SerializeObject(new IncomingSocketMsgModel() { Action = "ping", Key = key, MerchantName = merchantname, Msg = "", PosName = posname }));
                                 InsertLog("Ping: " + DateTime.Now + System.Environment.NewLine);
                                 PingTime = DateTime.Now;
 
                                 ts = DateTime.Now - PongTime;
-                                if (ts.Seconds > (PingInterval + PingInterval))
+                                if (ts.TotalSeconds > (PingInterval + PingInterval))
                                 {
                                     IsConnected = false;
                                     IsOpen = false;
@@ -1196,14 +1200,19 @@ namespace QrDisplayPaymentGateway.Class
         }
 
 
+        private static readonly object LogLock = new object();
+
         public static void InsertLog(string log)
         {
-            if (RgOffline_Log.Length > 8000)
+            lock (LogLock)
             {
-                RgOffline_Log = RgOffline_Log.Substring(0, 8000);
-            }
+                if (RgOffline_Log.Length > 8000)
+                {
+                    RgOffline_Log = RgOffline_Log.Substring(0, 8000);
+                }
 
-            RgOffline_Log = RgOffline_Log.Insert(0, log);
+                RgOffline_Log = RgOffline_Log.Insert(0, log);
+            }
         }
     }
 }

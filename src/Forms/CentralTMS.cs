@@ -128,8 +128,9 @@ namespace QrDisplayPaymentGateway.Forms
 					MessageBox.Show("Please Enter the valid URL.");
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				MessageBox.Show(ex.Message);
 			}
 		}
 
