@@ -41,6 +41,9 @@ public class DisplayTests
         Directory.CreateDirectory(Path.Combine(dir, "storage"));
         foreach (var file in files) File.WriteAllText(Path.Combine(dir, file.Key.Replace('\\', '/')), file.Value);
         if (kind == null) File.Delete(Path.Combine(dir, "DisplayType.txt"));
+        // The random-background folders are optional: without them the fixed backgrounds are drawn.
+        foreach (string folder in new[] { "qrbg_800x480_tallato", "qrbg_600x800" })
+            if (Directory.Exists(Path.Combine(dir, "Resources", folder))) Directory.Delete(Path.Combine(dir, "Resources", folder), true);
         Program.Start();
         Global.mainform.Show();
         foreach (string old in Directory.GetFiles(Device)) File.Delete(old);
@@ -273,7 +276,7 @@ public class DisplayTests
     }
 
     [Fact]
-    public void GenerateTestApiKindGetsTheQueryFilledWithQrAmountCompanyAndShop()
+    public void GenerateTestApiKindGetsTheQueryFilledWithQrAmountOrderCompanyAndShop()
     {
         Start("api");
         File.WriteAllText(Path.Combine(Application.StartupPath, "AndroidApi.txt"), "http://127.0.0.1:18080/api?");
@@ -286,19 +289,22 @@ public class DisplayTests
         NameValueCollection query = HttpUtility.ParseQueryString(request.Split(' ', '\n')[1].Split('?')[1]);
         Assert.Equal(Qr, query["qrstring"]);
         Assert.Equal("5.00", query["amount"]);
+        Assert.Equal("ORD1", query["orderid"]);
         Assert.Equal("Acme Stores", query["companyname"]);
         Assert.Equal("Counter 1", query["shopname"]);
     }
 
-    [Fact]
-    public void GenerateTestMqttKindPublishesTheQrWithTheAmountAsDrawn()
+    [Theory]
+    [InlineData("Rs 125.50 INR", "₹125.50")]
+    [InlineData("0.00", "Rs.0.00")]
+    public void GenerateTestMqttKindPublishesTheQrWithTheAmountAsDrawn(string amount, string shown)
     {
         Start("mqttqr");
 
-        JObject payload = Published(() => Generate("a13", "Rs 125.50 INR"));
+        JObject payload = Published(() => Generate("a13", amount));
 
         Assert.Equal(Qr, (string)payload["qrstring"]);
-        Assert.Equal("₹125.50", (string)payload["amount"]);
+        Assert.Equal(shown, (string)payload["amount"]);
         Assert.Equal("Acme Stores", (string)payload["companyname"]);
     }
 

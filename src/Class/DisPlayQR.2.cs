@@ -413,9 +413,8 @@ namespace QrDisplayPaymentGateway.Class
 													if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
 													{
 														string text4 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
-														// The prompt text is concatenated into the path
-														// without URL encoding.
-														RestClient restClient3 = new RestClient(Global.f.wifijpgApi + Resources.api_buildKitPlayMp3astext + text4 + Resources.slash + Global.f.voicelang);
+														// The prompt text goes URL-encoded into the query.
+														RestClient restClient3 = new RestClient(Global.f.wifijpgApi + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(text4) + Resources.slash + Global.f.voicelang);
 														restClient3.Timeout = 10000;
 														RestRequest request2 = new RestRequest(Method.GET);
 														restClient3.Execute(request2);
@@ -960,6 +959,7 @@ namespace QrDisplayPaymentGateway.Class
 										}
 									}
 								}
+								resized1.Dispose();
 							}
 							else
 							{
@@ -1026,9 +1026,9 @@ namespace QrDisplayPaymentGateway.Class
 								string text11 = "";
 								var imageExtensions = Global.f.imageExtensions;
 								// A background is picked at random from the landscape folder,
-								// filtered by the configured extensions. If none are found, the
-								// default landscape background is used.
-								string[] array10 = Directory.GetFiles(Transaction.resource_folder + Resources.landscapeFolder, Resources.ImageFileSearchPattern).Where((string file) => imageExtensions.Contains(Path.GetExtension(file).ToLower())).ToArray();
+								// filtered by the configured extensions. If none are found or the
+								// folder is missing, the default landscape background is used.
+								string[] array10 = (Directory.Exists(Transaction.resource_folder + Resources.landscapeFolder) ? Directory.GetFiles(Transaction.resource_folder + Resources.landscapeFolder, Resources.ImageFileSearchPattern) : new string[0]).Where((string file) => imageExtensions.Contains(Path.GetExtension(file).ToLower())).ToArray();
 								if (array10.Length != 0)
 								{
 									Random random = new Random();
@@ -1046,7 +1046,7 @@ namespace QrDisplayPaymentGateway.Class
 								// The background is resized to 800 × 480 so that the fixed offsets
 								// below always land in the right-hand panel, whatever size the
 								// source file is.
-								image = new Bitmap(image, new Size(800, 480));
+								using (Image loaded = image) image = new Bitmap(loaded, new Size(800, 480));
 								image4 = image6;
 								graphics = Graphics.FromImage(image);
 								// The QR goes into the right 320 px panel. With an 800-wide image
@@ -1171,7 +1171,7 @@ namespace QrDisplayPaymentGateway.Class
 										if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
 										{
 											string text14 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
-											RestClient restClient12 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitPlayMp3astext + text14 + Resources.slash + Global.f.voicelang);
+											RestClient restClient12 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(text14) + Resources.slash + Global.f.voicelang);
 											restClient12.Timeout = 10000;
 											RestRequest request7 = new RestRequest(Method.GET);
 											restClient12.Execute(request7);
@@ -1253,7 +1253,7 @@ namespace QrDisplayPaymentGateway.Class
 								}
 								string text16 = "";
 								var imageExtensions2 = Global.f.imageExtensions;
-								string[] array13 = Directory.GetFiles(Transaction.resource_folder + Resources.portraitFolder, Resources.ImageFileSearchPattern).Where((string file) => imageExtensions2.Contains(Path.GetExtension(file).ToLower())).ToArray();
+								string[] array13 = (Directory.Exists(Transaction.resource_folder + Resources.portraitFolder) ? Directory.GetFiles(Transaction.resource_folder + Resources.portraitFolder, Resources.ImageFileSearchPattern) : new string[0]).Where((string file) => imageExtensions2.Contains(Path.GetExtension(file).ToLower())).ToArray();
 								if (array13.Length != 0)
 								{
 									Random random2 = new Random();
@@ -1270,7 +1270,7 @@ namespace QrDisplayPaymentGateway.Class
 								image = Image.FromFile(text16);
 								// Portrait backgrounds are forced to 480 × 800 before drawing, for
 								// the same reason as the landscape resize.
-								image = new Bitmap(image, new Size(480, 800));
+								using (Image loaded = image) image = new Bitmap(loaded, new Size(480, 800));
 								image4 = image7;
 								graphics = Graphics.FromImage(image);
 								// The transparent QR goes at a fixed position of (60, 45) on the
@@ -1385,7 +1385,7 @@ namespace QrDisplayPaymentGateway.Class
 										if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
 										{
 											string text17 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
-											RestClient restClient16 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitPlayMp3astext + text17 + Resources.slash + Global.f.voicelang);
+											RestClient restClient16 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(text17) + Resources.slash + Global.f.voicelang);
 											restClient16.Timeout = 10000;
 											RestRequest request9 = new RestRequest(Method.GET);
 											restClient16.Execute(request9);
@@ -1454,7 +1454,7 @@ namespace QrDisplayPaymentGateway.Class
 									Bitmap image8 = barcodeWriter4.Write(result);
 									string text19 = "";
 									var imageExtensions3 = Global.f.imageExtensions;
-									string[] array16 = Directory.GetFiles(Transaction.resource_folder + Resources.landscapeFolder, Resources.ImageFileSearchPattern).Where((string file) => imageExtensions3.Contains(Path.GetExtension(file).ToLower())).ToArray();
+									string[] array16 = (Directory.Exists(Transaction.resource_folder + Resources.landscapeFolder) ? Directory.GetFiles(Transaction.resource_folder + Resources.landscapeFolder, Resources.ImageFileSearchPattern) : new string[0]).Where((string file) => imageExtensions3.Contains(Path.GetExtension(file).ToLower())).ToArray();
 									if (array16.Length != 0)
 									{
 										Random random3 = new Random();
@@ -1469,7 +1469,7 @@ namespace QrDisplayPaymentGateway.Class
 										text19 = Transaction.resource_folder + Resources.landscapeBg;
 									}
 									image = Image.FromFile(text19);
-									image = new Bitmap(image, new Size(800, 480));
+									using (Image loaded = image) image = new Bitmap(loaded, new Size(800, 480));
 									image4 = image8;
 									graphics = Graphics.FromImage(image);
 									graphics.DrawImage(image4, (image.Width - image4.Width + 480) / 2, (image.Width - image4.Width - 480) / 2 + 130, image4.Height, image4.Width);
@@ -1609,7 +1609,7 @@ namespace QrDisplayPaymentGateway.Class
 									}
 									string text21 = "";
 									var imageExtensions4 = Global.f.imageExtensions;
-									string[] array18 = Directory.GetFiles(Transaction.resource_folder + Resources.portraitFolder, Resources.ImageFileSearchPattern).Where((string file) => imageExtensions4.Contains(Path.GetExtension(file).ToLower())).ToArray();
+									string[] array18 = (Directory.Exists(Transaction.resource_folder + Resources.portraitFolder) ? Directory.GetFiles(Transaction.resource_folder + Resources.portraitFolder, Resources.ImageFileSearchPattern) : new string[0]).Where((string file) => imageExtensions4.Contains(Path.GetExtension(file).ToLower())).ToArray();
 									if (array18.Length != 0)
 									{
 										Random random4 = new Random();
@@ -1624,7 +1624,7 @@ namespace QrDisplayPaymentGateway.Class
 										text21 = Transaction.resource_folder + Resources.portraitBg;
 									}
 									image = Image.FromFile(text21);
-									image = new Bitmap(image, new Size(480, 800));
+									using (Image loaded = image) image = new Bitmap(loaded, new Size(480, 800));
 									image4 = image9;
 									graphics = Graphics.FromImage(image);
 									graphics.DrawImage(transparentQr2, 60, 45, transparentQr2.Height, transparentQr2.Width);
@@ -1921,8 +1921,8 @@ namespace QrDisplayPaymentGateway.Class
 				}
 				finally
 				{
-					// This disposes the background, its Graphics object, the locally built QR and
-					// the logo. Disposal errors are ignored so that the final flag reset still
+					// This disposes the background, its Graphics object, the locally built QR, the
+					// logo and the rupee image. Disposal errors are ignored so that the final flag reset still
 					// runs.
 					try
 					{
@@ -1930,6 +1930,7 @@ namespace QrDisplayPaymentGateway.Class
 						graphics?.Dispose();
 						image4?.Dispose();
 						image2?.Dispose();
+						image3?.Dispose();
 					}
 					catch
 					{

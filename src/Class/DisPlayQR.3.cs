@@ -141,8 +141,8 @@ namespace QrDisplayPaymentGateway.Class
         }
         /// <summary>
         /// Builds a 300x300 composite of the background image and the QR, saves it to disk and
-        /// reloads it into the picture box for the selected screen. Any exception is swallowed, so
-        /// the caller cannot tell whether anything was shown.
+        /// reloads it into the picture box for the selected screen. Any exception is logged, and
+        /// shown when showMsg is set.
         /// </summary>
         private async Task SaveImgv2(string amount, string orderid, string invoiceid, string mnoid, string qrcode_id, string qrString, string from, bool showMsg, string vpa = "")
         {
@@ -179,14 +179,13 @@ namespace QrDisplayPaymentGateway.Class
                     path = path.Replace(".png", "QR.jpg");
                     result.Save(path);
                     result.Dispose();
-                    // The QR image is released only after the composite has been drawn and saved.
-                    // If createImage returned null, this Dispose call throws and the catch below
-                    // ends the method.
+                    // The QR image, if createImage made one, is released only after the composite
+                    // has been drawn and saved.
                     var dispose = img;
                     img = null;
                     if (img == null)
                     {
-                        dispose.Dispose();
+                        dispose?.Dispose();
                     }
                     imageIn.Dispose();
 
@@ -202,9 +201,8 @@ namespace QrDisplayPaymentGateway.Class
 
                     Global.mainform.lbldisplaymsg.Text = "";
                     if (showMsg) Global.mainform.lbldisplaymsg.Text = "Please Pay : ₹" + amount;
-                    // Length / 1024 is integer division before the conversion, so a 2,500-byte
-                    // file shows as "2.00" (KB).
-                    Global.mainform.label35.Text = "QR Img size : " + Convert.ToDouble(new FileInfo(path).Length / 1024).ToString("N2");
+                    // The size in KB, for example "2.44" for a 2,500-byte file.
+                    Global.mainform.label35.Text = "QR Img size : " + (new FileInfo(path).Length / 1024.0).ToString("N2");
 
                     return;
                 }
@@ -234,7 +232,7 @@ namespace QrDisplayPaymentGateway.Class
                     img = null;
                     if (img == null)
                     {
-                        dispose.Dispose();
+                        dispose?.Dispose();
                     }
                     imageIn.Dispose();
 
@@ -242,7 +240,7 @@ namespace QrDisplayPaymentGateway.Class
 
                     // The cash screen always targets busy21Cash, regardless of isBusy21Ready.
                     Global.busy21Cash.pictureBox1.Image = offlineImg;
-                    Global.mainform.label35.Text = "QR Img size : " + Convert.ToDouble(new FileInfo(path).Length / 1024).ToString("N2");
+                    Global.mainform.label35.Text = "QR Img size : " + (new FileInfo(path).Length / 1024.0).ToString("N2");
                     return;
                 }
                 // This branch has no return, so execution continues to the generateQR_Test check,
@@ -274,7 +272,7 @@ namespace QrDisplayPaymentGateway.Class
                     img = null;
                     if (img == null)
                     {
-                        dispose.Dispose();
+                        dispose?.Dispose();
                     }
                     imageIn.Dispose();
 
@@ -283,7 +281,7 @@ namespace QrDisplayPaymentGateway.Class
                     Global.busy21Cash.pictureBox1.Image = offlineImg;
 
                     Global.petPooja.pictureBox1.Image = offlineImg;
-                    Global.mainform.label35.Text = "QR Img size : " + Convert.ToDouble(new FileInfo(path).Length / 1024).ToString("N2");
+                    Global.mainform.label35.Text = "QR Img size : " + (new FileInfo(path).Length / 1024.0).ToString("N2");
                 }
                 if (from == "generateQR_Test")
                 {
@@ -312,7 +310,7 @@ namespace QrDisplayPaymentGateway.Class
                     img = null;
                     if (img == null)
                     {
-                        dispose.Dispose();
+                        dispose?.Dispose();
                     }
                     imageIn.Dispose();
 
@@ -320,7 +318,7 @@ namespace QrDisplayPaymentGateway.Class
                     // The test image always goes to busy21, with no readiness check and no amount
                     // message.
                     Global.busy21.pictureBox1.Image = offlineImg;
-                    Global.mainform.label35.Text = "QR Img size : " + Convert.ToDouble(new FileInfo(path).Length / 1024).ToString("N2");
+                    Global.mainform.label35.Text = "QR Img size : " + (new FileInfo(path).Length / 1024.0).ToString("N2");
 
                     return;
                 }
@@ -329,6 +327,8 @@ namespace QrDisplayPaymentGateway.Class
             }
             catch (Exception e)
             {
+                if (showMsg) System.Windows.Forms.MessageBox.Show(e.Message);
+                try { Writer.Log(Environment.NewLine + DateTime.Now + Environment.NewLine + "Error: " + e.Message + Environment.NewLine + e.GetType() + Environment.NewLine + e.StackTrace); } catch { }
             }
         }
     }

@@ -175,9 +175,9 @@ namespace QrDisplayPaymentGateway.Class
                                     if (string.IsNullOrEmpty(companyname) == true)
                                     {
                                         // companyname is always "" at this point, so it becomes
-                                        // "abc". That value is later used as the prefix of the
+                                        // "Rs.". That value is later used as the prefix of the
                                         // amount text when QR_Circle2.png is not used.
-                                        companyname = "abc";
+                                        companyname = "Rs.";
                                     }
                                     // Error correction level H and a zero margin keep the code
                                     // readable with the icon drawn over its centre. The quiet zone
@@ -301,7 +301,7 @@ namespace QrDisplayPaymentGateway.Class
                                         else
                                         {
                                             // Without the badge, the amount is prefixed with
-                                            // companyname ("abc" here) instead of the rupee sign
+                                            // companyname ("Rs." here) instead of the rupee sign
                                             // and centred on the full width.
                                             amount = companyname + System.Text.RegularExpressions.Regex.Match(amount, @"\d+(\.\d+)?").Value;
 
@@ -469,10 +469,9 @@ namespace QrDisplayPaymentGateway.Class
                                                         // amount, for example "₹125.50".
                                                         string voice = System.Text.RegularExpressions.Regex.Replace(Global.f.qrVoice, "{{amount}}", amount, RegexOptions.IgnoreCase);
 
-                                                        // voice is appended to the URL without encoding, so
-                                                        // spaces or & in the prompt reach the device exactly
-                                                        // as RestSharp handles them.
-                                                        var client3 = new RestSharp.RestClient(Global.f.wifijpgApi + "/data/voice?text=" + voice + "&lang=" + Global.f.voicelang);
+                                                        // voice is URL-encoded, so spaces or & in the prompt
+                                                        // reach the device as text.
+                                                        var client3 = new RestSharp.RestClient(Global.f.wifijpgApi + "/data/voice?text=" + HttpUtility.UrlEncode(voice) + "&lang=" + Global.f.voicelang);
                                                         client3.Timeout = 10000;
 
                                                         RestSharp.RestRequest request3 = new RestRequest(RestSharp.Method.GET);
@@ -800,19 +799,20 @@ namespace QrDisplayPaymentGateway.Class
                                                     // affects every later request in the app.
                                                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                                                 }
-                                                string sPath = "?qrstring={{qrcode}}&amount={{amount}}&receipt=N0&orderid=70168&minutes=5&voiceOut=YES&vocalText=payment+received&companyname={{companyname}}&shopname={{shopname}}&qrdisplay=n2d2&paymentgateway=Evvatro&setorderstatus=0&auth=payqr";
+                                                string sPath = "?qrstring={{qrcode}}&amount={{amount}}&receipt=N0&orderid={{orderid}}&minutes=5&voiceOut=YES&vocalText=payment+received&companyname={{companyname}}&shopname={{shopname}}&qrdisplay=n2d2&paymentgateway=Evvatro&setorderstatus=0&auth=payqr";
 
                                                 // The leading "?" is removed, so mqtthost must end
                                                 // with whatever separator the endpoint expects
                                                 // before the query.
                                                 sPath = Regex.Replace(sPath, Regex.Escape("?"), "", RegexOptions.IgnoreCase);
                                                 // The placeholders are replaced case-insensitively.
-                                                // The QR text is URL-encoded, but the amount,
-                                                // company and shop values are inserted raw.
+                                                // The QR text and order id are URL-encoded, but the
+                                                // amount, company and shop values are inserted raw.
                                                 // copyAmount is used, so the API gets the plain
                                                 // number, not the "₹" form.
                                                 sPath = Regex.Replace(sPath, Regex.Escape("{{qrcode}}"), HttpUtility.UrlEncode(qr.Trim()), RegexOptions.IgnoreCase);
                                                 sPath = Regex.Replace(sPath, "{{amount}}", copyAmount.Trim(), RegexOptions.IgnoreCase);
+                                                sPath = Regex.Replace(sPath, Regex.Escape("{{orderid}}"), HttpUtility.UrlEncode(orderid.Trim()), RegexOptions.IgnoreCase);
                                                 try
                                                 {
                                                     // If companyName or shopName is null, Trim throws
@@ -1036,6 +1036,7 @@ namespace QrDisplayPaymentGateway.Class
                                         this.Open(showMsg);
                                         SendByte.Write(Global.f.ToBmp16(rtImage));
                                     }
+                                    rtImage.Dispose();
                                 }
                                 else
                                 {
@@ -1119,10 +1120,9 @@ namespace QrDisplayPaymentGateway.Class
                                     VideoExtentions ve = new VideoExtentions();
                                     ve.imageExtensions = Global.f.imageExtensions;
                                     // A background is picked at random from the images in the
-                                    // folder. If the folder is empty, the fixed PNG is used. If
-                                    // the folder does not exist, GetFiles throws and the outer
-                                    // catch logs it with no image sent.
-                                    string[] filePaths = Directory.GetFiles(imgFolder, "*.*").Where(ve.IsImageFile).ToArray();
+                                    // folder. If the folder is empty or missing, the fixed PNG is
+                                    // used.
+                                    string[] filePaths = (Directory.Exists(imgFolder) ? Directory.GetFiles(imgFolder, "*.*") : new string[0]).Where(ve.IsImageFile).ToArray();
                                     if (filePaths.Length > 0)
                                     {
                                         Random rnd = new Random();
@@ -1139,7 +1139,7 @@ namespace QrDisplayPaymentGateway.Class
                                     img = Image.FromFile(file);
                                     // The source is scaled to exactly 800x480 so that the fixed
                                     // offsets below line up with any background.
-                                    img = new Bitmap(img, new Size(800, 480));
+                                    using (Image loaded = img) img = new Bitmap(loaded, new Size(800, 480));
 
                                     img3 = qrimg;
 
@@ -1183,15 +1183,15 @@ namespace QrDisplayPaymentGateway.Class
                                 }
 
 
-                                // a13pro shows the same rtImage bitmap in all four preview boxes
-                                // and also encodes it. Only preImage is left unused.
+                                // a13pro shows preImage in all four preview boxes and encodes
+                                // rtImage, so the UI thread and the encoder never share a bitmap.
                                 Bitmap rtImage = new Bitmap((Image)qrImgBmp, new Size(800, 480));
                                 Bitmap preImage = new Bitmap((Image)qrImgBmp, new Size(800, 480));
                                 try
                                 {
                                     Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
                                     {
-                                        Global.mainform.pictureBox1.Image = rtImage;
+                                        Global.mainform.pictureBox1.Image = preImage;
                                     });
                                 }
                                 catch { }
@@ -1199,7 +1199,7 @@ namespace QrDisplayPaymentGateway.Class
                                 {
                                     Global.petPooja.pictureBox1.Invoke((MethodInvoker)delegate
                                     {
-                                        Global.petPooja.pictureBox1.Image = rtImage;
+                                        Global.petPooja.pictureBox1.Image = preImage;
                                     });
                                 }
                                 catch { }
@@ -1207,7 +1207,7 @@ namespace QrDisplayPaymentGateway.Class
                                 {
                                     Global.busy21.pictureBox1.Invoke((MethodInvoker)delegate
                                     {
-                                        Global.busy21.pictureBox1.Image = rtImage;
+                                        Global.busy21.pictureBox1.Image = preImage;
                                     });
                                 }
                                 catch { }
@@ -1215,7 +1215,7 @@ namespace QrDisplayPaymentGateway.Class
                                 {
                                     Global.busy21Cash.pictureBox1.Invoke((MethodInvoker)delegate
                                     {
-                                        Global.busy21Cash.pictureBox1.Image = rtImage;
+                                        Global.busy21Cash.pictureBox1.Image = preImage;
                                     });
                                 }
                                 catch { }
@@ -1299,7 +1299,7 @@ namespace QrDisplayPaymentGateway.Class
                                             {
                                                 string voice = System.Text.RegularExpressions.Regex.Replace(Global.f.qrVoice, "{{amount}}", amount, RegexOptions.IgnoreCase);
 
-                                                var client3 = new RestSharp.RestClient(Global.f.wifijpgApi1 + "/data/voice?text=" + voice + "&lang=" + Global.f.voicelang);
+                                                var client3 = new RestSharp.RestClient(Global.f.wifijpgApi1 + "/data/voice?text=" + HttpUtility.UrlEncode(voice) + "&lang=" + Global.f.voicelang);
                                                 client3.Timeout = 10000;
 
                                                 RestSharp.RestRequest request3 = new RestRequest(RestSharp.Method.GET);
@@ -1387,7 +1387,7 @@ namespace QrDisplayPaymentGateway.Class
                                     string imgFolder = Transaction.resource_folder + @"\" + "qrbg_600x800";
                                     VideoExtentions ve = new VideoExtentions();
                                     ve.imageExtensions = Global.f.imageExtensions;
-                                    string[] filePaths = Directory.GetFiles(imgFolder, "*.*").Where(ve.IsImageFile).ToArray();
+                                    string[] filePaths = (Directory.Exists(imgFolder) ? Directory.GetFiles(imgFolder, "*.*") : new string[0]).Where(ve.IsImageFile).ToArray();
                                     if (filePaths.Length > 0)
                                     {
                                         Random rnd = new Random();
@@ -1402,7 +1402,7 @@ namespace QrDisplayPaymentGateway.Class
                                         file = Transaction.resource_folder + @"\" + "qrbg_600x800.png";
                                     }
                                     img = Image.FromFile(file);
-                                    img = new Bitmap(img, new Size(480, 800));
+                                    using (Image loaded = img) img = new Bitmap(loaded, new Size(480, 800));
 
                                     img3 = qrimg;
 
@@ -1445,7 +1445,7 @@ namespace QrDisplayPaymentGateway.Class
                                 {
                                     Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
                                     {
-                                        Global.mainform.pictureBox1.Image = rtImage;
+                                        Global.mainform.pictureBox1.Image = preImage;
                                     });
                                 }
 
@@ -1528,7 +1528,7 @@ namespace QrDisplayPaymentGateway.Class
                                             {
                                                 string voice = System.Text.RegularExpressions.Regex.Replace(Global.f.qrVoice, "{{amount}}", amount, RegexOptions.IgnoreCase);
 
-                                                var client3 = new RestSharp.RestClient(Global.f.wifijpgApi1 + "/data/voice?text=" + voice + "&lang=" + Global.f.voicelang);
+                                                var client3 = new RestSharp.RestClient(Global.f.wifijpgApi1 + "/data/voice?text=" + HttpUtility.UrlEncode(voice) + "&lang=" + Global.f.voicelang);
                                                 client3.Timeout = 10000;
 
                                                 RestSharp.RestRequest request3 = new RestRequest(RestSharp.Method.GET);
@@ -1608,7 +1608,7 @@ namespace QrDisplayPaymentGateway.Class
                                         string imgFolder = Transaction.resource_folder + @"\" + "qrbg_800x480_tallato";
                                         VideoExtentions ve = new VideoExtentions();
                                         ve.imageExtensions = Global.f.imageExtensions;
-                                        string[] filePaths = Directory.GetFiles(imgFolder, "*.*").Where(ve.IsImageFile).ToArray();
+                                        string[] filePaths = (Directory.Exists(imgFolder) ? Directory.GetFiles(imgFolder, "*.*") : new string[0]).Where(ve.IsImageFile).ToArray();
                                         if (filePaths.Length > 0)
                                         {
                                             Random rnd = new Random();
@@ -1623,7 +1623,7 @@ namespace QrDisplayPaymentGateway.Class
                                             file = Transaction.resource_folder + @"\" + "qrbg_800x480.png";
                                         }
                                         img = Image.FromFile(file);
-                                        img = new Bitmap(img, new Size(800, 480));
+                                        using (Image loaded = img) img = new Bitmap(loaded, new Size(800, 480));
 
 
                                         img3 = qrimg;
@@ -1662,8 +1662,8 @@ namespace QrDisplayPaymentGateway.Class
                                         qrImgBmp = DqrImg;
                                     }
 
-                                    // resizedImage is both shown in the previews and encoded.
-                                    // rtImage is created but not used after this.
+                                    // resizedImage is shown in the previews and its copy rtImage is
+                                    // encoded, so the UI thread and the encoder never share a bitmap.
                                     Bitmap resizedImage = new Bitmap((Image)qrImgBmp, new Size(800, 480));
                                     Bitmap rtImage = new Bitmap((Image)qrImgBmp, new Size(800, 480));
 
@@ -1709,7 +1709,7 @@ namespace QrDisplayPaymentGateway.Class
                                     compressedImageBytes = new byte[] { };
                                     using (MemoryStream ms = new MemoryStream())
                                     {
-                                        resizedImage.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                        rtImage.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                                         compressedImageBytes = ms.ToArray();
                                     }
 
@@ -1730,7 +1730,7 @@ namespace QrDisplayPaymentGateway.Class
                                                     System.Drawing.Imaging.EncoderParameters myEncoderParameters = new System.Drawing.Imaging.EncoderParameters(1);
 
                                                     myEncoderParameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, quality);
-                                                    resizedImage.Save(ms, myImageEncoder, myEncoderParameters);
+                                                    rtImage.Save(ms, myImageEncoder, myEncoderParameters);
 
                                                     compressedImageBytes = ms.ToArray();
                                                 }
@@ -1809,7 +1809,7 @@ namespace QrDisplayPaymentGateway.Class
                                         string imgFolder = Transaction.resource_folder + @"\" + "qrbg_600x800";
                                         VideoExtentions ve = new VideoExtentions();
                                         ve.imageExtensions = Global.f.imageExtensions;
-                                        string[] filePaths = Directory.GetFiles(imgFolder, "*.*").Where(ve.IsImageFile).ToArray();
+                                        string[] filePaths = (Directory.Exists(imgFolder) ? Directory.GetFiles(imgFolder, "*.*") : new string[0]).Where(ve.IsImageFile).ToArray();
                                         if (filePaths.Length > 0)
                                         {
                                             Random rnd = new Random();
@@ -1825,7 +1825,7 @@ namespace QrDisplayPaymentGateway.Class
                                         }
 
                                         img = System.Drawing.Image.FromFile(file);
-                                        img = new Bitmap(img, new Size(480, 800));
+                                        using (Image loaded = img) img = new Bitmap(loaded, new Size(480, 800));
 
                                         img3 = qrimg;
 
@@ -1879,7 +1879,7 @@ namespace QrDisplayPaymentGateway.Class
                                     compressedImageBytes = new byte[] { };
                                     using (MemoryStream ms = new MemoryStream())
                                     {
-                                        resizedImage.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                        rtImage.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                                         compressedImageBytes = ms.ToArray();
                                     }
 
@@ -1900,7 +1900,7 @@ namespace QrDisplayPaymentGateway.Class
                                                     System.Drawing.Imaging.EncoderParameters myEncoderParameters = new System.Drawing.Imaging.EncoderParameters(1);
 
                                                     myEncoderParameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, quality);
-                                                    resizedImage.Save(ms, myImageEncoder, myEncoderParameters);
+                                                    rtImage.Save(ms, myImageEncoder, myEncoderParameters);
 
                                                     compressedImageBytes = ms.ToArray();
                                                 }
@@ -2157,7 +2157,7 @@ namespace QrDisplayPaymentGateway.Class
                 }
                 finally
                 {
-                    // The finally block disposes the background, graphics, QR and icon. img3 is
+                    // The finally block disposes the background, graphics, QR, icon and badge. img3 is
                     // the ZXing bitmap, so it is released here too. The scaled copies given to the
                     // preview controls are not disposed, so the UI keeps them valid.
                     try
@@ -2166,6 +2166,7 @@ namespace QrDisplayPaymentGateway.Class
                         if (graphics != null) graphics.Dispose();
                         if (img3 != null) img3.Dispose();
                         if (img2 != null) img2.Dispose();
+                        if (img5 != null) img5.Dispose();
                     }
                     catch { }
                 }
