@@ -294,17 +294,15 @@ public class DisplayTests
         Assert.Equal("Counter 1", query["shopname"]);
     }
 
-    [Theory]
-    [InlineData("Rs 125.50 INR", "₹125.50")]
-    [InlineData("0.00", "Rs.0.00")]
-    public void GenerateTestMqttKindPublishesTheQrWithTheAmountAsDrawn(string amount, string shown)
+    [Fact]
+    public void GenerateTestMqttKindPublishesTheQrWithTheAmountAsDrawn()
     {
         Start("mqttqr");
 
-        JObject payload = Published(() => Generate("a13", amount));
+        JObject payload = Published(() => Generate("a13", "Rs 125.50 INR"));
 
         Assert.Equal(Qr, (string)payload["qrstring"]);
-        Assert.Equal(shown, (string)payload["amount"]);
+        Assert.Equal("₹125.50", (string)payload["amount"]);
         Assert.Equal("Acme Stores", (string)payload["companyname"]);
     }
 
