@@ -1922,8 +1922,8 @@ namespace QrDisplayPaymentGateway.Class
 				finally
 				{
 					// This disposes the background, its Graphics object, the locally built QR, the
-					// logo and the rupee image. Disposal errors are ignored so that the final flag reset still
-					// runs.
+					// logo and the rupee image. Disposal errors are ignored so that the final flag
+					// reset still runs.
 					try
 					{
 						image?.Dispose();
