@@ -30,14 +30,14 @@ namespace QrDisplayPaymentGateway.Class
         public static DateTime PongTime = DateTime.Now;
         public static string key = "", posname = "", merchantname = "";
 
-        public async static Task<String> SomeMethodAsyncSuccess(string amount, string orderId, string bankrrn, bool showMsg)
+        public async static Task<String> ShowSuccessAsync(string amount, string orderId, string bankrrn, bool showMsg)
         {
             DisPlayQR o = new DisPlayQR();
             await o.ShowSuccess(amount, orderId, orderId, orderId, orderId, bankrrn, false);
             return "";
         }
 
-        public async static Task<String> SomeMethodAsyncFail(string amount, string orderId, string bankrrn, bool showMsg)
+        public async static Task<String> ShowFailAsync(string amount, string orderId, string bankrrn, bool showMsg)
         {
             DisPlayQR o = new DisPlayQR();
             await o.ShowFail(amount, orderId, orderId, orderId, orderId, bankrrn, false);
@@ -342,7 +342,7 @@ namespace QrDisplayPaymentGateway.Class
 
                                 try
                                 {
-                                    SomeMethodAsyncSuccess(paidAmount, orderId, utr, false).Wait();
+                                    ShowSuccessAsync(paidAmount, orderId, utr, false).Wait();
                                 }
                                 catch
                                 {
@@ -396,7 +396,7 @@ namespace QrDisplayPaymentGateway.Class
                                 }
                                 try
                                 {
-                                    SomeMethodAsyncFail(paidAmount, orderId, utr, false).Wait();
+                                    ShowFailAsync(paidAmount, orderId, utr, false).Wait();
                                 }
                                 catch
                                 {
@@ -526,7 +526,7 @@ namespace QrDisplayPaymentGateway.Class
 
                             try
                             {
-                                SomeMethodAsyncSuccess(paidAmount, orderId, bankRef, false).Wait();
+                                ShowSuccessAsync(paidAmount, orderId, bankRef, false).Wait();
                             }
                             catch
                             {
@@ -581,7 +581,7 @@ namespace QrDisplayPaymentGateway.Class
 
                             try
                             {
-                                SomeMethodAsyncFail(paidAmount, orderId, bankRef, false).Wait();
+                                ShowFailAsync(paidAmount, orderId, bankRef, false).Wait();
                             }
                             catch
                             {
