@@ -81,7 +81,7 @@ public class DisplayTests
             using (var g = Graphics.FromImage(image)) g.Clear(Color.Red);
             image.Save(banner);
         }
-        Database.Select1("DELETE FROM DqrMatrixTbl");
+        Database.Execute("DELETE FROM DqrMatrixTbl");
         Database.InsertDQRTbl("", "banner", "Counter", "false", "400", "600", "false", "0", "0", "", "", "", "", "", "", "b", "b.png", banner, "", "", "", "", "", "", "", "");
         Database.InsertDQRTbl("", "table", "Counter", "true", "300", "300", "true", "0", "200", "", "DejaVu Sans", "#000000", "30", "20", "40", "t", "", "", "", "", "", "", "", "", "", "");
         try
@@ -93,7 +93,7 @@ public class DisplayTests
         }
         finally
         {
-            Database.Select1("DELETE FROM DqrMatrixTbl");
+            Database.Execute("DELETE FROM DqrMatrixTbl");
         }
     }
 

@@ -54,7 +54,7 @@ namespace QrDisplayPaymentGateway.Class
         }
 
         /// <summary>Runs a statement that gives no rows; returns the number of rows it changed.</summary>
-        public static int Select1(string sql)
+        public static int Execute(string sql)
         {
             using (SQLiteConnection con = Open())
             using (SQLiteCommand cmd = new SQLiteCommand(sql, con))

@@ -860,7 +860,7 @@ namespace QrDisplayPaymentGateway.Class
                     if (onr.DqrInfo.CategoryData.Count <= 0)
                         return;
 
-                    Database.Select1("Delete FROM DqrMatrixTbl");
+                    Database.Execute("Delete FROM DqrMatrixTbl");
                     string Images = Application.StartupPath + @"\Images";
                     GlobalStatic.CreateDirectory(Images);
 
