@@ -236,23 +236,23 @@ namespace QrDisplayPaymentGateway.Class
                     InsertLog("---------------------------------------------------------------------------------------------------------------------");
                     var mj = Newtonsoft.Json.JsonConvert.DeserializeObject<AmazonCallbackMessageModel>(onr.Msg);
                     Writer.AmazonLog(log.ToString(), true, "GENERAL", mj.sellerOrderId.ToLower().Trim(), dt, DateTime.Now, "SOCKET");
-                    System.Data.DataTable dtCancelReq = new System.Data.DataTable();
-                    dtCancelReq = Database.Select("SELECT * FROM YesBankLiveAmazonTransTBL Where local_transaction_id = '" + mj.sellerOrderId.ToLower().Trim().Replace("'", "''") + "' ");
-                    if (dtCancelReq != null)
+                    System.Data.DataTable dtTrans = new System.Data.DataTable();
+                    dtTrans = Database.Select("SELECT * FROM YesBankLiveAmazonTransTBL Where local_transaction_id = '" + mj.sellerOrderId.ToLower().Trim().Replace("'", "''") + "' ");
+                    if (dtTrans != null)
                     {
-                        if (dtCancelReq.Rows.Count == 1)
+                        if (dtTrans.Rows.Count == 1)
                         {
                             string txnId = "", rrn = "", token = "", amount = "", crtdt = "";
-                            txnId = dtCancelReq.Rows[0]["übersetzung_id"].ToString();
-                            rrn = dtCancelReq.Rows[0]["rrn"].ToString();
-                            token = dtCancelReq.Rows[0]["Token"].ToString();
-                            amount = dtCancelReq.Rows[0]["amount"].ToString();
-                            crtdt = dtCancelReq.Rows[0]["created_date"].ToString();
-                            string type = dtCancelReq.Rows[0]["PaymentType"].ToString();
-                            string tokenId = dtCancelReq.Rows[0]["token_id"].ToString();
-                            dtCancelReq.Rows[0]["id"].ToString();
-                            string paidAmount = dtCancelReq.Rows[0]["paid_amount"].ToString();
-                            string orderId = dtCancelReq.Rows[0]["order_id"].ToString();
+                            txnId = dtTrans.Rows[0]["übersetzung_id"].ToString();
+                            rrn = dtTrans.Rows[0]["rrn"].ToString();
+                            token = dtTrans.Rows[0]["Token"].ToString();
+                            amount = dtTrans.Rows[0]["amount"].ToString();
+                            crtdt = dtTrans.Rows[0]["created_date"].ToString();
+                            string type = dtTrans.Rows[0]["PaymentType"].ToString();
+                            string tokenId = dtTrans.Rows[0]["token_id"].ToString();
+                            dtTrans.Rows[0]["id"].ToString();
+                            string paidAmount = dtTrans.Rows[0]["paid_amount"].ToString();
+                            string orderId = dtTrans.Rows[0]["order_id"].ToString();
 
                             DateTime crtd = dt;
                             try
