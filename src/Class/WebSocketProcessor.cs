@@ -236,8 +236,7 @@ namespace QrDisplayPaymentGateway.Class
                     InsertLog("---------------------------------------------------------------------------------------------------------------------");
                     var mj = Newtonsoft.Json.JsonConvert.DeserializeObject<AmazonCallbackMessageModel>(onr.Msg);
                     Writer.AmazonLog(log.ToString(), true, "GENERAL", mj.sellerOrderId.ToLower().Trim(), dt, DateTime.Now, "SOCKET");
-                    System.Data.DataTable dtTrans = new System.Data.DataTable();
-                    dtTrans = Database.Select("SELECT * FROM YesBankLiveAmazonTransTBL Where local_transaction_id = '" + mj.sellerOrderId.ToLower().Trim().Replace("'", "''") + "' ");
+                    System.Data.DataTable dtTrans = Database.Select("SELECT * FROM YesBankLiveAmazonTransTBL Where local_transaction_id = '" + mj.sellerOrderId.ToLower().Trim().Replace("'", "''") + "' ");
                     if (dtTrans != null)
                     {
                         if (dtTrans.Rows.Count == 1)
@@ -250,7 +249,6 @@ namespace QrDisplayPaymentGateway.Class
                             crtdt = dtTrans.Rows[0]["created_date"].ToString();
                             string type = dtTrans.Rows[0]["PaymentType"].ToString();
                             string tokenId = dtTrans.Rows[0]["token_id"].ToString();
-                            dtTrans.Rows[0]["id"].ToString();
                             string paidAmount = dtTrans.Rows[0]["paid_amount"].ToString();
                             string orderId = dtTrans.Rows[0]["order_id"].ToString();
 
@@ -419,8 +417,7 @@ namespace QrDisplayPaymentGateway.Class
                     InsertLog(DateTime.Now + " CashFree SoftPos Callback Message: " + e.Message + vbCrLf);
                     InsertLog("---------------------------------------------------------------------------------------------------------------------");
                     var cf = Newtonsoft.Json.JsonConvert.DeserializeObject<CashFreeSoftPosCallbackModel>(onr.Msg);
-                    System.Data.DataTable dtSoftPos = new System.Data.DataTable();
-                    dtSoftPos = Database.Select("SELECT * FROM YesBankLiveAmazonTransTBL Where local_transaction_id = '" + cf.data.payment.cf_payment_id.ToLower().Trim().Replace("'", "''") + "' ");
+                    System.Data.DataTable dtSoftPos = Database.Select("SELECT * FROM YesBankLiveAmazonTransTBL Where local_transaction_id = '" + cf.data.payment.cf_payment_id.ToLower().Trim().Replace("'", "''") + "' ");
                     if (dtSoftPos != null && dtSoftPos.Rows.Count == 1)
                     {
                         string txnId = "", rrn = "", token = "", amount = "", crtdt = "";
@@ -431,7 +428,6 @@ namespace QrDisplayPaymentGateway.Class
                         crtdt = dtSoftPos.Rows[0]["created_date"].ToString();
                         string type = dtSoftPos.Rows[0]["PaymentType"].ToString();
                         string tokenId = dtSoftPos.Rows[0]["token_id"].ToString();
-                        dtSoftPos.Rows[0]["id"].ToString();
                         string paidAmount = dtSoftPos.Rows[0]["paid_amount"].ToString();
                         string orderId = dtSoftPos.Rows[0]["order_id"].ToString();
                         string bankRef = "";
@@ -1139,8 +1135,7 @@ namespace QrDisplayPaymentGateway.Class
                         ConnectedStatus = Rg_Offline_WebSoc.State.ToString();
                         try
                         {
-                            TimeSpan ts = new TimeSpan();
-                            ts = DateTime.Now - PingTime;
+                            TimeSpan ts = DateTime.Now - PingTime;
                             if (ts.TotalSeconds > PingInterval)
                             {
                                 Rg_Offline_WebSoc.Send(Newtonsoft.Json.JsonConvert.SerializeObject(new IncomingSocketMsgModel() { Action = "ping", Key = key, MerchantName = merchantname, Msg = "", PosName = posname }));

@@ -233,11 +233,11 @@ namespace QrDisplayPaymentGateway.Forms
 				this.LblRgOffStatus.Text = QrDisplayPaymentGateway.Class.WebSocketProcessor.ConnectedStatus.ToString();
 				if (QrDisplayPaymentGateway.Class.WebSocketProcessor.IsConnected)
 				{
-					this.PicRgOff.Image = (Image)Resources.Green;
+					this.PicRgOff.Image = Resources.Green;
 				}
 				else
 				{
-					this.PicRgOff.Image = (Image)Resources.Red;
+					this.PicRgOff.Image = Resources.Red;
 				}
 			}
 			catch
