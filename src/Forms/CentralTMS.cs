@@ -143,26 +143,26 @@ namespace QrDisplayPaymentGateway.Forms
 				{
 					// A missing or unreadable file leaves all fields blank, and the URL then falls
 					// back to the default below.
-					string[] array = File.ReadAllLines(Application.StartupPath + "\\AppConfig\\WsConfig.dat");
+					string[] lines = File.ReadAllLines(Application.StartupPath + "\\AppConfig\\WsConfig.dat");
 					try
 					{
 						// Each field is read on its own so a short file still fills the lines it
 						// has; a missing index throws and only that field is skipped.
-						this.txtRgOffUrl.Text = array[0].ToString().Trim();
+						this.txtRgOffUrl.Text = lines[0].Trim();
 					}
 					catch
 					{
 					}
 					try
 					{
-						this.txtRgOffUser.Text = array[1].ToString().Trim();
+						this.txtRgOffUser.Text = lines[1].Trim();
 					}
 					catch
 					{
 					}
 					try
 					{
-						this.txtRgOffKey.Text = array[2].ToString().Trim();
+						this.txtRgOffKey.Text = lines[2].Trim();
 					}
 					catch
 					{
@@ -171,14 +171,14 @@ namespace QrDisplayPaymentGateway.Forms
 					{
 						// Convert.ToBoolean accepts only "True"/"False" (any case); anything else
 						// throws and leaves the box unchecked.
-						this.checkBox1.Checked = Convert.ToBoolean(array[3].ToString().Trim());
+						this.checkBox1.Checked = Convert.ToBoolean(lines[3].Trim());
 					}
 					catch
 					{
 					}
 					try
 					{
-						this.textBox1.Text = array[4].ToString().Trim();
+						this.textBox1.Text = lines[4].Trim();
 					}
 					catch
 					{
