@@ -98,13 +98,13 @@ public class AudioProcessor
             {
             }
         }
-        catch (Exception arg)
+        catch (Exception ex)
         {
             // Any playback exception ends up here and is logged with the file path and message,
             // never rethrown to the caller.
             try
             {
-                WebSocketProcessor.InsertLog(DateTime.Now + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(136538) + filePath + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(136586) + arg.Message + Environment.NewLine);
+                WebSocketProcessor.InsertLog(DateTime.Now + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(136538) + filePath + btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(136586) + ex.Message + Environment.NewLine);
                 WebSocketProcessor.InsertLog(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(136324));
             }
             catch
