@@ -261,7 +261,7 @@ namespace QrDisplayPaymentGateway.Class
 										graphics.DrawImage(image3, (image.Size.Width - size2.Width - image3.Width) / 2 + 8, 73, image3.Width, image3.Height);
 										Font font2 = Transaction.font;
 										Brush black2 = Brushes.Black;
-										Font font3 = new Font(Resources.htmlteim, 14f);
+										Font font3 = new Font(Resources.number_font, 14f);
 										int width2 = image.Size.Width;
 										graphics.DrawString(amount, font2, black2, (width2 - size2.Width + image3.Width) / 2, 73f);
 										graphics.DrawString(mnoid, font3, black2, 10f, 150f);
@@ -273,7 +273,7 @@ namespace QrDisplayPaymentGateway.Class
 										amount = text + Regex.Match(amount, Resources.REGEX_MATCH_DOT).Value;
 										Size size3 = TextRenderer.MeasureText(amount, Transaction.font);
 										Font font4 = Transaction.font;
-										Font font5 = new Font(Resources.htmlteim, 14f);
+										Font font5 = new Font(Resources.number_font, 14f);
 										Brush black3 = Brushes.Black;
 										int width3 = image.Size.Width;
 										graphics.DrawString(amount, font4, black3, (width3 - size3.Width) / 2, 73f);
@@ -811,7 +811,7 @@ namespace QrDisplayPaymentGateway.Class
 											catch
 											{
 											}
-											string text10 = Resources.strstrQR + result + Resources.dotciol + amount + Resources.commacmPfqfzap + Global.f.companyName + Resources.commacmPTsvkp + Global.f.shopName + Resources.commacmPfp;
+											string text10 = Resources.json_qrstring + result + Resources.json_amount + amount + Resources.json_companyname + Global.f.companyName + Resources.json_shopname + Global.f.shopName + Resources.json_end;
 											MqttApplicationMessage applicationMessage = new MqttApplicationMessageBuilder().WithTopic(Global.f.mqtttopic).WithPayload(text10).WithQualityOfServiceLevel(MQTTnet.Protocol.MqttQualityOfServiceLevel.AtLeastOnce)
 												.Build();
 											// QoS AtLeastOnce means the device may receive the

@@ -74,22 +74,23 @@ namespace QrDisplayPaymentGateway.Properties
         internal static string api_buildKitPlayMp3astext => ResourceManager.GetString("api_buildKitPlayMp3astext", Culture);
         internal static string audio_mpeg => ResourceManager.GetString("audio_mpeg", Culture);
         internal static string blackbg => ResourceManager.GetString("blackbg", Culture);
-        internal static string commacmPTsvkp => ResourceManager.GetString("commacmPTsvkp", Culture);
-        internal static string commacmPfp => ResourceManager.GetString("commacmPfp", Culture);
-        internal static string commacmPfqfzap => ResourceManager.GetString("commacmPfqfzap", Culture);
         internal static string cp => ResourceManager.GetString("cp", Culture);
-        internal static string dotciol => ResourceManager.GetString("dotciol", Culture);
         internal static string dotjpg => ResourceManager.GetString("dotjpg", Culture);
         internal static string dotmp3 => ResourceManager.GetString("dotmp3", Culture);
         internal static string error_msg => ResourceManager.GetString("error_msg", Culture);
-        internal static string htmlteim => ResourceManager.GetString("htmlteim", Culture);
         internal static string httpsUpidummyParaQr => ResourceManager.GetString("httpsUpidummyParaQr", Culture);
         internal static string image => ResourceManager.GetString("image", Culture);
         internal static string images_jpeg => ResourceManager.GetString("images_jpeg", Culture);
+        internal static string json_amount => ResourceManager.GetString("json_amount", Culture);
+        internal static string json_companyname => ResourceManager.GetString("json_companyname", Culture);
+        internal static string json_end => ResourceManager.GetString("json_end", Culture);
+        internal static string json_qrstring => ResourceManager.GetString("json_qrstring", Culture);
+        internal static string json_shopname => ResourceManager.GetString("json_shopname", Culture);
         internal static string landscapeBg => ResourceManager.GetString("landscapeBg", Culture);
         internal static string landscapeFolder => ResourceManager.GetString("landscapeFolder", Culture);
         internal static string logo_scan => ResourceManager.GetString("logo_scan", Culture);
         internal static string mp3file_done => ResourceManager.GetString("mp3file_done", Culture);
+        internal static string number_font => ResourceManager.GetString("number_font", Culture);
         internal static string play_audio => ResourceManager.GetString("play_audio", Culture);
         internal static string playaudio => ResourceManager.GetString("playaudio", Culture);
         internal static string portraitBg => ResourceManager.GetString("portraitBg", Culture);
@@ -105,7 +106,6 @@ namespace QrDisplayPaymentGateway.Properties
         internal static string setdisplaytype => ResourceManager.GetString("setdisplaytype", Culture);
         internal static string slash => ResourceManager.GetString("slash", Culture);
         internal static string sn => ResourceManager.GetString("sn", Culture);
-        internal static string strstrQR => ResourceManager.GetString("strstrQR", Culture);
         internal static string upiIntent => ResourceManager.GetString("upiIntent", Culture);
     }
 }
