@@ -109,13 +109,13 @@ namespace QrDisplayPaymentGateway
                 }
                 else
                 {
-                    string[] amazon = System.IO.File.ReadAllLines(Application.StartupPath + "\\storage\\audio.txt");
+                    string[] audioReader = System.IO.File.ReadAllLines(Application.StartupPath + "\\storage\\audio.txt");
 
-                    if (amazon.Length > 0)
+                    if (audioReader.Length > 0)
                     {
                         try
                         {
-                            audioDriver = amazon[0].ToString();
+                            audioDriver = audioReader[0].ToString();
                         }
                         catch
                         {
@@ -218,13 +218,13 @@ namespace QrDisplayPaymentGateway
                 }
                 else
                 {
-                    string[] amazon = System.IO.File.ReadAllLines(Application.StartupPath + "\\storage\\sabpaisa.txt");
+                    string[] sabPaisaReader = System.IO.File.ReadAllLines(Application.StartupPath + "\\storage\\sabpaisa.txt");
 
-                    if (amazon.Length > 0)
+                    if (sabPaisaReader.Length > 0)
                     {
                         try
                         {
-                            sabPaisaQrUrl = amazon[0].ToString();
+                            sabPaisaQrUrl = sabPaisaReader[0].ToString();
                         }
                         catch
                         {
@@ -232,7 +232,7 @@ namespace QrDisplayPaymentGateway
                         }
                         try
                         {
-                            sabPaisaStatusUrl = amazon[1].ToString();
+                            sabPaisaStatusUrl = sabPaisaReader[1].ToString();
                         }
                         catch
                         {
@@ -263,13 +263,13 @@ namespace QrDisplayPaymentGateway
                 }
                 else
                 {
-                    string[] amazon = System.IO.File.ReadAllLines(Application.StartupPath + "\\storage\\kioskdata.txt");
+                    string[] kioskReader = System.IO.File.ReadAllLines(Application.StartupPath + "\\storage\\kioskdata.txt");
 
-                    if (amazon.Length > 0)
+                    if (kioskReader.Length > 0)
                     {
                         try
                         {
-                            kioskApiKey = amazon[0].ToString();
+                            kioskApiKey = kioskReader[0].ToString();
                         }
                         catch
                         {
@@ -277,7 +277,7 @@ namespace QrDisplayPaymentGateway
                         }
                         try
                         {
-                            kioskApiUsername = amazon[1].ToString();
+                            kioskApiUsername = kioskReader[1].ToString();
                         }
                         catch
                         {
@@ -285,7 +285,7 @@ namespace QrDisplayPaymentGateway
                         }
                         try
                         {
-                            kioskPosName = amazon[2].ToString();
+                            kioskPosName = kioskReader[2].ToString();
                         }
                         catch
                         {
@@ -317,13 +317,13 @@ namespace QrDisplayPaymentGateway
                 }
                 else
                 {
-                    string[] amazon = System.IO.File.ReadAllLines(Application.StartupPath + "\\storage\\razorpay.txt");
+                    string[] razorpayReader = System.IO.File.ReadAllLines(Application.StartupPath + "\\storage\\razorpay.txt");
 
-                    if (amazon.Length > 0)
+                    if (razorpayReader.Length > 0)
                     {
                         try
                         {
-                            razorpayKey = amazon[0].ToString();
+                            razorpayKey = razorpayReader[0].ToString();
                         }
                         catch
                         {
@@ -331,7 +331,7 @@ namespace QrDisplayPaymentGateway
                         }
                         try
                         {
-                            razorpaySecret = amazon[1].ToString();
+                            razorpaySecret = razorpayReader[1].ToString();
                         }
                         catch
                         {
@@ -339,7 +339,7 @@ namespace QrDisplayPaymentGateway
                         }                       
                         try
                         {
-                            razorpayName = amazon[2].ToString();
+                            razorpayName = razorpayReader[2].ToString();
                         }
                         catch
                         {
@@ -347,7 +347,7 @@ namespace QrDisplayPaymentGateway
                         }
                         try
                         {
-                            razorpayCustomerId = amazon[3].ToString();
+                            razorpayCustomerId = razorpayReader[3].ToString();
                         }
                         catch
                         {
@@ -358,7 +358,7 @@ namespace QrDisplayPaymentGateway
                             // The expiry falls back to 3600 whenever line 4 is missing or not an
                             // integer, matching the default file content. Only this field gets a
                             // fallback; the string fields just keep their prior values.
-                            razorpayQrExpireTime_Minute = Convert.ToInt32(amazon[4].ToString());
+                            razorpayQrExpireTime_Minute = Convert.ToInt32(razorpayReader[4].ToString());
                         }
                         catch
                         {
