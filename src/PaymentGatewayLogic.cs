@@ -1458,8 +1458,8 @@ namespace QrDisplayPaymentGateway
 
                     QrDisplayPaymentGateway.Class.CashFreeSoftPosOrderResponse finOrderRes = JsonConvert.DeserializeObject<QrDisplayPaymentGateway.Class.CashFreeSoftPosOrderResponse>(finres);
 
-                    string upiString = "";
                     string paymentId = "";
+                    string upiString = "";
                     string cf_order_id = "";
                     string order_status = "";
                     string payment_session_id = "";
@@ -1596,38 +1596,37 @@ namespace QrDisplayPaymentGateway
                     }
 
 
-                    upiString = cf_payment_id;
-                    string imgUrl = qrcode;
+                    paymentId = cf_payment_id;
                     // qrcode is Base64 image data. If it has a comma, as in a
                     // "data:image/png;base64,XXXX" data URI, only the part after the first comma
                     // is decoded. Invalid Base64 throws to the outer catch.
-                    using (System.IO.MemoryStream ms = new System.IO.MemoryStream(Convert.FromBase64String(imgUrl.Contains(",") ? imgUrl.Split(',')[1] : imgUrl)))
+                    using (System.IO.MemoryStream ms = new System.IO.MemoryStream(Convert.FromBase64String(qrcode.Contains(",") ? qrcode.Split(',')[1] : qrcode)))
                     {
                         using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(ms))
                         // If no QR is found, Decode returns null and the .Text access throws to
                         // the outer catch, so the null check below only ever sees a decoded
                         // string.
-                        paymentId = new BarcodeReader().Decode(bitmap).Text;
-                    }
-                    if (paymentId == null)
-                    {
-                        model.status = Global.StatusFalse;
-                        model.msg = "Could not generate QR.";
-                        return model;
-                    }
-                    if (paymentId.ToString().Trim() == "")
-                    {
-                        model.status = Global.StatusFalse;
-                        model.msg = "Could not generate QR.";
-                        return model;
+                        upiString = new BarcodeReader().Decode(bitmap).Text;
                     }
                     if (upiString == null)
+                    {
+                        model.status = Global.StatusFalse;
+                        model.msg = "Could not generate QR.";
+                        return model;
+                    }
+                    if (upiString.ToString().Trim() == "")
+                    {
+                        model.status = Global.StatusFalse;
+                        model.msg = "Could not generate QR.";
+                        return model;
+                    }
+                    if (paymentId == null)
                     {
                         model.status = Global.StatusFalse;
                         model.msg = "Order not Generated.";
                         return model;
                     }
-                    if (upiString.ToString().Trim() == "")
+                    if (paymentId.ToString().Trim() == "")
                     {
                         model.status = Global.StatusFalse;
                         model.msg = "Order not Generated.";
@@ -1640,8 +1639,8 @@ namespace QrDisplayPaymentGateway
                     model.msg = Global.StatusTrue;
                     // The decoded QR text is returned as upiString, and cf_payment_id is returned
                     // as orderId.
-                    model.upiString = paymentId;
-                    model.orderId = upiString;
+                    model.upiString = upiString;
+                    model.orderId = paymentId;
                     // pgids packs the payment id, the order id and the session id in that order,
                     // joined by "=". Parsing it relies on none of the three containing "=".
                     model.pgids = cf_payment_id + "=" + cf_order_id + "=" + payment_session_id;
