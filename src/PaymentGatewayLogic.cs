@@ -978,8 +978,8 @@ namespace QrDisplayPaymentGateway
                     }
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
-                    var test = $@"https://www.api.kioskgo.in/Api/getQrCodeByKeyAndUser?key={Global.f.kioskApiKey}&email={Global.f.kioskApiUsername}&posName={Global.f.kioskPosName}&amount={amount}&orderReferance={appOrderID}";
-                    var httpReq = (HttpWebRequest)WebRequest.Create(test);
+                    var url = $@"https://www.api.kioskgo.in/Api/getQrCodeByKeyAndUser?key={Global.f.kioskApiKey}&email={Global.f.kioskApiUsername}&posName={Global.f.kioskPosName}&amount={amount}&orderReferance={appOrderID}";
+                    var httpReq = (HttpWebRequest)WebRequest.Create(url);
 
                     httpReq.Method = "GET";
 
