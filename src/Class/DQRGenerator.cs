@@ -54,7 +54,7 @@ namespace QrDisplayPaymentGateway.Class
             long timestamp = DateTimeOffset.Now.ToUnixTimeMilliseconds();
             // Millisecond Unix time turned back into UTC text with six fractional digits, so the
             // last three digits are always zero.
-            string requestTimeStamp = DateTimeOffset.FromUnixTimeMilliseconds(long.Parse(timestamp.ToString())).UtcDateTime.ToString("yyyy-MM-ddTHH:mm:ss.ffffffzzz");
+            string requestTimeStamp = DateTimeOffset.FromUnixTimeMilliseconds(timestamp).UtcDateTime.ToString("yyyy-MM-ddTHH:mm:ss.ffffffzzz");
             return new Dictionary<string, Object>
             {
                 { "x-merchant-id", mid },
@@ -70,7 +70,6 @@ namespace QrDisplayPaymentGateway.Class
 
         public static string GetCanonicalRequest(string httpMethod, string url, Dictionary<string, Object> payload, Dictionary<string, Object> headers)
         {
-            Dictionary<string, Object> payload_new = payload;
             StringBuilder stringBuilder1 = new StringBuilder();
             // GET lists the method, URL, payload and headers, then the empty body. Other methods
             // list the method, URL, an empty line, the headers and then the payload. Both layouts
@@ -82,7 +81,7 @@ namespace QrDisplayPaymentGateway.Class
 
                 String payloadStr = String.Empty;
 
-                stringBuilder1.Append(formatParameters(payload_new)).Append("\n");
+                stringBuilder1.Append(formatParameters(payload)).Append("\n");
                 stringBuilder1.Append(formatParameters(headers)).Append("\n");
                 stringBuilder1.Append(payloadStr);
                 Console.WriteLine(stringBuilder1.ToString());
