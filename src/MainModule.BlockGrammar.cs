@@ -22,13 +22,11 @@ namespace QrDisplayPaymentGateway
 			string result = "";
 			Match match = null;
 			string[] array = null;
-			bool flag = !string.IsNullOrEmpty(BlockGrammar);
-			if (flag)
+			if (!string.IsNullOrEmpty(BlockGrammar))
 			{
 				// Any bar splits BlockGrammar into separate patterns, so a single pattern can't
 				// use regex alternation.
-				bool flag2 = Enumerable.Contains<char>(BlockGrammar, '|');
-				if (flag2)
+				if (Enumerable.Contains<char>(BlockGrammar, '|'))
 				{
 					array = BlockGrammar.Split(new char[]
 					{
@@ -41,8 +39,7 @@ namespace QrDisplayPaymentGateway
 					{
 						// A blank entry clears the result, so a blank last entry (such as a
 						// trailing bar) makes a no-match return an empty string.
-						bool flag3 = array[i].ToString().Trim() == "";
-						if (flag3)
+						if (array[i].ToString().Trim() == "")
 						{
 							result = "";
 						}
@@ -57,8 +54,7 @@ namespace QrDisplayPaymentGateway
 							// this method catches it.
 							Regex regex = new Regex(pattern, RegexOptions.IgnoreCase);
 							match = regex.Match(grammarMsg);
-							bool success = match.Success;
-							if (success)
+							if (match.Success)
 							{
 								result = "";
 								result += kgbOBx7BanbFa22Hp9.ol99ukmDA(89460);
@@ -92,8 +88,7 @@ namespace QrDisplayPaymentGateway
 				grammarMsg = grammarMsg.Replace(kgbOBx7BanbFa22Hp9.ol99ukmDA(88848), kgbOBx7BanbFa22Hp9.ol99ukmDA(72924)).Replace(kgbOBx7BanbFa22Hp9.ol99ukmDA(88854), kgbOBx7BanbFa22Hp9.ol99ukmDA(72924)).Trim().Replace(kgbOBx7BanbFa22Hp9.ol99ukmDA(88860), kgbOBx7BanbFa22Hp9.ol99ukmDA(72924));
 				Regex regex2 = new Regex(pattern2, RegexOptions.IgnoreCase);
 				match = regex2.Match(grammarMsg);
-				bool success2 = match.Success;
-				if (success2)
+				if (match.Success)
 				{
 					// result is still empty here, so this matches the loop's success output.
 					result = result + kgbOBx7BanbFa22Hp9.ol99ukmDA(89460);
