@@ -134,8 +134,8 @@ namespace QrDisplayPaymentGateway.Class
             // Throws if the headers lack "x-timestamp".
             var value = header["x-timestamp"].ToString();
             // Text before the first 'T', which is the yyyy-MM-dd date of the timestamp.
-            var dquser = value.Split('T')[0];
-            Console.WriteLine("value new script dqruser:::" + dquser);
+            var date = value.Split('T')[0];
+            Console.WriteLine("value new script dqruser:::" + date);
 
 
             String canonicalRequest = DQRGenerator.GetCanonicalRequest(httpMethod,
@@ -146,7 +146,7 @@ namespace QrDisplayPaymentGateway.Class
             // SHA-384 of the canonical request. The field order must not change.
             var stringToSign = "HMAC-SHA384"
                     + '\n' + value
-                    + '\n' + dquser
+                    + '\n' + date
                     + '\n' + getHashedCR(canonicalRequest);
             // The minute-resolution local time seeds the key chain, so the signature changes every
             // minute and depends on this machine's clock.
