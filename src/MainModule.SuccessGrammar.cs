@@ -50,18 +50,18 @@ System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                             // An invalid pattern makes the Regex constructor throw
                             // ArgumentException, which is not caught here.
                             Regex r = new Regex(grammarS, RegexOptions.IgnoreCase);
-                            Match success = r.Match(grammarMsg);
-                            if (success.Success)
+                            Match match = r.Match(grammarMsg);
+                            if (match.Success)
                             {
                                 customData = "";
                                 customData = "{";
                                 // A group name the pattern does not define yields an empty Value,
                                 // so a field can be blank even on a match.
-                                customData += "\"txId\":\"" + JsonText(success.Groups["UPITransactionID"].Value.Trim());
-                                customData += "\",\"status\":\"" + JsonText(success.Groups["Status"].Value.Trim());
-                                customData += "\",\"vpa\":\"" + JsonText(success.Groups["UPIID"].Value.Trim());
-                                customData += "\",\"name\":\"" + JsonText(success.Groups["MerchantName"].Value.Trim());
-                                customData += "\",\"BankRefNo\":\"" + JsonText(success.Groups["BankRefNo"].Value.Trim()) + "\"}";
+                                customData += "\"txId\":\"" + JsonText(match.Groups["UPITransactionID"].Value.Trim());
+                                customData += "\",\"status\":\"" + JsonText(match.Groups["Status"].Value.Trim());
+                                customData += "\",\"vpa\":\"" + JsonText(match.Groups["UPIID"].Value.Trim());
+                                customData += "\",\"name\":\"" + JsonText(match.Groups["MerchantName"].Value.Trim());
+                                customData += "\",\"BankRefNo\":\"" + JsonText(match.Groups["BankRefNo"].Value.Trim()) + "\"}";
                                 break;
                             }
                             else
@@ -69,11 +69,11 @@ System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                                 // Even with no match, a record is built, with every field empty.
                                 customData = "";
                                 customData = "{";
-                                customData += "\"txId\":\"" + JsonText(success.Groups["UPITransactionID"].Value.Trim());
-                                customData += "\",\"status\":\"" + JsonText(success.Groups["Status"].Value.Trim());
-                                customData += "\",\"vpa\":\"" + JsonText(success.Groups["UPIID"].Value.Trim());
-                                customData += "\",\"name\":\"" + JsonText(success.Groups["MerchantName"].Value.Trim());
-                                customData += "\",\"BankRefNo\":\"" + JsonText(success.Groups["BankRefNo"].Value.Trim()) + "\"}";
+                                customData += "\"txId\":\"" + JsonText(match.Groups["UPITransactionID"].Value.Trim());
+                                customData += "\",\"status\":\"" + JsonText(match.Groups["Status"].Value.Trim());
+                                customData += "\",\"vpa\":\"" + JsonText(match.Groups["UPIID"].Value.Trim());
+                                customData += "\",\"name\":\"" + JsonText(match.Groups["MerchantName"].Value.Trim());
+                                customData += "\",\"BankRefNo\":\"" + JsonText(match.Groups["BankRefNo"].Value.Trim()) + "\"}";
                             }
                         }
                     }
@@ -84,27 +84,27 @@ System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                     string singleS = SuccessGrammar.Replace("%DOT%", ".").Replace("%COMMA%", ".").Trim().Replace("%MINUS%", "-").Replace("%ROUNDOPEN%", "(").Replace("%ROUNDCLOSE%", ")").Replace("%SQUAREOPEN%", "[").Replace("%SQURECLOSE%", "]").Replace("%Queston%", "?").Replace("%Asterix%", "*").Replace("%Uparrow%", "^").Replace("%LINE%", "|");
                     grammarMsg = grammarMsg.Replace("%DOT%", ".").Replace("%COMMA%", ".").Trim().Replace("%MINUS%", "-");
                     Regex r = new Regex(singleS, RegexOptions.IgnoreCase);
-                    Match success = r.Match(grammarMsg);
-                    if (success.Success)
+                    Match match = r.Match(grammarMsg);
+                    if (match.Success)
                     {
                         customData = "";
                         customData = "{";
-                        customData += "\"txId\":\"" + JsonText(success.Groups["UPITransactionID"].Value.Trim());
-                        customData += "\",\"status\":\"" + JsonText(success.Groups["Status"].Value.Trim());
-                        customData += "\",\"vpa\":\"" + JsonText(success.Groups["UPIID"].Value.Trim());
-                        customData += "\",\"name\":\"" + JsonText(success.Groups["MerchantName"].Value.Trim());
-                        customData += "\",\"BankRefNo\":\"" + JsonText(success.Groups["BankRefNo"].Value.Trim()) + "\"}";
+                        customData += "\"txId\":\"" + JsonText(match.Groups["UPITransactionID"].Value.Trim());
+                        customData += "\",\"status\":\"" + JsonText(match.Groups["Status"].Value.Trim());
+                        customData += "\",\"vpa\":\"" + JsonText(match.Groups["UPIID"].Value.Trim());
+                        customData += "\",\"name\":\"" + JsonText(match.Groups["MerchantName"].Value.Trim());
+                        customData += "\",\"BankRefNo\":\"" + JsonText(match.Groups["BankRefNo"].Value.Trim()) + "\"}";
                         return customData;
                     }
                     else
                     {
                         customData = "";
                         customData = "{";
-                        customData += "\"txId\":\"" + JsonText(success.Groups["UPITransactionID"].Value.Trim());
-                        customData += "\",\"status\":\"" + JsonText(success.Groups["Status"].Value.Trim());
-                        customData += "\",\"vpa\":\"" + JsonText(success.Groups["UPIID"].Value.Trim());
-                        customData += "\",\"name\":\"" + JsonText(success.Groups["MerchantName"].Value.Trim());
-                        customData += "\",\"BankRefNo\":\"" + JsonText(success.Groups["BankRefNo"].Value.Trim()) + "\"}";
+                        customData += "\"txId\":\"" + JsonText(match.Groups["UPITransactionID"].Value.Trim());
+                        customData += "\",\"status\":\"" + JsonText(match.Groups["Status"].Value.Trim());
+                        customData += "\",\"vpa\":\"" + JsonText(match.Groups["UPIID"].Value.Trim());
+                        customData += "\",\"name\":\"" + JsonText(match.Groups["MerchantName"].Value.Trim());
+                        customData += "\",\"BankRefNo\":\"" + JsonText(match.Groups["BankRefNo"].Value.Trim()) + "\"}";
                         return customData;
                     }
                 }
