@@ -31,19 +31,19 @@ System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                 // That token is turned into "|" only after the split.
                 if (SuccessGrammar.Contains("|"))
                 {
-                    var mulsc = SuccessGrammar.Split('|');
+                    var successGrammars = SuccessGrammar.Split('|');
                     // Patterns are tried in order and the first match wins. If none match, the
                     // value left by the last pattern is returned: "" if that pattern is blank,
                     // otherwise a record with empty fields.
-                    for (int i = 0; i <= mulsc.Length - 1; i++)
+                    for (int i = 0; i <= successGrammars.Length - 1; i++)
                     {
-                        if (mulsc[i].ToString().Trim() == "")
+                        if (successGrammars[i].ToString().Trim() == "")
                         {
                             customData = "";
                         }
                         else
                         {
-                            string grammarS = mulsc[i].Replace("%DOT%", ".").Replace("%COMMA%", ".").Trim().Replace("%MINUS%", "-").Replace("%ROUNDOPEN%", "(").Replace("%ROUNDCLOSE%", ")").Replace("%SQUAREOPEN%", "[").Replace("%SQURECLOSE%", "]").Replace("%Queston%", "?").Replace("%Asterix%", "*").Replace("%Uparrow%", "^").Replace("%LINE%", "|");
+                            string grammarS = successGrammars[i].Replace("%DOT%", ".").Replace("%COMMA%", ".").Trim().Replace("%MINUS%", "-").Replace("%ROUNDOPEN%", "(").Replace("%ROUNDCLOSE%", ")").Replace("%SQUAREOPEN%", "[").Replace("%SQURECLOSE%", "]").Replace("%Queston%", "?").Replace("%Asterix%", "*").Replace("%Uparrow%", "^").Replace("%LINE%", "|");
                             // The message gets the same %DOT%/%COMMA%/%MINUS% substitution as the
                             // patterns. Repeating it on each pass changes nothing after the first.
                             grammarMsg = grammarMsg.Replace("%DOT%", ".").Replace("%COMMA%", ".").Trim().Replace("%MINUS%", "-");
