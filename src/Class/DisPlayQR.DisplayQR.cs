@@ -76,12 +76,12 @@ namespace QrDisplayPaymentGateway.Class
 					// The ad loop is told to stop, then this waits up to 200 × 50 ms, about 10
 					// seconds, for it to drop checkadflag1. If it does not, the flag is forced off
 					// so drawing can proceed.
-					int num = 0;
+					int waitCount = 0;
 					Global.f.checkadflag = false;
-					while (Global.f.checkadflag1 && num <= 200)
+					while (Global.f.checkadflag1 && waitCount <= 200)
 					{
-						num++;
-						if (num <= 200)
+						waitCount++;
+						if (waitCount <= 200)
 						{
 							Thread.Sleep(50);
 							continue;
@@ -104,16 +104,16 @@ namespace QrDisplayPaymentGateway.Class
 				string result = "";
 				Image image = null;
 				Graphics graphics = null;
-				Image image2 = null;
+				Image logo = null;
 				orderid = orderid.Trim();
 				invoiceid = invoiceid.Trim();
 				mnoid = mnoid.Trim();
 				qrcode_id = qrcode_id.Trim();
 				amount = amount.Trim();
 				string amt = amount.Trim();
-				Image image3 = null;
-				Image image4 = null;
-				string text = "";
+				Image rupeeImage = null;
+				Image qrImage = null;
+				string rupeeText = "";
 				try
 				{
 					// With no display type configured, the user is sent to the settings dialog.
@@ -150,15 +150,15 @@ namespace QrDisplayPaymentGateway.Class
 							catch
 							{
 							}
-							Bitmap bitmap = null;
+							Bitmap screen = null;
 							// A non-null bitmap from DqrImage is used as the finished image. Null
 							// means the QR and its background are composed locally below.
-							Bitmap bitmap2 = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
-							if (bitmap2 == null)
+							Bitmap dqrImage = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
+							if (dqrImage == null)
 							{
-								if (string.IsNullOrEmpty(text))
+								if (string.IsNullOrEmpty(rupeeText))
 								{
-									text = Resources.rupee_text;
+									rupeeText = Resources.rupee_text;
 								}
 								BarcodeWriter barcodeWriter = new BarcodeWriter
 								{
@@ -176,40 +176,40 @@ namespace QrDisplayPaymentGateway.Class
 								// Margin 0 keeps the code at exactly 280 px so the fixed offsets
 								// line up. Level H error correction lets the code still scan with
 								// the scan logo drawn over its centre.
-								Bitmap image5 = barcodeWriter.Write(result);
+								Bitmap qrCode = barcodeWriter.Write(result);
 								if (Global.f.useamazonbackground.ToString().Trim().ToLower() == Resources.TRUE)
 								{
-									string text2 = "";
+									string upiAmount = "";
 									try
 									{
 										// The intent prefix is replaced by a dummy https base so
 										// that Uri and ParseQueryString can read the am parameter.
-										// If parsing fails or the parameter is absent, text2 is ""
+										// If parsing fails or the parameter is absent, upiAmount is ""
 										// and no amount line is drawn.
-										string result2 = result.Trim().Replace(Resources.upiIntent, "");
-										text2 = HttpUtility.ParseQueryString(new Uri(Resources.httpsUpidummyParaQr + result2).Query).Get(Resources.am);
-										if (text2 == null)
+										string upiQuery = result.Trim().Replace(Resources.upiIntent, "");
+										upiAmount = HttpUtility.ParseQueryString(new Uri(Resources.httpsUpidummyParaQr + upiQuery).Query).Get(Resources.am);
+										if (upiAmount == null)
 										{
-											text2 = "";
+											upiAmount = "";
 										}
 									}
 									catch
 									{
-										text2 = "";
+										upiAmount = "";
 									}
 									Transaction.font = new Font(Resources.IndianRupee, 16f, FontStyle.Bold, GraphicsUnit.Pixel);
 									image = Image.FromFile(Transaction.resource_folder + Resources.blackbg);
-									image4 = image5;
+									qrImage = qrCode;
 									graphics = Graphics.FromImage(image);
 									// Image width is used for both offsets, so the QR is centred
 									// horizontally and its top sits at the same inset plus 35. For
 									// example, with a 400 px wide background and a 280 px QR, it
 									// is drawn at (60, 95). Height and width are passed in swapped
 									// order, which is harmless only because the QR is square.
-									graphics.DrawImage(image4, (image.Width - image4.Width) / 2, (image.Width - image4.Width) / 2 + 35, image4.Height, image4.Width);
-									if (!string.IsNullOrWhiteSpace(text2))
+									graphics.DrawImage(qrImage, (image.Width - qrImage.Width) / 2, (image.Width - qrImage.Width) / 2 + 35, qrImage.Height, qrImage.Width);
+									if (!string.IsNullOrWhiteSpace(upiAmount))
 									{
-										Size size = TextRenderer.MeasureText(Resources.UPI + text2, Transaction.font);
+										Size size = TextRenderer.MeasureText(Resources.UPI + upiAmount, Transaction.font);
 										Font font = Transaction.font;
 										Brush black = Brushes.Black;
 										int width = image.Size.Width;
@@ -217,36 +217,36 @@ namespace QrDisplayPaymentGateway.Class
 										// to the right. The y value of 337 places it below the QR.
 										float num6 = (width - size.Width) / 2 + 5;
 										float num8 = 337f;
-										graphics.DrawString(Resources.UPI + text2, font, black, num6, num8);
+										graphics.DrawString(Resources.UPI + upiAmount, font, black, num6, num8);
 									}
 								}
 								else
 								{
 									image = Image.FromFile(Transaction.resource_folder + Resources.RESIZEBG);
-									image4 = image5;
+									qrImage = qrCode;
 									// The rupee image is used only when its file exists and the
 									// amount is neither N nor blank; otherwise the amount is drawn
 									// with the rupee text instead.
 									if (File.Exists(Transaction.resource_folder + Resources.rupee_png) && amount != Resources.N && amount.ToString().Trim() != "")
 									{
-										image3 = Image.FromFile(Transaction.resource_folder + Resources.rupee_png);
+										rupeeImage = Image.FromFile(Transaction.resource_folder + Resources.rupee_png);
 									}
 									graphics = Graphics.FromImage(image);
 									// The QR is centred horizontally and drawn 160 px lower than
 									// the horizontal inset, leaving room above it for the amount
 									// line at y = 73.
-									graphics.DrawImage(image4, (image.Width - image4.Width) / 2, (image.Width - image4.Width) / 2 + 160, image4.Height, image4.Width);
-									string text3 = Transaction.resource_folder + Resources.logo_scan;
-									if (File.Exists(text3))
+									graphics.DrawImage(qrImage, (image.Width - qrImage.Width) / 2, (image.Width - qrImage.Width) / 2 + 160, qrImage.Height, qrImage.Width);
+									string logoPath = Transaction.resource_folder + Resources.logo_scan;
+									if (File.Exists(logoPath))
 									{
-										image2 = Image.FromFile(text3);
+										logo = Image.FromFile(logoPath);
 										// The logo uses the same centring formula as the QR, so it
 										// lands on the QR's centre. That is why level H error
 										// correction is used.
-										graphics.DrawImage(image2, (image.Width - image2.Width) / 2, (image.Width - image2.Width) / 2 + 160, image2.Height, image2.Width);
+										graphics.DrawImage(logo, (image.Width - logo.Width) / 2, (image.Width - logo.Width) / 2 + 160, logo.Height, logo.Width);
 									}
 									Transaction.font = new Font(Resources.IndianRupee, 47f, FontStyle.Bold, GraphicsUnit.Pixel);
-									if (image3 != null)
+									if (rupeeImage != null)
 									{
 										// From here on, amount holds the prefixed display text
 										// rather than the caller's value. The voice templates
@@ -258,19 +258,19 @@ namespace QrDisplayPaymentGateway.Class
 										// Centres the rupee image and the amount text as one unit.
 										// The image goes to the left of the text, and the text is
 										// drawn after the image width, at line 216.
-										graphics.DrawImage(image3, (image.Size.Width - size2.Width - image3.Width) / 2 + 8, 73, image3.Width, image3.Height);
+										graphics.DrawImage(rupeeImage, (image.Size.Width - size2.Width - rupeeImage.Width) / 2 + 8, 73, rupeeImage.Width, rupeeImage.Height);
 										Font font2 = Transaction.font;
 										Brush black2 = Brushes.Black;
 										Font font3 = new Font(Resources.htmlteim, 14f);
 										int width2 = image.Size.Width;
-										graphics.DrawString(amount, font2, black2, (width2 - size2.Width + image3.Width) / 2, 73f);
+										graphics.DrawString(amount, font2, black2, (width2 - size2.Width + rupeeImage.Width) / 2, 73f);
 										graphics.DrawString(mnoid, font3, black2, 10f, 150f);
 									}
 									else
 									{
 										// The amount is reduced to the regex match and prefixed
 										// with the rupee text, then centred on its own.
-										amount = text + Regex.Match(amount, Resources.REGEX_MATCH_DOT).Value;
+										amount = rupeeText + Regex.Match(amount, Resources.REGEX_MATCH_DOT).Value;
 										Size size3 = TextRenderer.MeasureText(amount, Transaction.font);
 										Font font4 = Transaction.font;
 										Font font5 = new Font(Resources.htmlteim, 14f);
@@ -280,19 +280,19 @@ namespace QrDisplayPaymentGateway.Class
 										graphics.DrawString(mnoid, font5, black3, 10f, 150f);
 									}
 								}
-								bitmap = (Bitmap)image;
+								screen = (Bitmap)image;
 							}
 							else
 							{
-								bitmap = bitmap2;
+								screen = dqrImage;
 							}
 							if (Global.f.displayType.Trim().ToLower() != Resources.SOUNDBOX)
 							{
 								// Two separate copies are made. The picture box gets one and may
 								// paint it on the UI thread, while this thread encodes the other.
 								// A GDI+ bitmap must not be used from two threads at once.
-								Bitmap resized = new Bitmap(bitmap, new Size(320, 480));
-								Bitmap resized1 = new Bitmap(bitmap, new Size(320, 480));
+								Bitmap resized = new Bitmap(screen, new Size(320, 480));
+								Bitmap resized1 = new Bitmap(screen, new Size(320, 480));
 								try
 								{
 									Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
@@ -323,11 +323,11 @@ namespace QrDisplayPaymentGateway.Class
 								{
 									if (Global.f.displayType.Trim().ToLower() == Resources.Aglient)
 									{
-										byte[] array;
+										byte[] jpegBytes;
 										using (MemoryStream memoryStream2 = new MemoryStream())
 										{
 											resized1.Save(memoryStream2, ImageFormat.Jpeg);
-											array = memoryStream2.ToArray();
+											jpegBytes = memoryStream2.ToArray();
 										}
 										byte[] compressedImageBytes;
 										// The size cap is imagesize in KB; for example, 30 becomes
@@ -338,9 +338,9 @@ namespace QrDisplayPaymentGateway.Class
 										// JPEG untouched.
 										if (Global.f.imagesize > 0)
 										{
-											int num9 = Global.f.imagesize * 1024;
-											long num7 = 100L;
-											if (array.Length > num9)
+											int maxBytes = Global.f.imagesize * 1024;
+											long quality = 100L;
+											if (jpegBytes.Length > maxBytes)
 											{
 												do
 												{
@@ -348,26 +348,26 @@ namespace QrDisplayPaymentGateway.Class
 													{
 														ImageCodecInfo encoder2 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
 														EncoderParameters encoderParameters2 = new EncoderParameters(1);
-														encoderParameters2.Param[0] = new EncoderParameter(Encoder.Quality, num7);
+														encoderParameters2.Param[0] = new EncoderParameter(Encoder.Quality, quality);
 														resized1.Save(memoryStream3, encoder2, encoderParameters2);
 														compressedImageBytes = memoryStream3.ToArray();
 													}
-													num7 -= 5L;
-													if (compressedImageBytes.Length <= num9)
+													quality -= 5L;
+													if (compressedImageBytes.Length <= maxBytes)
 													{
 														break;
 													}
 												}
-												while (num7 > 0);
+												while (quality > 0);
 											}
 											else
 											{
-												compressedImageBytes = array;
+												compressedImageBytes = jpegBytes;
 											}
 										}
 										else
 										{
-											compressedImageBytes = array;
+											compressedImageBytes = jpegBytes;
 										}
 										try
 										{
@@ -412,9 +412,9 @@ namespace QrDisplayPaymentGateway.Class
 												{
 													if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
 													{
-														string text4 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+														string voice = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
 														// The prompt text goes URL-encoded into the query.
-														RestClient restClient3 = new RestClient(Global.f.wifijpgApi + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(text4) + Resources.slash + Global.f.voicelang);
+														RestClient restClient3 = new RestClient(Global.f.wifijpgApi + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(voice) + Resources.slash + Global.f.voicelang);
 														restClient3.Timeout = 10000;
 														RestRequest request2 = new RestRequest(Method.GET);
 														restClient3.Execute(request2);
@@ -422,19 +422,19 @@ namespace QrDisplayPaymentGateway.Class
 												}
 												else if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
 												{
-													string text5 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
-													byte[] array2 = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, text5, Global.f.savewav, Global.f.savemp3);
+													string voice = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+													byte[] mp3Data = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, voice, Global.f.savewav, Global.f.savemp3);
 													// An empty or null MP3 skips the upload.
-													if (array2 != null && array2.Length != 0)
+													if (mp3Data != null && mp3Data.Length != 0)
 													{
-														array2 = EnsureSizeLimit(array2, Global.f.mp3size * 1024);
+														mp3Data = EnsureSizeLimit(mp3Data, Global.f.mp3size * 1024);
 														RestClient restClient4 = new RestClient(Global.f.wifijpgApi + Resources.api_audioKitCall);
 														restClient4.Timeout = 10000;
 														RestRequest restRequest2 = new RestRequest(Method.POST)
 														{
 															AlwaysMultipartFormData = true
 														};
-														restRequest2.AddFile(Resources.api_audioKitCall, array2, DateTime.Now.Ticks + Resources.dotmp3, Resources.audio_mpeg);
+														restRequest2.AddFile(Resources.api_audioKitCall, mp3Data, DateTime.Now.Ticks + Resources.dotmp3, Resources.audio_mpeg);
 														restClient4.Execute(restRequest2);
 													}
 												}
@@ -446,11 +446,11 @@ namespace QrDisplayPaymentGateway.Class
 									}
 									else if (Global.f.displayType.Trim().ToLower() == Resources.I2C)
 									{
-										byte[] array3;
+										byte[] jpegBytes;
 										using (MemoryStream memoryStream4 = new MemoryStream())
 										{
 											resized1.Save(memoryStream4, ImageFormat.Jpeg);
-											array3 = memoryStream4.ToArray();
+											jpegBytes = memoryStream4.ToArray();
 										}
 										// Opens the serial link before the handshake. With showMsg
 										// false, any problems are not shown to the user.
@@ -458,9 +458,9 @@ namespace QrDisplayPaymentGateway.Class
 										byte[] compressedImageBytes2;
 										if (Global.f.imagesize > 0)
 										{
-											int num10 = Global.f.imagesize * 1024;
-											long num11 = 100L;
-											if (array3.Length > num10)
+											int maxBytes = Global.f.imagesize * 1024;
+											long quality = 100L;
+											if (jpegBytes.Length > maxBytes)
 											{
 												do
 												{
@@ -468,26 +468,26 @@ namespace QrDisplayPaymentGateway.Class
 													{
 														ImageCodecInfo encoder3 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
 														EncoderParameters encoderParameters3 = new EncoderParameters(1);
-														encoderParameters3.Param[0] = new EncoderParameter(Encoder.Quality, num11);
+														encoderParameters3.Param[0] = new EncoderParameter(Encoder.Quality, quality);
 														resized1.Save(memoryStream5, encoder3, encoderParameters3);
 														compressedImageBytes2 = memoryStream5.ToArray();
 													}
-													num11 -= 5L;
-													if (compressedImageBytes2.Length <= num10)
+													quality -= 5L;
+													if (compressedImageBytes2.Length <= maxBytes)
 													{
 														break;
 													}
 												}
-												while (num11 > 0);
+												while (quality > 0);
 											}
 											else
 											{
-												compressedImageBytes2 = array3;
+												compressedImageBytes2 = jpegBytes;
 											}
 										}
 										else
 										{
-											compressedImageBytes2 = array3;
+											compressedImageBytes2 = jpegBytes;
 										}
 										try
 										{
@@ -509,8 +509,8 @@ namespace QrDisplayPaymentGateway.Class
 										// length of the payload that follows. The device needs
 										// that length to know where the file ends, so the bytes
 										// sent later must be exactly compressedImageBytes2.
-										string text6 = "[start-sendfile]" + DateTime.Now.Ticks + "\\\\" + compressedImageBytes2.Length + Resources.sendfile_suffix;
-										SendByte.WriteWithoutNewLine(text6);
+										string header = "[start-sendfile]" + DateTime.Now.Ticks + "\\\\" + compressedImageBytes2.Length + Resources.sendfile_suffix;
+										SendByte.WriteWithoutNewLine(header);
 										bool flag = true;
 										int num12 = 0;
 										string begin_sendfile = "";
@@ -606,20 +606,20 @@ namespace QrDisplayPaymentGateway.Class
 														}
 														else if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
 														{
-															string text7 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
-															byte[] array4 = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, text7, Global.f.savewav, Global.f.savemp3);
+															string voice = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+															byte[] mp3Data = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, voice, Global.f.savewav, Global.f.savemp3);
 															// Unlike the network path, the serial MP3 is sent
 															// only when mp3size is positive, because the trimmed
 															// length must be known before the header is written.
-															if (array4 != null && Global.f.mp3size > 0)
+															if (mp3Data != null && Global.f.mp3size > 0)
 															{
-																array4 = EnsureSizeLimit(array4, Global.f.mp3size * 1024);
+																mp3Data = EnsureSizeLimit(mp3Data, Global.f.mp3size * 1024);
 																Global.f.readserialdata = "";
 																// The MP3 uses the same header, acknowledgement and
 																// done handshake as the image, with its own marker
 																// and length.
-																string text8 = "[Mp3sendFilestart-send]" + DateTime.Now.Ticks + "\\\\" + array4.Length + Resources.sendfile_suffix;
-																SendByte.WriteWithoutNewLine(text8);
+																string mp3Header = "[Mp3sendFilestart-send]" + DateTime.Now.Ticks + "\\\\" + mp3Data.Length + Resources.sendfile_suffix;
+																SendByte.WriteWithoutNewLine(mp3Header);
 																bool flag3 = true;
 																int num14 = 0;
 																string begin_sendAgainfile = "";
@@ -656,7 +656,7 @@ namespace QrDisplayPaymentGateway.Class
 																if (begin_sendAgainfile.ToLower().ToString().Trim() == Resources.SENDFILE || begin_sendAgainfile.ToLower().ToString().Trim() == Resources.SENDFILE_BEGIN)
 																{
 																	Global.f.readserialdata = "";
-																	SendByte.WriteWithChunk(array4);
+																	SendByte.WriteWithChunk(mp3Data);
 																	bool flag4 = true;
 																	int num15 = 0;
 																	while (flag4)
@@ -747,17 +747,17 @@ namespace QrDisplayPaymentGateway.Class
 													restClient5.Timeout = 30000;
 													RestRequest request3 = new RestRequest(Method.GET);
 													IRestResponse restResponse = restClient5.Execute(request3);
-													string text9 = restResponse.Content;
+													string content = restResponse.Content;
 													try
 													{
-														text9 = text9 + Environment.NewLine + restResponse.ErrorMessage + Resources.rupee_symbol + restResponse.ErrorException;
+														content = content + Environment.NewLine + restResponse.ErrorMessage + Resources.rupee_symbol + restResponse.ErrorException;
 													}
 													catch
 													{
 													}
 													try
 													{
-														Writer.Write(Environment.NewLine + DateTime.Now + Environment.NewLine + text9);
+														Writer.Write(Environment.NewLine + DateTime.Now + Environment.NewLine + content);
 													}
 													catch
 													{
@@ -811,8 +811,8 @@ namespace QrDisplayPaymentGateway.Class
 											catch
 											{
 											}
-											string text10 = Resources.strstrQR + result + Resources.dotciol + amount + Resources.commacmPfqfzap + Global.f.companyName + Resources.commacmPTsvkp + Global.f.shopName + Resources.commacmPfp;
-											MqttApplicationMessage applicationMessage = new MqttApplicationMessageBuilder().WithTopic(Global.f.mqtttopic).WithPayload(text10).WithQualityOfServiceLevel(MQTTnet.Protocol.MqttQualityOfServiceLevel.AtLeastOnce)
+											string payload = Resources.strstrQR + result + Resources.dotciol + amount + Resources.commacmPfqfzap + Global.f.companyName + Resources.commacmPTsvkp + Global.f.shopName + Resources.commacmPfp;
+											MqttApplicationMessage applicationMessage = new MqttApplicationMessageBuilder().WithTopic(Global.f.mqtttopic).WithPayload(payload).WithQualityOfServiceLevel(MQTTnet.Protocol.MqttQualityOfServiceLevel.AtLeastOnce)
 												.Build();
 											// QoS AtLeastOnce means the device may receive the
 											// same payload twice. The call blocks until the
@@ -834,9 +834,9 @@ namespace QrDisplayPaymentGateway.Class
 												// The bitmap is converted first, then compressed,
 												// and the compressed byte size selects the timing
 												// entry below.
-												byte[] array5 = Global.f.ToBmp16(resized1);
+												byte[] bmpBytes = Global.f.ToBmp16(resized1);
 												ImageCompressor imageCompressor = new ImageCompressor();
-												byte[] array6 = imageCompressor.CompressAndSaveImage(array5);
+												byte[] compressedBytes = imageCompressor.CompressAndSaveImage(bmpBytes);
 												try
 												{
 													// The held serial port is closed and disposed so
@@ -899,14 +899,14 @@ namespace QrDisplayPaymentGateway.Class
 													{
 														for (int k = 0; k < Global.f.chunk.Length; k++)
 														{
-															string[] array7 = Global.f.chunk[k].Split(',');
-															if (array7.Length >= 3)
+															string[] parts = Global.f.chunk[k].Split(',');
+															if (parts.Length >= 3)
 															{
-																string[] array8 = array7[0].ToString().Split('-');
-																if (array8.Length >= 2 && array6.Length >= Convert.ToInt32(array8[0]) && array6.Length <= Convert.ToInt32(array8[1]))
+																string[] range = parts[0].ToString().Split('-');
+																if (range.Length >= 2 && compressedBytes.Length >= Convert.ToInt32(range[0]) && compressedBytes.Length <= Convert.ToInt32(range[1]))
 																{
-																	prefixSleep = Convert.ToInt32(Convert.ToDouble(array7[1].ToString()) * 1000.0);
-																	suffixSleep = Convert.ToInt32(array7[2].ToString());
+																	prefixSleep = Convert.ToInt32(Convert.ToDouble(parts[1].ToString()) * 1000.0);
+																	suffixSleep = Convert.ToInt32(parts[2].ToString());
 																	break;
 																}
 															}
@@ -920,7 +920,7 @@ namespace QrDisplayPaymentGateway.Class
 												// under the application folder, which the console
 												// tool reads. Each call overwrites the previous
 												// file.
-												File.WriteAllBytes(Application.StartupPath + Resources.print_bmp, array6);
+												File.WriteAllBytes(Application.StartupPath + Resources.print_bmp, compressedBytes);
 												ConsoleCall consoleCall = new ConsoleCall();
 												if (Global.f.serialType != 1)
 												{
@@ -965,8 +965,8 @@ namespace QrDisplayPaymentGateway.Class
 							{
 								// The sound-box display gets a 240 × 320 RGB565 frame instead of
 								// the 320 × 480 bitmap.
-								Bitmap resized2 = new Bitmap(bitmap, new Size(240, 320));
-								Bitmap resized3 = new Bitmap(bitmap, new Size(240, 320));
+								Bitmap resized2 = new Bitmap(screen, new Size(240, 320));
+								Bitmap resized3 = new Bitmap(screen, new Size(240, 320));
 								try
 								{
 									Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
@@ -1005,11 +1005,11 @@ namespace QrDisplayPaymentGateway.Class
 							catch
 							{
 							}
-							Bitmap bitmap3 = null;
-							Bitmap bitmap4 = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
-							if (bitmap4 == null)
+							Bitmap screen = null;
+							Bitmap dqrImage = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
+							if (dqrImage == null)
 							{
-								BarcodeWriter barcodeWriter2 = new BarcodeWriter
+								BarcodeWriter barcodeWriter = new BarcodeWriter
 								{
 									Options = new QrCodeEncodingOptions
 									{
@@ -1022,42 +1022,42 @@ namespace QrDisplayPaymentGateway.Class
 									},
 									Format = BarcodeFormat.QR_CODE
 								};
-								Bitmap image6 = barcodeWriter2.Write(result);
-								string text11 = "";
+								Bitmap qrCode = barcodeWriter.Write(result);
+								string backgroundPath = "";
 								var imageExtensions = Global.f.imageExtensions;
 								// A background is picked at random from the landscape folder,
 								// filtered by the configured extensions. If none are found or the
 								// folder is missing, the default landscape background is used.
-								string[] array10 = (Directory.Exists(Transaction.resource_folder + Resources.landscapeFolder) ? Directory.GetFiles(Transaction.resource_folder + Resources.landscapeFolder, Resources.ImageFileSearchPattern) : new string[0]).Where((string file) => imageExtensions.Contains(Path.GetExtension(file).ToLower())).ToArray();
-								if (array10.Length != 0)
+								string[] backgroundFiles = (Directory.Exists(Transaction.resource_folder + Resources.landscapeFolder) ? Directory.GetFiles(Transaction.resource_folder + Resources.landscapeFolder, Resources.ImageFileSearchPattern) : new string[0]).Where((string file) => imageExtensions.Contains(Path.GetExtension(file).ToLower())).ToArray();
+								if (backgroundFiles.Length != 0)
 								{
 									Random random = new Random();
-									text11 = array10[random.Next(array10.Length)];
+									backgroundPath = backgroundFiles[random.Next(backgroundFiles.Length)];
 								}
 								else
 								{
-									text11 = Transaction.resource_folder + Resources.landscapeBg;
+									backgroundPath = Transaction.resource_folder + Resources.landscapeBg;
 								}
-								if (string.IsNullOrWhiteSpace(text11))
+								if (string.IsNullOrWhiteSpace(backgroundPath))
 								{
-									text11 = Transaction.resource_folder + Resources.landscapeBg;
+									backgroundPath = Transaction.resource_folder + Resources.landscapeBg;
 								}
-								image = Image.FromFile(text11);
+								image = Image.FromFile(backgroundPath);
 								// The background is resized to 800 × 480 so that the fixed offsets
 								// below always land in the right-hand panel, whatever size the
 								// source file is.
 								using (Image loaded = image) image = new Bitmap(loaded, new Size(800, 480));
-								image4 = image6;
+								qrImage = qrCode;
 								graphics = Graphics.FromImage(image);
 								// The QR goes into the right 320 px panel. With an 800-wide image
 								// and a 280 px QR, it is drawn at ((800 − 280 + 480) / 2, (800 −
 								// 280 − 480) / 2 + 130), which is (500, 150).
-								graphics.DrawImage(image4, (image.Width - image4.Width + 480) / 2, (image.Width - image4.Width - 480) / 2 + 130, image4.Height, image4.Width);
-								string text13 = Transaction.resource_folder + Resources.logo_scan;
-								if (File.Exists(text13))
+								graphics.DrawImage(qrImage, (image.Width - qrImage.Width + 480) / 2, (image.Width - qrImage.Width - 480) / 2 + 130, qrImage.Height, qrImage.Width);
+								string logoPath = Transaction.resource_folder + Resources.logo_scan;
+								if (File.Exists(logoPath))
 								{
-									image2 = Image.FromFile(text13);
-									graphics.DrawImage(image2, (image.Width - image2.Width + 480) / 2, (image.Width - image2.Width - 480) / 2 + 130, image2.Height, image2.Width);
+									logo = Image.FromFile(logoPath);
+									graphics.DrawImage(logo, (image.Width - logo.Width + 480) / 2, (image.Width - logo.Width - 480) / 2 + 130, logo.Height, logo.Width);
 								}
 								Transaction.font = new Font(Resources.IndianRupee, 20f, FontStyle.Bold);
 								amount = Resources.rupee_prefix + Regex.Match(amount, Resources.REGEX_MATCH_DOT).Value;
@@ -1071,15 +1071,15 @@ namespace QrDisplayPaymentGateway.Class
 								// Text is centred within the 320 px panel that starts at x = 480.
 								graphics.DrawString(Resources.SCAN_AND_PAY, font6, brush, (320 - size5.Width) / 2 + 480, 23f);
 								graphics.DrawString(amount, font6, brush, (320 - size4.Width) / 2 + 480, 73f);
-								bitmap3 = (Bitmap)image;
+								screen = (Bitmap)image;
 							}
 							else
 							{
-								bitmap3 = bitmap4;
+								screen = dqrImage;
 							}
 							// The result is resized again so that a DqrImage bitmap of any size
 							// still fills the 800 × 480 screen.
-							Bitmap resized6 = new Bitmap(bitmap3, new Size(800, 480));
+							Bitmap resized6 = new Bitmap(screen, new Size(800, 480));
 							try
 							{
 								Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
@@ -1095,18 +1095,18 @@ namespace QrDisplayPaymentGateway.Class
 							mnoid = mnoid.Trim();
 							qrcode_id = qrcode_id.Trim();
 							amount = amount.Trim();
-							byte[] array12;
+							byte[] jpegBytes;
 							using (MemoryStream memoryStream8 = new MemoryStream())
 							{
 								resized6.Save(memoryStream8, ImageFormat.Jpeg);
-								array12 = memoryStream8.ToArray();
+								jpegBytes = memoryStream8.ToArray();
 							}
 							byte[] compressedImageBytes3;
 							if (Global.f.imagesize > 0)
 							{
-								int num18 = Global.f.imagesize * 1024;
-								long num19 = 100L;
-								if (array12.Length > num18)
+								int maxBytes = Global.f.imagesize * 1024;
+								long quality = 100L;
+								if (jpegBytes.Length > maxBytes)
 								{
 									do
 									{
@@ -1114,26 +1114,26 @@ namespace QrDisplayPaymentGateway.Class
 										{
 											ImageCodecInfo encoder5 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
 											EncoderParameters encoderParameters5 = new EncoderParameters(1);
-											encoderParameters5.Param[0] = new EncoderParameter(Encoder.Quality, num19);
+											encoderParameters5.Param[0] = new EncoderParameter(Encoder.Quality, quality);
 											resized6.Save(memoryStream9, encoder5, encoderParameters5);
 											compressedImageBytes3 = memoryStream9.ToArray();
 										}
-										num19 -= 5L;
-										if (compressedImageBytes3.Length <= num18)
+										quality -= 5L;
+										if (compressedImageBytes3.Length <= maxBytes)
 										{
 											break;
 										}
 									}
-									while (num19 > 0);
+									while (quality > 0);
 								}
 								else
 								{
-									compressedImageBytes3 = array12;
+									compressedImageBytes3 = jpegBytes;
 								}
 							}
 							else
 							{
-								compressedImageBytes3 = array12;
+								compressedImageBytes3 = jpegBytes;
 							}
 							try
 							{
@@ -1170,8 +1170,8 @@ namespace QrDisplayPaymentGateway.Class
 									{
 										if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
 										{
-											string text14 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
-											RestClient restClient12 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(text14) + Resources.slash + Global.f.voicelang);
+											string voice = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+											RestClient restClient12 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(voice) + Resources.slash + Global.f.voicelang);
 											restClient12.Timeout = 10000;
 											RestRequest request7 = new RestRequest(Method.GET);
 											restClient12.Execute(request7);
@@ -1179,20 +1179,20 @@ namespace QrDisplayPaymentGateway.Class
 									}
 									else if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
 									{
-										string text15 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
-										byte[] array11 = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, text15, Global.f.savewav, Global.f.savemp3);
-										if (array11 != null && array11.Length != 0)
+										string voice = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+										byte[] mp3Data = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, voice, Global.f.savewav, Global.f.savemp3);
+										if (mp3Data != null && mp3Data.Length != 0)
 										{
 											// The MP3 is limited to mp3size KB. A value of 0
 											// passes a limit of 0 to EnsureSizeLimit.
-											array11 = EnsureSizeLimit(array11, Global.f.mp3size * 1024);
+											mp3Data = EnsureSizeLimit(mp3Data, Global.f.mp3size * 1024);
 											RestClient restClient13 = new RestClient(Global.f.wifijpgApi1 + Resources.api_audioKitCall);
 											restClient13.Timeout = 10000;
 											RestRequest restRequest6 = new RestRequest(Method.POST)
 											{
 												AlwaysMultipartFormData = true
 											};
-											restRequest6.AddFile(Resources.api_audioKitCall, array11, DateTime.Now.Ticks + Resources.dotmp3, Resources.audio_mpeg);
+											restRequest6.AddFile(Resources.api_audioKitCall, mp3Data, DateTime.Now.Ticks + Resources.dotmp3, Resources.audio_mpeg);
 											restClient13.Execute(restRequest6);
 										}
 									}
@@ -1214,11 +1214,11 @@ namespace QrDisplayPaymentGateway.Class
 							catch
 							{
 							}
-							Bitmap bitmap5 = null;
-							Bitmap bitmap6 = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
-							if (bitmap6 == null)
+							Bitmap screen = null;
+							Bitmap dqrImage = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
+							if (dqrImage == null)
 							{
-								BarcodeWriter barcodeWriter3 = new BarcodeWriter
+								BarcodeWriter barcodeWriter = new BarcodeWriter
 								{
 									Options = new QrCodeEncodingOptions
 									{
@@ -1231,16 +1231,16 @@ namespace QrDisplayPaymentGateway.Class
 									},
 									Format = BarcodeFormat.QR_CODE
 								};
-								Bitmap image7 = barcodeWriter3.Write(result);
+								Bitmap qrCode = barcodeWriter.Write(result);
 								// Only pure white pixels become transparent, and every other pixel
 								// is forced to black. This lets the portrait background show
 								// through the QR's light modules.
-								Bitmap transparentQr = new Bitmap(image7.Width, image7.Height, PixelFormat.Format32bppArgb);
-								for (int y = 0; y < image7.Height; y++)
+								Bitmap transparentQr = new Bitmap(qrCode.Width, qrCode.Height, PixelFormat.Format32bppArgb);
+								for (int y = 0; y < qrCode.Height; y++)
 								{
-									for (int x = 0; x < image7.Width; x++)
+									for (int x = 0; x < qrCode.Width; x++)
 									{
-										Color pixel = image7.GetPixel(x, y);
+										Color pixel = qrCode.GetPixel(x, y);
 										if (pixel.R == 255 && pixel.G == 255 && pixel.B == 255)
 										{
 											transparentQr.SetPixel(x, y, Color.Transparent);
@@ -1251,27 +1251,27 @@ namespace QrDisplayPaymentGateway.Class
 										}
 									}
 								}
-								string text16 = "";
+								string backgroundPath = "";
 								var imageExtensions2 = Global.f.imageExtensions;
-								string[] array13 = (Directory.Exists(Transaction.resource_folder + Resources.portraitFolder) ? Directory.GetFiles(Transaction.resource_folder + Resources.portraitFolder, Resources.ImageFileSearchPattern) : new string[0]).Where((string file) => imageExtensions2.Contains(Path.GetExtension(file).ToLower())).ToArray();
-								if (array13.Length != 0)
+								string[] backgroundFiles = (Directory.Exists(Transaction.resource_folder + Resources.portraitFolder) ? Directory.GetFiles(Transaction.resource_folder + Resources.portraitFolder, Resources.ImageFileSearchPattern) : new string[0]).Where((string file) => imageExtensions2.Contains(Path.GetExtension(file).ToLower())).ToArray();
+								if (backgroundFiles.Length != 0)
 								{
 									Random random2 = new Random();
-									text16 = array13[random2.Next(array13.Length)];
+									backgroundPath = backgroundFiles[random2.Next(backgroundFiles.Length)];
 								}
 								else
 								{
-									text16 = Transaction.resource_folder + Resources.portraitBg;
+									backgroundPath = Transaction.resource_folder + Resources.portraitBg;
 								}
-								if (string.IsNullOrWhiteSpace(text16))
+								if (string.IsNullOrWhiteSpace(backgroundPath))
 								{
-									text16 = Transaction.resource_folder + Resources.portraitBg;
+									backgroundPath = Transaction.resource_folder + Resources.portraitBg;
 								}
-								image = Image.FromFile(text16);
+								image = Image.FromFile(backgroundPath);
 								// Portrait backgrounds are forced to 480 × 800 before drawing, for
 								// the same reason as the landscape resize.
 								using (Image loaded = image) image = new Bitmap(loaded, new Size(480, 800));
-								image4 = image7;
+								qrImage = qrCode;
 								graphics = Graphics.FromImage(image);
 								// The transparent QR goes at a fixed position of (60, 45) on the
 								// 480 × 800 portrait canvas.
@@ -1286,15 +1286,15 @@ namespace QrDisplayPaymentGateway.Class
 								// the QR.
 								graphics.DrawString(Resources.SCAN_AND_PAY, font7, brush2, (140 - size7.Width) / 2 + 280, 120f);
 								graphics.DrawString(amount, font7, brush2, (140 - size6.Width) / 2 + 280, 170f);
-								bitmap5 = (Bitmap)image;
+								screen = (Bitmap)image;
 							}
 							else
 							{
-								bitmap5 = bitmap6;
+								screen = dqrImage;
 							}
 							// Resizing to 480 × 800 makes a DqrImage bitmap fit the portrait
 							// screen.
-							Bitmap resized7 = new Bitmap(bitmap5, new Size(480, 800));
+							Bitmap resized7 = new Bitmap(screen, new Size(480, 800));
 							try
 							{
 								Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
@@ -1311,18 +1311,18 @@ namespace QrDisplayPaymentGateway.Class
 							mnoid = mnoid.Trim();
 							qrcode_id = qrcode_id.Trim();
 							amount = amount.Trim();
-							byte[] array14;
+							byte[] jpegBytes;
 							using (MemoryStream memoryStream10 = new MemoryStream())
 							{
 								resized7.Save(memoryStream10, ImageFormat.Jpeg);
-								array14 = memoryStream10.ToArray();
+								jpegBytes = memoryStream10.ToArray();
 							}
 							byte[] compressedImageBytes4;
 							if (Global.f.imagesize > 0)
 							{
-								int num20 = Global.f.imagesize * 1024;
-								long num21 = 100L;
-								if (array14.Length > num20)
+								int maxBytes = Global.f.imagesize * 1024;
+								long quality = 100L;
+								if (jpegBytes.Length > maxBytes)
 								{
 									do
 									{
@@ -1330,26 +1330,26 @@ namespace QrDisplayPaymentGateway.Class
 										{
 											ImageCodecInfo encoder6 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
 											EncoderParameters encoderParameters6 = new EncoderParameters(1);
-											encoderParameters6.Param[0] = new EncoderParameter(Encoder.Quality, num21);
+											encoderParameters6.Param[0] = new EncoderParameter(Encoder.Quality, quality);
 											resized7.Save(memoryStream11, encoder6, encoderParameters6);
 											compressedImageBytes4 = memoryStream11.ToArray();
 										}
-										num21 -= 5L;
-										if (compressedImageBytes4.Length <= num20)
+										quality -= 5L;
+										if (compressedImageBytes4.Length <= maxBytes)
 										{
 											break;
 										}
 									}
-									while (num21 > 0);
+									while (quality > 0);
 								}
 								else
 								{
-									compressedImageBytes4 = array14;
+									compressedImageBytes4 = jpegBytes;
 								}
 							}
 							else
 							{
-								compressedImageBytes4 = array14;
+								compressedImageBytes4 = jpegBytes;
 							}
 							try
 							{
@@ -1384,8 +1384,8 @@ namespace QrDisplayPaymentGateway.Class
 									{
 										if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
 										{
-											string text17 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
-											RestClient restClient16 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(text17) + Resources.slash + Global.f.voicelang);
+											string voice = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+											RestClient restClient16 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(voice) + Resources.slash + Global.f.voicelang);
 											restClient16.Timeout = 10000;
 											RestRequest request9 = new RestRequest(Method.GET);
 											restClient16.Execute(request9);
@@ -1393,18 +1393,18 @@ namespace QrDisplayPaymentGateway.Class
 									}
 									else if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
 									{
-										string text18 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
-										byte[] array15 = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, text18, Global.f.savewav, Global.f.savemp3);
-										if (array15 != null && array15.Length != 0)
+										string voice = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+										byte[] mp3Data = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, voice, Global.f.savewav, Global.f.savemp3);
+										if (mp3Data != null && mp3Data.Length != 0)
 										{
-											array15 = EnsureSizeLimit(array15, Global.f.mp3size * 1024);
+											mp3Data = EnsureSizeLimit(mp3Data, Global.f.mp3size * 1024);
 											RestClient restClient17 = new RestClient(Global.f.wifijpgApi1 + Resources.api_audioKitCall);
 											restClient17.Timeout = 10000;
 											RestRequest restRequest8 = new RestRequest(Method.POST)
 											{
 												AlwaysMultipartFormData = true
 											};
-											restRequest8.AddFile(Resources.api_audioKitCall, array15, DateTime.Now.Ticks + Resources.dotmp3, Resources.audio_mpeg);
+											restRequest8.AddFile(Resources.api_audioKitCall, mp3Data, DateTime.Now.Ticks + Resources.dotmp3, Resources.audio_mpeg);
 											restClient17.Execute(restRequest8);
 										}
 									}
@@ -1434,11 +1434,11 @@ namespace QrDisplayPaymentGateway.Class
 								catch
 								{
 								}
-								Bitmap bitmap7 = null;
-								Bitmap bitmap8 = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
-								if (bitmap8 == null)
+								Bitmap screen = null;
+								Bitmap dqrImage = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
+								if (dqrImage == null)
 								{
-									BarcodeWriter barcodeWriter4 = new BarcodeWriter
+									BarcodeWriter barcodeWriter = new BarcodeWriter
 									{
 										Options = new QrCodeEncodingOptions
 										{
@@ -1451,33 +1451,33 @@ namespace QrDisplayPaymentGateway.Class
 										},
 										Format = BarcodeFormat.QR_CODE
 									};
-									Bitmap image8 = barcodeWriter4.Write(result);
-									string text19 = "";
+									Bitmap qrCode = barcodeWriter.Write(result);
+									string backgroundPath = "";
 									var imageExtensions3 = Global.f.imageExtensions;
-									string[] array16 = (Directory.Exists(Transaction.resource_folder + Resources.landscapeFolder) ? Directory.GetFiles(Transaction.resource_folder + Resources.landscapeFolder, Resources.ImageFileSearchPattern) : new string[0]).Where((string file) => imageExtensions3.Contains(Path.GetExtension(file).ToLower())).ToArray();
-									if (array16.Length != 0)
+									string[] backgroundFiles = (Directory.Exists(Transaction.resource_folder + Resources.landscapeFolder) ? Directory.GetFiles(Transaction.resource_folder + Resources.landscapeFolder, Resources.ImageFileSearchPattern) : new string[0]).Where((string file) => imageExtensions3.Contains(Path.GetExtension(file).ToLower())).ToArray();
+									if (backgroundFiles.Length != 0)
 									{
 										Random random3 = new Random();
-										text19 = array16[random3.Next(array16.Length)];
+										backgroundPath = backgroundFiles[random3.Next(backgroundFiles.Length)];
 									}
 									else
 									{
-										text19 = Transaction.resource_folder + Resources.landscapeBg;
+										backgroundPath = Transaction.resource_folder + Resources.landscapeBg;
 									}
-									if (string.IsNullOrWhiteSpace(text19))
+									if (string.IsNullOrWhiteSpace(backgroundPath))
 									{
-										text19 = Transaction.resource_folder + Resources.landscapeBg;
+										backgroundPath = Transaction.resource_folder + Resources.landscapeBg;
 									}
-									image = Image.FromFile(text19);
+									image = Image.FromFile(backgroundPath);
 									using (Image loaded = image) image = new Bitmap(loaded, new Size(800, 480));
-									image4 = image8;
+									qrImage = qrCode;
 									graphics = Graphics.FromImage(image);
-									graphics.DrawImage(image4, (image.Width - image4.Width + 480) / 2, (image.Width - image4.Width - 480) / 2 + 130, image4.Height, image4.Width);
-									string text20 = Transaction.resource_folder + Resources.logo_scan;
-									if (File.Exists(text20))
+									graphics.DrawImage(qrImage, (image.Width - qrImage.Width + 480) / 2, (image.Width - qrImage.Width - 480) / 2 + 130, qrImage.Height, qrImage.Width);
+									string logoPath = Transaction.resource_folder + Resources.logo_scan;
+									if (File.Exists(logoPath))
 									{
-										image2 = Image.FromFile(text20);
-										graphics.DrawImage(image2, (image.Width - image2.Width + 480) / 2, (image.Width - image2.Width - 480) / 2 + 130, image2.Height, image2.Width);
+										logo = Image.FromFile(logoPath);
+										graphics.DrawImage(logo, (image.Width - logo.Width + 480) / 2, (image.Width - logo.Width - 480) / 2 + 130, logo.Height, logo.Width);
 									}
 									Transaction.font = new Font(Resources.IndianRupee, 20f, FontStyle.Bold);
 									amount = Resources.rupee_prefix + Regex.Match(amount, Resources.REGEX_MATCH_DOT).Value;
@@ -1487,15 +1487,15 @@ namespace QrDisplayPaymentGateway.Class
 									Brush brush3 = new SolidBrush(Color.FromArgb(Global.f.r, Global.f.g, Global.f.b));
 									graphics.DrawString(Resources.SCAN_AND_PAY, font8, brush3, (320 - size9.Width) / 2 + 480, 23f);
 									graphics.DrawString(amount, font8, brush3, (320 - size8.Width) / 2 + 480, 73f);
-									bitmap7 = (Bitmap)image;
+									screen = (Bitmap)image;
 								}
 								else
 								{
-									bitmap7 = bitmap8;
+									screen = dqrImage;
 								}
 								// This matches the LCD2422 landscape pipeline, but the bytes are
 								// sent over serial rather than HTTP.
-								Bitmap resized8 = new Bitmap(bitmap7, new Size(800, 480));
+								Bitmap resized8 = new Bitmap(screen, new Size(800, 480));
 								try
 								{
 									Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
@@ -1511,17 +1511,17 @@ namespace QrDisplayPaymentGateway.Class
 								mnoid = mnoid.Trim();
 								qrcode_id = qrcode_id.Trim();
 								amount = amount.Trim();
-								byte[] array17;
+								byte[] jpegBytes;
 								using (MemoryStream memoryStream12 = new MemoryStream())
 								{
 									resized8.Save(memoryStream12, ImageFormat.Jpeg);
-									array17 = memoryStream12.ToArray();
+									jpegBytes = memoryStream12.ToArray();
 								}
 								if (Global.f.imagesize > 0)
 								{
-									int num22 = Global.f.imagesize * 1024;
-									long num23 = 100L;
-									if (array17.Length > num22)
+									int maxBytes = Global.f.imagesize * 1024;
+									long quality = 100L;
+									if (jpegBytes.Length > maxBytes)
 									{
 										do
 										{
@@ -1529,26 +1529,26 @@ namespace QrDisplayPaymentGateway.Class
 											{
 												ImageCodecInfo encoder7 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
 												EncoderParameters encoderParameters7 = new EncoderParameters(1);
-												encoderParameters7.Param[0] = new EncoderParameter(Encoder.Quality, num23);
+												encoderParameters7.Param[0] = new EncoderParameter(Encoder.Quality, quality);
 												resized8.Save(memoryStream13, encoder7, encoderParameters7);
 												compressedImageBytes5 = memoryStream13.ToArray();
 											}
-											num23 -= 5L;
-											if (compressedImageBytes5.Length <= num22)
+											quality -= 5L;
+											if (compressedImageBytes5.Length <= maxBytes)
 											{
 												break;
 											}
 										}
-										while (num23 > 0);
+										while (quality > 0);
 									}
 									else
 									{
-										compressedImageBytes5 = array17;
+										compressedImageBytes5 = jpegBytes;
 									}
 								}
 								else
 								{
-									compressedImageBytes5 = array17;
+									compressedImageBytes5 = jpegBytes;
 								}
 								try
 								{
@@ -1573,11 +1573,11 @@ namespace QrDisplayPaymentGateway.Class
 								catch
 								{
 								}
-								Bitmap bitmap9 = null;
-								Bitmap bitmap10 = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
-								if (bitmap10 == null)
+								Bitmap screen = null;
+								Bitmap dqrImage = DqrImage(Resources.AMOUNT_CAMEL_CASE, result, amount, orderid);
+								if (dqrImage == null)
 								{
-									BarcodeWriter barcodeWriter5 = new BarcodeWriter
+									BarcodeWriter barcodeWriter = new BarcodeWriter
 									{
 										Options = new QrCodeEncodingOptions
 										{
@@ -1590,44 +1590,44 @@ namespace QrDisplayPaymentGateway.Class
 										},
 										Format = BarcodeFormat.QR_CODE
 									};
-									Bitmap image9 = barcodeWriter5.Write(result);
-									Bitmap transparentQr2 = new Bitmap(image9.Width, image9.Height, PixelFormat.Format32bppArgb);
-									for (int y = 0; y < image9.Height; y++)
+									Bitmap qrCode = barcodeWriter.Write(result);
+									Bitmap transparentQr = new Bitmap(qrCode.Width, qrCode.Height, PixelFormat.Format32bppArgb);
+									for (int y = 0; y < qrCode.Height; y++)
 									{
-										for (int x = 0; x < image9.Width; x++)
+										for (int x = 0; x < qrCode.Width; x++)
 										{
-											Color pixel2 = image9.GetPixel(x, y);
-											if (pixel2.R == 255 && pixel2.G == 255 && pixel2.B == 255)
+											Color pixel = qrCode.GetPixel(x, y);
+											if (pixel.R == 255 && pixel.G == 255 && pixel.B == 255)
 											{
-												transparentQr2.SetPixel(x, y, Color.Transparent);
+												transparentQr.SetPixel(x, y, Color.Transparent);
 											}
 											else
 											{
-												transparentQr2.SetPixel(x, y, Color.Black);
+												transparentQr.SetPixel(x, y, Color.Black);
 											}
 										}
 									}
-									string text21 = "";
+									string backgroundPath = "";
 									var imageExtensions4 = Global.f.imageExtensions;
-									string[] array18 = (Directory.Exists(Transaction.resource_folder + Resources.portraitFolder) ? Directory.GetFiles(Transaction.resource_folder + Resources.portraitFolder, Resources.ImageFileSearchPattern) : new string[0]).Where((string file) => imageExtensions4.Contains(Path.GetExtension(file).ToLower())).ToArray();
-									if (array18.Length != 0)
+									string[] backgroundFiles = (Directory.Exists(Transaction.resource_folder + Resources.portraitFolder) ? Directory.GetFiles(Transaction.resource_folder + Resources.portraitFolder, Resources.ImageFileSearchPattern) : new string[0]).Where((string file) => imageExtensions4.Contains(Path.GetExtension(file).ToLower())).ToArray();
+									if (backgroundFiles.Length != 0)
 									{
 										Random random4 = new Random();
-										text21 = array18[random4.Next(array18.Length)];
+										backgroundPath = backgroundFiles[random4.Next(backgroundFiles.Length)];
 									}
 									else
 									{
-										text21 = Transaction.resource_folder + Resources.portraitBg;
+										backgroundPath = Transaction.resource_folder + Resources.portraitBg;
 									}
-									if (string.IsNullOrWhiteSpace(text21))
+									if (string.IsNullOrWhiteSpace(backgroundPath))
 									{
-										text21 = Transaction.resource_folder + Resources.portraitBg;
+										backgroundPath = Transaction.resource_folder + Resources.portraitBg;
 									}
-									image = Image.FromFile(text21);
+									image = Image.FromFile(backgroundPath);
 									using (Image loaded = image) image = new Bitmap(loaded, new Size(480, 800));
-									image4 = image9;
+									qrImage = qrCode;
 									graphics = Graphics.FromImage(image);
-									graphics.DrawImage(transparentQr2, 60, 45, transparentQr2.Height, transparentQr2.Width);
+									graphics.DrawImage(transparentQr, 60, 45, transparentQr.Height, transparentQr.Width);
 									Transaction.font = new Font(Resources.IndianRupee, 20f, FontStyle.Bold);
 									amount = Resources.rupee_prefix + Regex.Match(amount, Resources.REGEX_MATCH_DOT).Value;
 									Size size10 = TextRenderer.MeasureText(amount, Transaction.font);
@@ -1636,15 +1636,15 @@ namespace QrDisplayPaymentGateway.Class
 									Brush brush4 = new SolidBrush(Color.FromArgb(Global.f.r, Global.f.g, Global.f.b));
 									graphics.DrawString(Resources.SCAN_AND_PAY, font9, brush4, (140 - size11.Width) / 2 + 280, 120f);
 									graphics.DrawString(amount, font9, brush4, (140 - size10.Width) / 2 + 280, 170f);
-									bitmap9 = (Bitmap)image;
+									screen = (Bitmap)image;
 								}
 								else
 								{
-									bitmap9 = bitmap10;
+									screen = dqrImage;
 								}
 								// The portrait frame is resized, previewed and compressed under
 								// the same KB cap as the landscape one.
-								Bitmap resized9 = new Bitmap(bitmap9, new Size(480, 800));
+								Bitmap resized9 = new Bitmap(screen, new Size(480, 800));
 								try
 								{
 									Global.mainform.pictureBox1.Invoke((MethodInvoker)delegate
@@ -1660,17 +1660,17 @@ namespace QrDisplayPaymentGateway.Class
 								mnoid = mnoid.Trim();
 								qrcode_id = qrcode_id.Trim();
 								amount = amount.Trim();
-								byte[] array19;
+								byte[] jpegBytes;
 								using (MemoryStream memoryStream14 = new MemoryStream())
 								{
 									resized9.Save(memoryStream14, ImageFormat.Jpeg);
-									array19 = memoryStream14.ToArray();
+									jpegBytes = memoryStream14.ToArray();
 								}
 								if (Global.f.imagesize > 0)
 								{
-									int num24 = Global.f.imagesize * 1024;
-									long num25 = 100L;
-									if (array19.Length > num24)
+									int maxBytes = Global.f.imagesize * 1024;
+									long quality = 100L;
+									if (jpegBytes.Length > maxBytes)
 									{
 										do
 										{
@@ -1678,26 +1678,26 @@ namespace QrDisplayPaymentGateway.Class
 											{
 												ImageCodecInfo encoder8 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
 												EncoderParameters encoderParameters8 = new EncoderParameters(1);
-												encoderParameters8.Param[0] = new EncoderParameter(Encoder.Quality, num25);
+												encoderParameters8.Param[0] = new EncoderParameter(Encoder.Quality, quality);
 												resized9.Save(memoryStream15, encoder8, encoderParameters8);
 												compressedImageBytes5 = memoryStream15.ToArray();
 											}
-											num25 -= 5L;
-											if (compressedImageBytes5.Length <= num24)
+											quality -= 5L;
+											if (compressedImageBytes5.Length <= maxBytes)
 											{
 												break;
 											}
 										}
-										while (num25 > 0);
+										while (quality > 0);
 									}
 									else
 									{
-										compressedImageBytes5 = array19;
+										compressedImageBytes5 = jpegBytes;
 									}
 								}
 								else
 								{
-									compressedImageBytes5 = array19;
+									compressedImageBytes5 = jpegBytes;
 								}
 								try
 								{
@@ -1727,8 +1727,8 @@ namespace QrDisplayPaymentGateway.Class
 								{
 								}
 								Global.f.readserialdata = "";
-								string text22 = "[start-sendfile]" + DateTime.Now.Ticks + "\\\\" + compressedImageBytes5.Length + Resources.sendfile_suffix;
-								SendByte.WriteWithoutNewLine(text22);
+								string header = "[start-sendfile]" + DateTime.Now.Ticks + "\\\\" + compressedImageBytes5.Length + Resources.sendfile_suffix;
+								SendByte.WriteWithoutNewLine(header);
 								bool flag5 = true;
 								int num26 = 0;
 								string begin_sendfile2 = "";
@@ -1808,14 +1808,14 @@ namespace QrDisplayPaymentGateway.Class
 											}
 											else if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
 											{
-												string text23 = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
-												byte[] array20 = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, text23, Global.f.savewav, Global.f.savemp3);
-												if (array20 != null && Global.f.mp3size > 0)
+												string voice = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
+												byte[] mp3Data = new TextToMp3().ConvertTextToMp3(Resources.AMOUNT_CAMEL_CASE, orderid, voice, Global.f.savewav, Global.f.savemp3);
+												if (mp3Data != null && Global.f.mp3size > 0)
 												{
-													array20 = EnsureSizeLimit(array20, Global.f.mp3size * 1024);
+													mp3Data = EnsureSizeLimit(mp3Data, Global.f.mp3size * 1024);
 													Global.f.readserialdata = "";
-													string text24 = "[Mp3sendFilestart-send]" + DateTime.Now.Ticks + "\\\\" + array20.Length + Resources.sendfile_suffix;
-													SendByte.WriteWithoutNewLine(text24);
+													string mp3Header = "[Mp3sendFilestart-send]" + DateTime.Now.Ticks + "\\\\" + mp3Data.Length + Resources.sendfile_suffix;
+													SendByte.WriteWithoutNewLine(mp3Header);
 													bool flag7 = true;
 													int num28 = 0;
 													string begin_sendAgainfile2 = "";
@@ -1850,7 +1850,7 @@ namespace QrDisplayPaymentGateway.Class
 													if (begin_sendAgainfile2.ToLower().ToString().Trim() == Resources.SENDFILE || begin_sendAgainfile2.ToLower().ToString().Trim() == Resources.SENDFILE_BEGIN)
 													{
 														Global.f.readserialdata = "";
-														SendByte.WriteWithChunk(array20);
+														SendByte.WriteWithChunk(mp3Data);
 														bool flag8 = true;
 														int num29 = 0;
 														while (flag8)
@@ -1928,9 +1928,9 @@ namespace QrDisplayPaymentGateway.Class
 					{
 						image?.Dispose();
 						graphics?.Dispose();
-						image4?.Dispose();
-						image2?.Dispose();
-						image3?.Dispose();
+						qrImage?.Dispose();
+						logo?.Dispose();
+						rupeeImage?.Dispose();
 					}
 					catch
 					{
