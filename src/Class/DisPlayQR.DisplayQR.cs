@@ -32,8 +32,7 @@ namespace QrDisplayPaymentGateway.Class
 			// The lock serialises whole display requests, so two payments cannot interleave
 			// drawing or device handshakes. checkqrload stays false while a request is in progress
 			// and is set back to true on every exit path.
-			object lockscreen = Global.f.lockscreen;
-			lock (lockscreen)
+			lock (Global.f.lockscreen)
 			{
 				Global.f.checkqrload = false;
 				try
@@ -212,12 +211,9 @@ namespace QrDisplayPaymentGateway.Class
 										Size size = TextRenderer.MeasureText(Resources.UPI + upiAmount, Transaction.font);
 										Font font = Transaction.font;
 										Brush black = Brushes.Black;
-										int width = image.Size.Width;
 										// Centres the text on the background, then shifts it 5 px
 										// to the right. The y value of 337 places it below the QR.
-										float num6 = (width - size.Width) / 2 + 5;
-										float num8 = 337f;
-										graphics.DrawString(Resources.UPI + upiAmount, font, black, num6, num8);
+										graphics.DrawString(Resources.UPI + upiAmount, font, black, (image.Size.Width - size.Width) / 2 + 5, 337f);
 									}
 								}
 								else
@@ -262,8 +258,7 @@ namespace QrDisplayPaymentGateway.Class
 										Font font2 = Transaction.font;
 										Brush black2 = Brushes.Black;
 										Font font3 = new Font(Resources.htmlteim, 14f);
-										int width2 = image.Size.Width;
-										graphics.DrawString(amount, font2, black2, (width2 - size2.Width + rupeeImage.Width) / 2, 73f);
+										graphics.DrawString(amount, font2, black2, (image.Size.Width - size2.Width + rupeeImage.Width) / 2, 73f);
 										graphics.DrawString(mnoid, font3, black2, 10f, 150f);
 									}
 									else
@@ -275,8 +270,7 @@ namespace QrDisplayPaymentGateway.Class
 										Font font4 = Transaction.font;
 										Font font5 = new Font(Resources.htmlteim, 14f);
 										Brush black3 = Brushes.Black;
-										int width3 = image.Size.Width;
-										graphics.DrawString(amount, font4, black3, (width3 - size3.Width) / 2, 73f);
+										graphics.DrawString(amount, font4, black3, (image.Size.Width - size3.Width) / 2, 73f);
 										graphics.DrawString(mnoid, font5, black3, 10f, 150f);
 									}
 								}
