@@ -247,13 +247,13 @@ namespace QrDisplayPaymentGateway.Class
 										// From here on, amount holds the prefixed display text
 										// rather than the caller's value. The voice templates
 										// below substitute this prefixed string. The Pi branch
-										// uses amt, captured at line 98, so that it receives the
+										// uses amt, captured before drawing, so that it receives the
 										// raw trimmed amount.
 										amount = Resources.rupee_symbol + Regex.Match(amount, Resources.REGEX_MATCH_DOT).Value;
 										Size size2 = TextRenderer.MeasureText(amount, Transaction.font);
 										// Centres the rupee image and the amount text as one unit.
 										// The image goes to the left of the text, and the text is
-										// drawn after the image width, at line 216.
+										// drawn after the image width.
 										graphics.DrawImage(rupeeImage, (image.Size.Width - size2.Width - rupeeImage.Width) / 2 + 8, 73, rupeeImage.Width, rupeeImage.Height);
 										Font font2 = Transaction.font;
 										Brush black2 = Brushes.Black;
@@ -547,9 +547,9 @@ namespace QrDisplayPaymentGateway.Class
 										if (begin_sendfile.ToLower().ToString().Trim() == Resources.SENDFILE || begin_sendfile.ToLower().ToString().Trim() == Resources.SENDFILE_BEGIN)
 										{
 											// sendCheckjpeg marks a binary transfer in progress
-											// for the rest of the program and is cleared at line
-											// 582 once the transfer ends. A throw before line 582
-											// leaves it set.
+											// for the rest of the program and is cleared once the
+											// transfer ends, also when a send fails, since the
+											// sends catch their own errors.
 											Global.f.sendCheckjpeg = true;
 											try
 											{
@@ -1412,7 +1412,7 @@ namespace QrDisplayPaymentGateway.Class
 						{
 							// Both the landscape and portrait branches below assign
 							// compressedImageBytes5, which is then sent over the serial handshake
-							// at line 1510.
+							// below.
 							byte[] compressedImageBytes5 = null;
 							// The portrait flag chooses a 480 × 800 layout with a 200 px
 							// transparent QR. Otherwise the 800 × 480 landscape layout is used.
