@@ -16,7 +16,7 @@ namespace QrDisplayPaymentGateway.Class
 {
 	public partial class DisPlayQR
 	{
-		private sealed partial class fd
+		private sealed partial class DisplayCallbacks
 		{
 			/// <summary>
 			/// Only the height changes here. The width stays at 295 in every sizing method of this
