@@ -43,14 +43,14 @@ namespace QrDisplayPaymentGateway.Class
                 if (prevLine != null && AreArraysEqual(prevLine, line))
                 {
                     // 0xFF alone stands for "same as previous row"; no pixel bytes follow it.
-                    compressedData.WriteByte((byte)0xFF);
+                    compressedData.WriteByte(0xFF);
                     same++;
                 }
                 else
                 {
                     // 0x00 is followed by exactly 640 raw bytes, which the second pass relies on
                     // when it reads the row back.
-                    compressedData.WriteByte((byte)0x00);
+                    compressedData.WriteByte(0x00);
                     compressedData.Write(line, 0, line.Length);
                     diff++;
                 }
@@ -87,12 +87,12 @@ namespace QrDisplayPaymentGateway.Class
 
                 if (prevLine != null && AreArraysEqual(prevLine, line))
                 {
-                    compressedData.WriteByte((byte)0xFF);
+                    compressedData.WriteByte(0xFF);
                     same++;
                 }
                 else
                 {
-                    compressedData.WriteByte((byte)0x00);
+                    compressedData.WriteByte(0x00);
                     compressedData.Write(line, 0, line.Length);
                     diff++;
                 }
