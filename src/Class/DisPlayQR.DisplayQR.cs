@@ -318,10 +318,10 @@ namespace QrDisplayPaymentGateway.Class
 									if (Global.f.displayType.Trim().ToLower() == Resources.Aglient)
 									{
 										byte[] jpegBytes;
-										using (MemoryStream memoryStream2 = new MemoryStream())
+										using (MemoryStream stream = new MemoryStream())
 										{
-											resized1.Save(memoryStream2, ImageFormat.Jpeg);
-											jpegBytes = memoryStream2.ToArray();
+											resized1.Save(stream, ImageFormat.Jpeg);
+											jpegBytes = stream.ToArray();
 										}
 										byte[] compressedImageBytes;
 										// The size cap is imagesize in KB; for example, 30 becomes
@@ -338,13 +338,13 @@ namespace QrDisplayPaymentGateway.Class
 											{
 												do
 												{
-													using (MemoryStream memoryStream3 = new MemoryStream())
+													using (MemoryStream stream = new MemoryStream())
 													{
-														ImageCodecInfo encoder2 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
-														EncoderParameters encoderParameters2 = new EncoderParameters(1);
-														encoderParameters2.Param[0] = new EncoderParameter(Encoder.Quality, quality);
-														resized1.Save(memoryStream3, encoder2, encoderParameters2);
-														compressedImageBytes = memoryStream3.ToArray();
+														ImageCodecInfo encoder = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
+														EncoderParameters encoderParameters = new EncoderParameters(1);
+														encoderParameters.Param[0] = new EncoderParameter(Encoder.Quality, quality);
+														resized1.Save(stream, encoder, encoderParameters);
+														compressedImageBytes = stream.ToArray();
 													}
 													quality -= 5L;
 													if (compressedImageBytes.Length <= maxBytes)
@@ -441,10 +441,10 @@ namespace QrDisplayPaymentGateway.Class
 									else if (Global.f.displayType.Trim().ToLower() == Resources.I2C)
 									{
 										byte[] jpegBytes;
-										using (MemoryStream memoryStream4 = new MemoryStream())
+										using (MemoryStream stream = new MemoryStream())
 										{
-											resized1.Save(memoryStream4, ImageFormat.Jpeg);
-											jpegBytes = memoryStream4.ToArray();
+											resized1.Save(stream, ImageFormat.Jpeg);
+											jpegBytes = stream.ToArray();
 										}
 										// Opens the serial link before the handshake. With showMsg
 										// false, any problems are not shown to the user.
@@ -458,13 +458,13 @@ namespace QrDisplayPaymentGateway.Class
 											{
 												do
 												{
-													using (MemoryStream memoryStream5 = new MemoryStream())
+													using (MemoryStream stream = new MemoryStream())
 													{
-														ImageCodecInfo encoder3 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
-														EncoderParameters encoderParameters3 = new EncoderParameters(1);
-														encoderParameters3.Param[0] = new EncoderParameter(Encoder.Quality, quality);
-														resized1.Save(memoryStream5, encoder3, encoderParameters3);
-														compressedImageBytes2 = memoryStream5.ToArray();
+														ImageCodecInfo encoder = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
+														EncoderParameters encoderParameters = new EncoderParameters(1);
+														encoderParameters.Param[0] = new EncoderParameter(Encoder.Quality, quality);
+														resized1.Save(stream, encoder, encoderParameters);
+														compressedImageBytes2 = stream.ToArray();
 													}
 													quality -= 5L;
 													if (compressedImageBytes2.Length <= maxBytes)
@@ -1090,10 +1090,10 @@ namespace QrDisplayPaymentGateway.Class
 							qrcode_id = qrcode_id.Trim();
 							amount = amount.Trim();
 							byte[] jpegBytes;
-							using (MemoryStream memoryStream8 = new MemoryStream())
+							using (MemoryStream stream = new MemoryStream())
 							{
-								resized6.Save(memoryStream8, ImageFormat.Jpeg);
-								jpegBytes = memoryStream8.ToArray();
+								resized6.Save(stream, ImageFormat.Jpeg);
+								jpegBytes = stream.ToArray();
 							}
 							byte[] compressedImageBytes3;
 							if (Global.f.imagesize > 0)
@@ -1104,13 +1104,13 @@ namespace QrDisplayPaymentGateway.Class
 								{
 									do
 									{
-										using (MemoryStream memoryStream9 = new MemoryStream())
+										using (MemoryStream stream = new MemoryStream())
 										{
-											ImageCodecInfo encoder5 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
-											EncoderParameters encoderParameters5 = new EncoderParameters(1);
-											encoderParameters5.Param[0] = new EncoderParameter(Encoder.Quality, quality);
-											resized6.Save(memoryStream9, encoder5, encoderParameters5);
-											compressedImageBytes3 = memoryStream9.ToArray();
+											ImageCodecInfo encoder = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
+											EncoderParameters encoderParameters = new EncoderParameters(1);
+											encoderParameters.Param[0] = new EncoderParameter(Encoder.Quality, quality);
+											resized6.Save(stream, encoder, encoderParameters);
+											compressedImageBytes3 = stream.ToArray();
 										}
 										quality -= 5L;
 										if (compressedImageBytes3.Length <= maxBytes)
@@ -1306,10 +1306,10 @@ namespace QrDisplayPaymentGateway.Class
 							qrcode_id = qrcode_id.Trim();
 							amount = amount.Trim();
 							byte[] jpegBytes;
-							using (MemoryStream memoryStream10 = new MemoryStream())
+							using (MemoryStream stream = new MemoryStream())
 							{
-								resized7.Save(memoryStream10, ImageFormat.Jpeg);
-								jpegBytes = memoryStream10.ToArray();
+								resized7.Save(stream, ImageFormat.Jpeg);
+								jpegBytes = stream.ToArray();
 							}
 							byte[] compressedImageBytes4;
 							if (Global.f.imagesize > 0)
@@ -1320,13 +1320,13 @@ namespace QrDisplayPaymentGateway.Class
 								{
 									do
 									{
-										using (MemoryStream memoryStream11 = new MemoryStream())
+										using (MemoryStream stream = new MemoryStream())
 										{
-											ImageCodecInfo encoder6 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
-											EncoderParameters encoderParameters6 = new EncoderParameters(1);
-											encoderParameters6.Param[0] = new EncoderParameter(Encoder.Quality, quality);
-											resized7.Save(memoryStream11, encoder6, encoderParameters6);
-											compressedImageBytes4 = memoryStream11.ToArray();
+											ImageCodecInfo encoder = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
+											EncoderParameters encoderParameters = new EncoderParameters(1);
+											encoderParameters.Param[0] = new EncoderParameter(Encoder.Quality, quality);
+											resized7.Save(stream, encoder, encoderParameters);
+											compressedImageBytes4 = stream.ToArray();
 										}
 										quality -= 5L;
 										if (compressedImageBytes4.Length <= maxBytes)
@@ -1506,10 +1506,10 @@ namespace QrDisplayPaymentGateway.Class
 								qrcode_id = qrcode_id.Trim();
 								amount = amount.Trim();
 								byte[] jpegBytes;
-								using (MemoryStream memoryStream12 = new MemoryStream())
+								using (MemoryStream stream = new MemoryStream())
 								{
-									resized8.Save(memoryStream12, ImageFormat.Jpeg);
-									jpegBytes = memoryStream12.ToArray();
+									resized8.Save(stream, ImageFormat.Jpeg);
+									jpegBytes = stream.ToArray();
 								}
 								if (Global.f.imagesize > 0)
 								{
@@ -1519,13 +1519,13 @@ namespace QrDisplayPaymentGateway.Class
 									{
 										do
 										{
-											using (MemoryStream memoryStream13 = new MemoryStream())
+											using (MemoryStream stream = new MemoryStream())
 											{
-												ImageCodecInfo encoder7 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
-												EncoderParameters encoderParameters7 = new EncoderParameters(1);
-												encoderParameters7.Param[0] = new EncoderParameter(Encoder.Quality, quality);
-												resized8.Save(memoryStream13, encoder7, encoderParameters7);
-												compressedImageBytes5 = memoryStream13.ToArray();
+												ImageCodecInfo encoder = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
+												EncoderParameters encoderParameters = new EncoderParameters(1);
+												encoderParameters.Param[0] = new EncoderParameter(Encoder.Quality, quality);
+												resized8.Save(stream, encoder, encoderParameters);
+												compressedImageBytes5 = stream.ToArray();
 											}
 											quality -= 5L;
 											if (compressedImageBytes5.Length <= maxBytes)
@@ -1655,10 +1655,10 @@ namespace QrDisplayPaymentGateway.Class
 								qrcode_id = qrcode_id.Trim();
 								amount = amount.Trim();
 								byte[] jpegBytes;
-								using (MemoryStream memoryStream14 = new MemoryStream())
+								using (MemoryStream stream = new MemoryStream())
 								{
-									resized9.Save(memoryStream14, ImageFormat.Jpeg);
-									jpegBytes = memoryStream14.ToArray();
+									resized9.Save(stream, ImageFormat.Jpeg);
+									jpegBytes = stream.ToArray();
 								}
 								if (Global.f.imagesize > 0)
 								{
@@ -1668,13 +1668,13 @@ namespace QrDisplayPaymentGateway.Class
 									{
 										do
 										{
-											using (MemoryStream memoryStream15 = new MemoryStream())
+											using (MemoryStream stream = new MemoryStream())
 											{
-												ImageCodecInfo encoder8 = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
-												EncoderParameters encoderParameters8 = new EncoderParameters(1);
-												encoderParameters8.Param[0] = new EncoderParameter(Encoder.Quality, quality);
-												resized9.Save(memoryStream15, encoder8, encoderParameters8);
-												compressedImageBytes5 = memoryStream15.ToArray();
+												ImageCodecInfo encoder = ImageCodecInfo.GetImageDecoders().FirstOrDefault((ImageCodecInfo codec) => codec.FormatID == ImageFormat.Jpeg.Guid);
+												EncoderParameters encoderParameters = new EncoderParameters(1);
+												encoderParameters.Param[0] = new EncoderParameter(Encoder.Quality, quality);
+												resized9.Save(stream, encoder, encoderParameters);
+												compressedImageBytes5 = stream.ToArray();
 											}
 											quality -= 5L;
 											if (compressedImageBytes5.Length <= maxBytes)
