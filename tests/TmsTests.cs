@@ -100,7 +100,7 @@ public class TmsTests : IDisposable
 
     static void AddPendingRow(string localId, string tokenId, string orderId)
     {
-        Query("INSERT INTO YesBankLiveAmazonTransTBL (local_transaction_id, token_id, order_id, paid_amount, amount, PaymentType, übersetzung_id, rrn, Token, created_date) "
+        Query("INSERT INTO YesBankLiveAmazonTransTBL (local_transaction_id, token_id, order_id, paid_amount, amount, PaymentType, transaction_id, rrn, Token, created_date) "
             + "VALUES (@p0, @p1, @p2, '12.50', '12.50', 'UPI', 'TX1', '', 'T1', '2024-01-01')", localId, tokenId, orderId);
     }
 

@@ -15,7 +15,7 @@ namespace QrDisplayPaymentGateway.Class
     {
         public static readonly string FilePath = Path.Combine(Application.StartupPath, "QrDisplayPaymentGateway.db");
 
-        private const string TransColumns = "(id INTEGER PRIMARY KEY AUTOINCREMENT, local_transaction_id TEXT, übersetzung_id TEXT, rrn TEXT, Token TEXT, amount TEXT, "
+        private const string TransColumns = "(id INTEGER PRIMARY KEY AUTOINCREMENT, local_transaction_id TEXT, transaction_id TEXT, rrn TEXT, Token TEXT, amount TEXT, "
             + "created_date TEXT, PaymentType TEXT, token_id TEXT, paid_amount TEXT, order_id TEXT, utr TEXT, response TEXT, status_response TEXT)";
 
         private static readonly string[] DqrColumns = { "CreatedDate", "CategoryName", "DQRName", "AddQr", "ImageWidth", "ImageHeight", "Center",
@@ -72,11 +72,11 @@ namespace QrDisplayPaymentGateway.Class
         {
             using (SQLiteConnection con = Open())
             {
-                if (Record(con, "UPDATE " + table + " SET response = @response, PaymentType = @paymentType, order_id = @orderId, utr = @utr, übersetzung_id = @txnId, "
+                if (Record(con, "UPDATE " + table + " SET response = @response, PaymentType = @paymentType, order_id = @orderId, utr = @utr, transaction_id = @txnId, "
                     + "rrn = @rrn, Token = @token, amount = @amount, created_date = @createdDate WHERE token_id = @tokenId",
                     tokenId, response, paymentType, orderId, utr, txnId, rrn, token, amount, createdDate) == 0)
                 {
-                    Record(con, "INSERT INTO " + table + " (token_id, response, PaymentType, order_id, utr, übersetzung_id, rrn, Token, amount, created_date) "
+                    Record(con, "INSERT INTO " + table + " (token_id, response, PaymentType, order_id, utr, transaction_id, rrn, Token, amount, created_date) "
                         + "VALUES (@tokenId, @response, @paymentType, @orderId, @utr, @txnId, @rrn, @token, @amount, @createdDate)",
                         tokenId, response, paymentType, orderId, utr, txnId, rrn, token, amount, createdDate);
                 }
@@ -90,7 +90,7 @@ namespace QrDisplayPaymentGateway.Class
             using (SQLiteConnection con = Open())
             {
                 Record(con, "UPDATE YesBankLiveAmazonTransTBL SET status_response = @response, PaymentType = @paymentType, order_id = @orderId, utr = @utr, "
-                    + "übersetzung_id = @txnId, rrn = @rrn, Token = @token, amount = @amount, created_date = @createdDate WHERE token_id = @tokenId",
+                    + "transaction_id = @txnId, rrn = @rrn, Token = @token, amount = @amount, created_date = @createdDate WHERE token_id = @tokenId",
                     tokenId, response, paymentType, orderId, utr, txnId, rrn, token, amount, createdDate);
             }
         }

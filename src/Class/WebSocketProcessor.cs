@@ -242,7 +242,7 @@ namespace QrDisplayPaymentGateway.Class
                         if (dtTrans.Rows.Count == 1)
                         {
                             string txnId = "", rrn = "", token = "", amount = "", crtdt = "";
-                            txnId = dtTrans.Rows[0]["übersetzung_id"].ToString();
+                            txnId = dtTrans.Rows[0]["transaction_id"].ToString();
                             rrn = dtTrans.Rows[0]["rrn"].ToString();
                             token = dtTrans.Rows[0]["Token"].ToString();
                             amount = dtTrans.Rows[0]["amount"].ToString();
@@ -421,7 +421,7 @@ namespace QrDisplayPaymentGateway.Class
                     if (dtSoftPos != null && dtSoftPos.Rows.Count == 1)
                     {
                         string txnId = "", rrn = "", token = "", amount = "", crtdt = "";
-                        txnId = dtSoftPos.Rows[0]["übersetzung_id"].ToString();
+                        txnId = dtSoftPos.Rows[0]["transaction_id"].ToString();
                         rrn = dtSoftPos.Rows[0]["rrn"].ToString();
                         token = dtSoftPos.Rows[0]["Token"].ToString();
                         amount = dtSoftPos.Rows[0]["amount"].ToString();
