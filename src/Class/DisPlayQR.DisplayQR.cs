@@ -408,7 +408,7 @@ namespace QrDisplayPaymentGateway.Class
 													{
 														string voice = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
 														// The prompt text goes URL-encoded into the query.
-														RestClient restClient3 = new RestClient(Global.f.wifijpgApi + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(voice) + Resources.slash + Global.f.voicelang);
+														RestClient restClient3 = new RestClient(Global.f.wifijpgApi + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(voice) + Resources.lang_param + Global.f.voicelang);
 														restClient3.Timeout = 10000;
 														RestRequest request2 = new RestRequest(Method.GET);
 														restClient3.Execute(request2);
@@ -1165,7 +1165,7 @@ namespace QrDisplayPaymentGateway.Class
 										if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
 										{
 											string voice = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
-											RestClient restClient12 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(voice) + Resources.slash + Global.f.voicelang);
+											RestClient restClient12 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(voice) + Resources.lang_param + Global.f.voicelang);
 											restClient12.Timeout = 10000;
 											RestRequest request7 = new RestRequest(Method.GET);
 											restClient12.Execute(request7);
@@ -1379,7 +1379,7 @@ namespace QrDisplayPaymentGateway.Class
 										if (!string.IsNullOrWhiteSpace(Global.f.qrVoice))
 										{
 											string voice = Regex.Replace(Global.f.qrVoice, Resources.SPARROW_VAR, amount, RegexOptions.IgnoreCase);
-											RestClient restClient16 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(voice) + Resources.slash + Global.f.voicelang);
+											RestClient restClient16 = new RestClient(Global.f.wifijpgApi1 + Resources.api_buildKitPlayMp3astext + HttpUtility.UrlEncode(voice) + Resources.lang_param + Global.f.voicelang);
 											restClient16.Timeout = 10000;
 											RestRequest request9 = new RestRequest(Method.GET);
 											restClient16.Execute(request9);

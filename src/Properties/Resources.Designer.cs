@@ -88,6 +88,7 @@ namespace QrDisplayPaymentGateway.Properties
         internal static string json_shopname => ResourceManager.GetString("json_shopname", Culture);
         internal static string landscapeBg => ResourceManager.GetString("landscapeBg", Culture);
         internal static string landscapeFolder => ResourceManager.GetString("landscapeFolder", Culture);
+        internal static string lang_param => ResourceManager.GetString("lang_param", Culture);
         internal static string logo_scan => ResourceManager.GetString("logo_scan", Culture);
         internal static string mp3file_done => ResourceManager.GetString("mp3file_done", Culture);
         internal static string number_font => ResourceManager.GetString("number_font", Culture);
@@ -104,7 +105,6 @@ namespace QrDisplayPaymentGateway.Properties
         internal static string sendfile_done => ResourceManager.GetString("sendfile_done", Culture);
         internal static string sendfile_suffix => ResourceManager.GetString("sendfile_suffix", Culture);
         internal static string setdisplaytype => ResourceManager.GetString("setdisplaytype", Culture);
-        internal static string slash => ResourceManager.GetString("slash", Culture);
         internal static string sn => ResourceManager.GetString("sn", Culture);
         internal static string upiIntent => ResourceManager.GetString("upiIntent", Culture);
     }
