@@ -23,7 +23,7 @@ namespace QrDisplayPaymentGateway.Class
 
     public class DQRGenerator
     {
-        #region  Flattened Optimisation Logic 1.6.9
+        #region DQR signature
 
 
         #region Initalize
